@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DeActivateOnChinaBuild : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic; 
+using System.Linq;
+
+
+public static class EnumUtil
+{
+
+	/// <summary>
+	/// T must be an enum type, otherwise Enum.GetValues throws ArgumentException.
+	/// </summary>
+	public static IEnumerable<T> GetValues<T>() {
+		return Enum.GetValues(typeof(T)).Cast<T>();
+	}
+}

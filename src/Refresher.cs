@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Global static events; listeners must remove themselves when disabled, or stale callbacks will
+/// pile up.
+/// </summary>
+public class Refresher
+{
+    public static UnityEvent Save = new UnityEvent();
+    public static UnityEvent Load = new UnityEvent();
+
+    public static UnityEvent Initiate = new UnityEvent();
+    public static UnityEvent UI = new UnityEvent();
+    public static UnityEvent Sec = new UnityEvent();
+    public static UnityEvent Skin = new UnityEvent();
+    public static UnityEvent Place = new UnityEvent();
+
+    public static UnityEvent AfterDimensionChanged  = new UnityEvent();
+}

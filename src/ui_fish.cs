@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class ui_fish : MonoBehaviour
+{
+	public ui_fish_default Panel_Default;
+	public ui_fish_legend Panel_Legend;
+	public ui_fish_infinite Panel_Infinite;
+
+	game.state state_now;
+
+	void Awake()
+	{
+		Refresher.UI.AddListener(Refresh_UI);
+		
+		Panel_Default.gameObject.SetActive(false);
+		Panel_Legend.gameObject.SetActive(false);
+		Panel_Infinite.gameObject.SetActive(false);
+	}
+
+	void Refresh_UI()
+	{
+		// Panels change only on a state change; during a fight the panel matches the fish type,
+		// and each panel refreshes when shown.
+		if(state_now != game.ins.state_now)
+		{
+			state_now = game.ins.state_now;
+
+			if(state_now == game.state.fight)
+			{
+				if(game.ins.fish.fish.type == data_fish.Type.legend)
+				{
+					Panel_Default.gameObject.SetActive(false);
+					Panel_Infinite.gameObject.SetActive(false);
+					Panel_Legend.gameObject.SetActive(true);
+					Panel_Legend.Refresh();
+				}
+				else if(game.ins.fish.fish.type == data_fish.Type.infinite)
+				{
+					Panel_Default.gameObject.SetActive(false);
+					Panel_Legend.gameObject.SetActive(false);
+					Panel_Infinite.gameObject.SetActive(true);
+					Panel_Infinite.Refresh();
+				}
+				else
+				{
+					Panel_Default.gameObject.SetActive(true);
+					Panel_Infinite.gameObject.SetActive(false);
+					Panel_Legend.gameObject.SetActive(false);
+					Panel_Default.Refresh();
+				}
+			}
+			else
+			{
+					Panel_Default.gameObject.SetActive(false);
+					Panel_Legend.gameObject.SetActive(false);
+					Panel_Infinite.gameObject.SetActive(false);
+			}
+		}
+	}
+}
