@@ -9,6 +9,8 @@ public enum GarlicNextScriptConditionType
     AfterCustomTime,
 	AnyKeyDown,
     OutOfConditions,
+    ScriptFinished,
+    WaitForEvent,
 
 }
 

@@ -60,7 +60,7 @@ public class Main : MonoBehaviour
             {
                 ch_check_done = true;
                 addon.ins.setting.Set_Language(0);
-                Refresher.UI();
+                Refresher.UI.Invoke();
             });
 
         while (!ch_check_done)

@@ -14,7 +14,7 @@ public class SimplePool<T> {
     Transform parent;
     bool worldPositionStays;
 
-    public SimplePool(GameObject prefab, Transform parent, bool worldPositionStays)
+    public SimplePool(GameObject prefab, Transform parent, bool worldPositionStays = false)
     {
         this.prefab = prefab;
         this.parent = parent;

@@ -83,7 +83,7 @@ public class addon_ads_unity : IGarlicInterstitialAdInterface
         }
         // The lock is cleared for every result, including those whose callback is null.
         addon.ins.ads.showing = false; //돌아왓다.
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
 }

@@ -560,7 +560,7 @@ public class addon_ralvaren : MonoBehaviour
 
         MyDebug.Log("AddonRalvaren : Update Done");
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     void OnApplicationQuit() {

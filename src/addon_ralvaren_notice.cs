@@ -50,7 +50,7 @@ public class addon_ralvaren_notice
                 }
 
                 player.ins.www.last_gift_received = id;
-                Refresher.UI();
+                Refresher.UI.Invoke();
             }
         }
     }

@@ -75,7 +75,7 @@ public class anim_fish : MonoBehaviour
             // Normal fish get the small splash; every other type gets the big one.
             switch (fish.type)
             {
-                case data_fish.Type.normal: particle_water_small.Play(); break;
+                case data_fish.Type.nor: particle_water_small.Play(); break;
                 default: particle_water_big.Play(); break;
             }
         }

@@ -7,6 +7,11 @@ public class anim_particle : MonoBehaviour
     public List<GameObject> prefabs;
     private Dictionary<int, List<ParticleSystem>> dic = new Dictionary<int, List<ParticleSystem>>();
 
+    // Indexes into prefabs, in list order.
+    public enum type { death, cell_fail, cell_success }
+
+    public void Play(Vector3 position) { Play(position, (int)type.death); }
+
     /// <summary>
     /// Looks up a prefab by exact name; First() throws if no prefab has that name.
     /// </summary>

@@ -28,7 +28,7 @@ public class anim_place : MonoBehaviour
             // game is idle, none or sleepToIdle.
             if (player.ins.ship.moving) return false;
 
-            if (player.ins.ship.place.type == data_place.Type.fishing
+            if (player.ins.ship.place.type == data_place.Type.field
                 || player.ins.ship.place.type == data_place.Type.special
                 || player.ins.ship.place.type == data_place.Type.monument
                 || player.ins.ship.place.type == data_place.Type.farm)

@@ -51,7 +51,7 @@ public class data_quest {
     /// Without the prefix, "quest_" is added first, so "a" looks up "quest_a". Returns null when
     /// not found.
     /// </summary>
-    public data_quest_element Get_Quest_Element(string name, bool withprefix) {
+    public data_quest_element Get_Quest_Element(string name, bool withprefix = true) {
         // withprefix는 SO data를 직접 리턴하므로 error 체크 굳이 안함.
         if (withprefix == false) {
             name = "quest_" + name;

@@ -23,6 +23,7 @@ public class game : MonoBehaviour {
 
 	// State machin
 	public enum state {
+		none,
 		sleep,
 		sleepToIdle,
 		idle,

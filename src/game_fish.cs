@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Storage;
-using Weldebex;
 
 public class game_fish : MonoBehaviour {
 	public const float TIME_LEGEND_BONUS_MAX = 60f;

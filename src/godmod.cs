@@ -129,7 +129,7 @@ public class godmod : MonoBehaviour
         player.ins.enhance.Godmod_AllMax();
         player.ins.setting.Set_Godmod();
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Set_BaseLvMax()
@@ -147,7 +147,7 @@ public class godmod : MonoBehaviour
         player.ins.place.Godmod_LvAll();
         player.ins.setting.Set_Godmod();
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Set_AllLvMax_Over()
@@ -166,7 +166,7 @@ public class godmod : MonoBehaviour
         player.ins.enhance.Godmod_AllMax();
         player.ins.setting.Set_Godmod();
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Add_Currency(data_currency_element currency)
@@ -183,7 +183,7 @@ public class godmod : MonoBehaviour
             element.Godmod_GetMax();
 
         player.ins.setting.Set_Godmod();
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Add_Currency_Event()
@@ -207,7 +207,7 @@ public class godmod : MonoBehaviour
                 element.Godmod_GetMax();
 
             player.ins.setting.Set_Godmod();
-            Refresher.UI();
+            Refresher.UI.Invoke();
         }
     }
 
@@ -254,7 +254,7 @@ public class godmod : MonoBehaviour
 
         player.ins.fish.Godmod_AllFish();
         player.ins.setting.Set_Godmod();
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Set_AllSkin()
@@ -264,7 +264,7 @@ public class godmod : MonoBehaviour
 
         player.ins.skin.Godmod_AllSkin();
         player.ins.setting.Set_Godmod();
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
     public void Set_AllCraft()
     {
@@ -273,7 +273,7 @@ public class godmod : MonoBehaviour
 
         player.ins.craft.Godmod_All();
         player.ins.setting.Set_Godmod();
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     public void Hide_AddonUI()
@@ -356,7 +356,7 @@ public class godmod : MonoBehaviour
             if (craft != null)
             {
                 craft.Godmod_Full();
-                Refresher.UI();
+                Refresher.UI.Invoke();
             }
         }
     }
@@ -379,7 +379,7 @@ public class godmod : MonoBehaviour
             foreach (var key in keys)
                 player.ins.mastery.dic[key] = 0;       
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     private bool is_mastery_max()
@@ -407,7 +407,7 @@ public class godmod : MonoBehaviour
             foreach (var item in player.ins.relic.list)
                 item.godmod_reset_level();
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
     }
 
     private bool is_relic_max()

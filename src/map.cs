@@ -57,7 +57,7 @@ public class map : MonoBehaviour
             {
                 _state = value;
 
-                Refresher.UI();
+                Refresher.UI.Invoke();
             }
         }
     }

@@ -121,7 +121,7 @@ public class player : MonoBehaviour
         // stamp is written.
         json = new JSONClass();
 
-        Refresher.Save();
+        Refresher.Save.Invoke();
 
         json["version"].AsFloat = Main.ins.BuildOptions.Version;
 
@@ -164,16 +164,16 @@ public class player : MonoBehaviour
             sharestate = (share_state)json["share_state"].AsInt;
         }
 
-        Refresher.Load();
+        Refresher.Load.Invoke();
 
         // Set after the parts load and before UI refresh so a save triggered later is allowed.
         isLoaded = true;
 
-        Refresher.UI();
+        Refresher.UI.Invoke();
 
-        Refresher.Skin();
+        Refresher.Skin.Invoke();
 
-        Refresher.Initiate();
+        Refresher.Initiate.Invoke();
 
         if (ins.character.base_rank >= 2)
         {

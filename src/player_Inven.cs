@@ -88,7 +88,7 @@ public class player_inven : MonoBehaviour
 
 
     // 아이템 추가 (스택가능 여부, 최대 사이즈).
-    public void Add(data_item_element item_add, Vector3? effect_pos, bool isWorldPos)
+    public void Add(data_item_element item_add, Vector3? effect_pos, bool isWorldPos = true)
     {
         if (!item_add.stackable)
         {

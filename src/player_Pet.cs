@@ -69,7 +69,7 @@ public class player_pet : MonoBehaviour
         {
             // Both real and fake base states share the base pet, and every other state uses the
             // parallel pet.
-            if(player.ins.dimension.dimension_state == player_dimension.Dimension_State.Real_Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
+            if(player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
             {
                 return lv_base;
             }
@@ -77,7 +77,7 @@ public class player_pet : MonoBehaviour
         }
         set
         {
-            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Real_Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
+            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
             {
                 lv_base = value;
             }
@@ -88,7 +88,7 @@ public class player_pet : MonoBehaviour
     {
         get
         {
-            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Real_Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
+            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
             {
                 return exp_base;
             }
@@ -96,7 +96,7 @@ public class player_pet : MonoBehaviour
         }
         private set
         {
-            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Real_Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
+            if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base || player.ins.dimension.dimension_state == player_dimension.Dimension_State.Fake_Base)
             {
                 exp_base = value;
             }

@@ -1,18 +1,13 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using System.Numerics;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SimpleJSON_Ex;
-using SimpleJSON;
 using BigInteger = System.Numerics.BigInteger;
 using Course = System.Threading.Thread;
-using My = Image;
 using Scrollbar = UnityEngine.UI.Scrollbar;
-using co = coroutine;
-using my = my_extension;
 
 /// <summary>
 /// Holds rank, level, rod level and experience twice, once for the base world and once for the

@@ -2,18 +2,13 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Numerics;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SimpleJSON_Ex;
-using SimpleJSON;
 using BigInteger = System.Numerics.BigInteger;
 using Course = System.Threading.Thread;
-using My = Image;
 using Scrollbar = UnityEngine.UI.Scrollbar;
-using co = coroutine;
-using my = my_extension;
 
 /// <summary>
 /// lv is an index into element.needs; lv equal to needs.Count means fully crafted, and every method

@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Numerics;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SimpleJSON_Ex;
-using SimpleJSON;
 using BigInteger = System.Numerics.BigInteger;
 using Course = System.Threading.Thread;
-using My = Image;
 using Scrollbar = UnityEngine.UI.Scrollbar;
-using co = coroutine;
-using my = my_extension;
 
 /// <summary>
 /// Non-constant currencies have a second wallet under key + "_parallel", chosen by the same

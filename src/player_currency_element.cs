@@ -1,17 +1,12 @@
 using System;
 using UnityEngine;
-using System.Numerics;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SimpleJSON_Ex;
-using SimpleJSON;
 using BigInteger = System.Numerics.BigInteger;
 using Course = System.Threading.Thread;
-using My = Image;
 using Scrollbar = UnityEngine.UI.Scrollbar;
-using co = coroutine;
-using my = my_extension;
 
 /// <summary>
 /// One wallet: current amount, total spent and the currency definition that sets init, min and max.
@@ -34,7 +29,7 @@ public class player_currency_element
 		return this.num + num <= element.max;
 	}
 	public void Add(double num) { Add(num, null, false); }
-	public void Add(double num, Vector3? effect_pos, bool isWorldPos)
+	public void Add(double num, Vector3? effect_pos, bool isWorldPos = true)
 	{
 		// Unless the definition allows it, gains to a locked currency are dropped silently.
 		if (!element.ignoreUnlockConditionOnAdd)
@@ -116,7 +111,7 @@ public class player_currency_element
 		get { return num >= element.max; }
 	}
 
-	public string toStringFormat(bool withIcon)
+	public string toStringFormat(bool withIcon = true)
 	{
 		return element.toStringFormat(num, withIcon);
 	}

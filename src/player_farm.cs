@@ -140,7 +140,7 @@ public class player_farm : MonoBehaviour {
 		}
 	}
 
-	public void Get_reward( Vector3? effect_pos, bool isWorldPos){
+	public void Get_reward( Vector3? effect_pos, bool isWorldPos = true){
 		double timePass = player.ins.time.passed - this.time_gold;
 		double timeToStock = reward_time_max;
 

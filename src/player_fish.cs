@@ -17,7 +17,7 @@ public class player_fish : MonoBehaviour {
     /// <summary>
     /// Both dictionaries are null until Load runs, so reading dic before then gives null.
     /// </summary>
-    public Dictionary<data_fish_element, ObscuredInt> dic { get { return player.ins.dimension.dimension_state == Dimension_State.Base ? dic_base : dic_parallel; } }
+    public Dictionary<data_fish_element, ObscuredInt> dic { get { return player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base ? dic_base : dic_parallel; } }
     public List<string> Achievement_Fishes { get {
             // Unions both worlds so an achievement earned in either one is reported once.
             return new HashSet<string>(get_achievement_fishes(dic_base).Union(get_achievement_fishes(dic_parallel))).ToList();
@@ -39,7 +39,7 @@ public class player_fish : MonoBehaviour {
     /// Reads and writes follow the current world, so a catch in one world never raises the other
     /// world's record.
     /// </summary>
-    public int bestRecord { get { return player.ins.dimension.dimension_state == Dimension_State.Base ? bestRecord_base : bestRecord_parallel; } private set { if (player.ins.dimension.dimension_state == Dimension_State.Base) bestRecord_base = value; else bestRecord_parallel = value; } }
+    public int bestRecord { get { return player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base ? bestRecord_base : bestRecord_parallel; } private set { if (player.ins.dimension.dimension_state == player_dimension.Dimension_State.Base) bestRecord_base = value; else bestRecord_parallel = value; } }
     public ObscuredInt bestRecord_base { get; private set; }
     public ObscuredInt bestRecord_parallel { get; private set; }
 
@@ -172,7 +172,7 @@ public class player_fish : MonoBehaviour {
     public bool Auto_Success(data_fish_element fish, int lv) {
         // Auto success needs mastery_auto of at least 1 for normal, 4 for rare and 5 for boss
         // fish, and a recorded level at or above lv.
-        if (fish.type == data_fish.Type.normal && player.ins.mastery.dic["mastery_auto"] < 1)
+        if (fish.type == data_fish.Type.nor && player.ins.mastery.dic["mastery_auto"] < 1)
             return false;
         if (fish.type == data_fish.Type.rare && player.ins.mastery.dic["mastery_auto"] < 4)
             return false;

@@ -318,7 +318,7 @@ public class player_quest : MonoBehaviour
         }
     }
 
-    public void Add_Task(string code, int num)
+    public void Add_Task(string code, int num = 1)
     {
         var keys = doing.Keys;
         var list = (from key in keys

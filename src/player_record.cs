@@ -57,7 +57,7 @@ public class player_record : MonoBehaviour
     /// Unknown codes are ignored before the quest task is credited, so quests only count codes the
     /// data table defines.
     /// </summary>
-    public void Add_num(string code, int num)
+    public void Add_num(string code, int num = 1)
     {
         if (!dic.ContainsKey(code))
             return;

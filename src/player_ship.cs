@@ -222,7 +222,7 @@ public class player_ship : MonoBehaviour
         }
         // Auto-sell runs only during auto-move with autosell on, at a field, and costs one
         // autosell charge only when there is something to sell.
-        if (game.ins.automove.state_now != automove.State.off && 
+        if (game.ins.automove.state_now != game_automove.State.off && 
             game.ins.automove.autoSell && 
             place.type == data_place.Type.field)
         {

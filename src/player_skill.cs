@@ -2,7 +2,6 @@ using UnityEngine;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Storage;
-using MobileNativeDLL;
 
 using System.Collections.Generic;
 using System.Linq;

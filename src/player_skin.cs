@@ -2,7 +2,6 @@ using UnityEngine;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Storage;
-using MobileNativeDLL;
 using SimpleJSON_Ex;
 
 using System;
@@ -241,7 +240,7 @@ public class player_skin : MonoBehaviour {
     if (!rank.ContainsKey(element))
       rank.Add(element, element.rank_min);
   }
-  public void Add(data_skin_element element, Vector3? effect_pos, bool isWorldPos) {
+  public void Add(data_skin_element element, Vector3? effect_pos, bool isWorldPos = false) {
     if (dic[element.type].Contains(element)) return;
     
     dic[element.type].Add(element);

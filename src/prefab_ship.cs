@@ -1,4 +1,3 @@
-using InfinityCode.UltimateColorPickerSet;
 using UnityEngine;
 
 public class prefab_ship : MonoBehaviour

@@ -51,7 +51,7 @@ public class ui_alert : MonoBehaviour
         // This overload checks pause only inside start_alert.
         start_alert(stringFormat.get_language(code, options), time_wait_default, isError);
     }
-    public void alert(string code, bool isError)
+    public void alert(string code, bool isError = true)
     {
         if (pause)
             return;

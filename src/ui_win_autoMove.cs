@@ -54,8 +54,8 @@ public class ui_win_autoMove : ui_win_base {
 			return;
 		}
 
-		// With rare on, auto-move runs in move-only mode; otherwise it runs in battle-only mode.
-		game_automove.State state = toggle_rare.isOn?game_automove.State.move_only:game_automove.State.battle_only;
+		// With rare on, auto-move runs in rare mode; otherwise it runs in near mode.
+		game_automove.State state = toggle_rare.isOn?game_automove.State.rare:game_automove.State.near;
 		game.ins.automove.Play(toggle_gem.isOn, toggle_mastery.isOn, toggle_amber.isOn, toggle_boss.isOn, toggle_autoSell.isOn, state);
 		ui.ins.window.Close();
 	}

@@ -19,7 +19,7 @@ public class ui_win_share : ui_win_base {
 
         // Opening the window moves a player from none to share_cancelled, so it is never none
         // again after this.
-        if (player.ins.sharestate == player.share_state.none) {
+        if (player.ins.sharestate == player.share_state.before_share) {
             player.ins.sharestate = player.share_state.share_cancelled;
         }
 

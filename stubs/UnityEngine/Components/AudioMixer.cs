@@ -1,0 +1,15 @@
+// Stands in for Unity's UnityEngine.Audio.AudioMixer and AudioMixerGroup: the mixer keeps the exposed parameters set on it.
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> values = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+    }
+
+    public class AudioMixerGroup : Object { }
+}

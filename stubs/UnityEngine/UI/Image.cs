@@ -1,0 +1,11 @@
+// Stands in for Unity's UnityEngine.UI.Image: holds its sprite, type and fill amount.
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        float m_FillAmount = 1f;
+
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+    }
+}

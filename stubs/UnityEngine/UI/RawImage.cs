@@ -1,0 +1,7 @@
+// Stands in for Unity's UnityEngine.UI.RawImage: holds its texture.
+namespace UnityEngine.UI
+{
+    public class RawImage : MaskableGraphic
+    {
+    }
+}
