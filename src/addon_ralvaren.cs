@@ -15,7 +15,7 @@ using MadUtil;
 
 public class addon_ralvaren : MonoBehaviour
 {
-    const string ralvaren_url = "https://pf.platform.example";
+    string ralvaren_url = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://pf.platform.example";
 
     private const int ivSize = 32;
 
@@ -39,7 +39,7 @@ public class addon_ralvaren : MonoBehaviour
     [NonSerialized]
     public addon_ralvaren_notice notice = new addon_ralvaren_notice();
 
-    string Notice_URL = "https://s3.ap-northeast-2.amazonaws.com/notice.pf/serviceNotice/girlAdrift.json";
+    string Notice_URL = Environment.GetEnvironmentVariable("GAME_NOTICE_URL") ?? "https://s3.ap-northeast-2.amazonaws.com/notice.pf/serviceNotice/girlAdrift.json";
 
     public void Post(int id, string funcName, string jsonStr, System.Action<int, string> action)
     {

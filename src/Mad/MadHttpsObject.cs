@@ -11,13 +11,10 @@ namespace Mad{
     /// thread and delivers each answer on the main thread, in Update, through its delegate as
     /// (request id, HTTP status, body). A request that gets no answer at all (no connection, time
     /// out) is delivered with status 0 and the error text as body.
-    /// When the GAME_SERVER_URL environment variable is set (e.g. http://127.0.0.1:5080), every
-    /// request goes to that scheme, host and port instead, keeping its own path and query.
     /// </summary>
     public class MadHttpsObject : MonoBehaviour, IDisposable {
 		// Properties
 		//--------------------------------------------------------------
-		public const string SERVER_URL_ENV = "GAME_SERVER_URL";
 		const int TIMEOUT_SEC = 15;
 		const string FORM_CONTENT_TYPE = "application/x-www-form-urlencoded";
 
@@ -214,7 +211,7 @@ namespace Mad{
 
 		private void requestProc(RequestInfo reqInfo) {
 			try {
-				string url = getTargetUrl(reqInfo.url);
+				string url = reqInfo.url;
 				HttpResponseMessage response;
 				if(reqInfo.form == null) {
 					response = _client.GetAsync(url).GetAwaiter().GetResult();
@@ -234,18 +231,6 @@ namespace Mad{
 				reqInfo.status = 0;
 				reqInfo.resData = "request error : " + e.Message;
 			}
-		}
-
-		//--------------------------------------------------------------
-		// Util Method
-		//--------------------------------------------------------------
-		static string getTargetUrl(string url) {
-			string server = Environment.GetEnvironmentVariable(SERVER_URL_ENV);
-			if(string.IsNullOrEmpty(server)) {
-				return url;
-			}
-
-			return server.TrimEnd('/') + new Uri(url).PathAndQuery;
 		}
 	}
 

@@ -48,25 +48,32 @@ namespace UnityEngine
         }
 
         /// <summary>Runs build (which creates root objects and scripts without any message), fills the serialized
-        /// fields still null, then sends Awake and OnEnable to all active objects in creation order.</summary>
-        public static void LoadScene(Action build)
+        /// fields still null, then runs wire if given (it sets what the fill can't know, on the filled objects;
+        /// what it adds is filled in turn), then sends Awake and OnEnable to all active objects in creation order.</summary>
+        public static void LoadScene(Action build, Action wire = null)
         {
             int first = objects.Count;
             loading = true;
             try
             {
                 build();
-                for (int i = first; i < objects.Count; i++)
-                {
-                    var g = objects[i];
-                    if (g.isAsset || g.destroyed) continue;
-                    foreach (var c in g.components.ToList())
-                        if (c is MonoBehaviour) FillFields(c, c, g, new List<Type>());
-                }
+                FillScene(first);
+                if (wire != null) { wire(); FillScene(first); }
             }
             finally { loading = false; }
             foreach (var g in objects.Skip(first).ToList())
                 if (!g.isAsset && g.activeInHierarchy) WakeObject(g);
+        }
+
+        static void FillScene(int first)
+        {
+            for (int i = first; i < objects.Count; i++)
+            {
+                var g = objects[i];
+                if (g.isAsset || g.destroyed) continue;
+                foreach (var c in g.components.ToList())
+                    if (c is MonoBehaviour) FillFields(c, c, g, new List<Type>());
+            }
         }
 
         /// <summary>One frame: time advances by FrameTime * Time.timeScale.</summary>
@@ -138,10 +145,21 @@ namespace UnityEngine
 
         public static void Click(GameObject target) { PointerDown(target); PointerUp(target); }
 
+        // Whether a raycast can hit g: not under an enabled CanvasGroup with blocksRaycasts off.
+        static bool Hittable(GameObject g)
+        {
+            for (var t = g.transform; t != null; t = t.parent)
+            {
+                var cg = t.go.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled && !cg.blocksRaycasts) return false;
+            }
+            return true;
+        }
+
         // The first object from target up its parents with an enabled handler of type T.
         static GameObject Handler<T>(GameObject target)
         {
-            for (var t = target != null && target.activeInHierarchy ? target.transform : null; t != null; t = t.parent)
+            for (var t = target != null && target.activeInHierarchy && Hittable(target) ? target.transform : null; t != null; t = t.parent)
                 if (t.go.components.Any(c => c is T && !c.destroyed && !(c is Behaviour b && !b.enabled))) return t.go;
             return null;
         }
@@ -475,9 +493,12 @@ namespace UnityEngine
 
         static readonly Assembly engineAssembly = typeof(Engine).Assembly;
 
+        internal static bool Ser(Type t) { return t.IsDefined(typeof(SerializableAttribute), false); }
+        static bool NonSer(FieldInfo f) { return f.IsDefined(typeof(NonSerializedAttribute), false); }
+
         internal static bool Serialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            return !f.IsStatic && !f.IsInitOnly && !NonSer(f)
                 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }
 
@@ -496,7 +517,7 @@ namespace UnityEngine
             if (from is Behaviour fb) ((Behaviour)to).enabled = fb.enabled;
             foreach (var f in Fields(from.GetType()))
             {
-                if (f.IsStatic || f.IsNotSerialized || (f.DeclaringType.Assembly != engineAssembly && !Serialized(f))) continue;
+                if (f.IsStatic || NonSer(f) || (f.DeclaringType.Assembly != engineAssembly && !Serialized(f))) continue;
                 f.SetValue(to, CloneValue(f.GetValue(from), map));
             }
         }
@@ -536,7 +557,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) nd[e.Key] = CloneValue(e.Value, map);
                 return nd;
             }
-            if (t.Assembly == typeof(object).Assembly || !(t.IsSerializable || t.Assembly == engineAssembly)) return v;
+            if (t.Assembly == typeof(object).Assembly || !(Ser(t) || t.Assembly == engineAssembly)) return v;
             var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             map[v] = copy;
             for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
@@ -572,7 +593,7 @@ namespace UnityEngine
                 if (v != null)
                 {
                     if (v is Object || v is string || ft.IsValueType || v is IEnumerable || v is Delegate) continue;
-                    if (ft.IsSerializable && ft.Assembly != typeof(object).Assembly) FillFields(v, owner, where, chain);
+                    if (Ser(ft) && ft.Assembly != typeof(object).Assembly) FillFields(v, owner, where, chain);
                     continue;
                 }
                 object nv = null;
@@ -591,7 +612,7 @@ namespace UnityEngine
                         nv = so;
                     }
                 }
-                else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && ft.IsSerializable && CanCreate(ft)
+                else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && Ser(ft) && CanCreate(ft)
                          && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null && !chain.Contains(ft))
                 {
                     nv = Activator.CreateInstance(ft);

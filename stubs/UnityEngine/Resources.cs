@@ -68,7 +68,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Load(string path, Type systemTypeInstance)
+        public static Object Load(string path, Type systemTypeInstance) { return Load(path, systemTypeInstance, false); }
+
+        // inFolder: for LoadAll, a file that names no class and has fields the type lacks is another type's asset: passed over.
+        static Object Load(string path, Type systemTypeInstance, bool inFolder)
         {
             var t = systemTypeInstance;
             string key = path.Trim('/').ToLowerInvariant();
@@ -79,7 +82,7 @@ namespace UnityEngine
                 cache[ck] = obj;
             if (obj == null)
             {
-                obj = Read(file, t, ck);
+                obj = Read(file, t, ck, inFolder);
                 if (obj == null) return null;
             }
             if (t.IsInstanceOfType(obj)) return obj;
@@ -93,7 +96,7 @@ namespace UnityEngine
         {
             string dir = path.Trim('/').ToLowerInvariant();
             return Index().Keys.Where(k => dir.Length == 0 || k.StartsWith(dir + "/"))
-                .Select(k => Load(k, systemTypeInstance)).Where(o => o != null).ToArray();
+                .Select(k => Load(k, systemTypeInstance, true)).Where(o => o != null).ToArray();
         }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 
@@ -114,7 +117,7 @@ namespace UnityEngine
 
         // ---------- reading files ----------
 
-        static Object Read(string file, Type t, string ck)
+        static Object Read(string file, Type t, string ck, bool inFolder)
         {
             string name = Path.GetFileNameWithoutExtension(file);
             if (!file.EndsWith(".json", StringComparison.OrdinalIgnoreCase) || !IsJsonAsset(t))
@@ -130,7 +133,9 @@ namespace UnityEngine
                 if (json.TryGetProperty("components", out _) || json.TryGetProperty("children", out _))
                     return ReadPrefab(json, name, file, ck);
                 var st = ClassOf(json, typeof(ScriptableObject).IsAssignableFrom(t) ? t : typeof(ScriptableObject), file);
-                if (st == null) return null;
+                if (st == null || st == typeof(ScriptableObject)) return null;   // no class named and none asked for
+                if (inFolder && !json.TryGetProperty("class", out _)
+                    && json.EnumerateObject().Any(p => FieldsOf(st).All(f => f.Name != p.Name) && st.GetProperty(p.Name) == null)) return null;
                 var so = (ScriptableObject)Activator.CreateInstance(st, true);
                 so.name = name;
                 cache[ck] = so;
@@ -184,14 +189,31 @@ namespace UnityEngine
             Debug.LogError(e.Message);
         }
 
+        public static Type TypeNamedPublic(string name) { return TypeNamed(name); }
         internal static Type TypeNamed(string name)
         {
             if (types.TryGetValue(name, out var t)) return t;
+            LoadReferences();
             var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(x => { try { return x.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(y => y != null); } });
             t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && x.Namespace == null)
                 ?? all.FirstOrDefault(x => x.Name == name && x.Namespace != null && x.Namespace.StartsWith("UnityEngine"))
                 ?? all.FirstOrDefault(x => x.Name == name);
-            return types[name] = t;
+            if (t != null) types[name] = t;
+            return t;
+        }
+
+        // The game's classes are named in the files before code may have touched them: load what the program references.
+        static bool referencesLoaded;
+        static void LoadReferences()
+        {
+            if (referencesLoaded) return;
+            referencesLoaded = true;
+            var seen = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            var todo = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            while (todo.Count > 0)
+                foreach (var r in todo.Dequeue().GetReferencedAssemblies())
+                    if (!r.Name.StartsWith("System") && !r.Name.StartsWith("Microsoft") && seen.Add(r.Name))
+                        try { todo.Enqueue(Assembly.Load(r)); } catch (Exception) { }
         }
 
         static Type ClassOf(JsonElement json, Type baseType, string file)
@@ -242,7 +264,7 @@ namespace UnityEngine
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-            if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && t.IsSerializable && !t.IsAbstract && t.Assembly != typeof(object).Assembly
+            if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && Engine.Ser(t) && !t.IsAbstract && t.Assembly != typeof(object).Assembly
                 && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
                 return Activator.CreateInstance(t);
             return null;
