@@ -83,10 +83,48 @@ namespace Host
             Template<ui_fishDmg_cell>("ui/fishDmg/prefab");
             Template<map_place>("map/prefab_map_place");
             Template<map_hidden>("map/prefab_map_hidden");
-            var cell = Template<ui_win_skinrank_cell>("ui/window/win_skinrank/cell_prefab");
+            var cell = Add<ui_win_skinrank_cell>(skinrank.gameObject, "cell_prefab");
+            cell.gameObject.SetActive(false);
+            skinrank.cell_prefab = cell.gameObject;
             cell.icon_rank = new[] { Add<Image>(cell.gameObject, "rank_0"), Add<Image>(cell.gameObject, "rank_1"), Add<Image>(cell.gameObject, "rank_2") };
 
+            var popupSkin = Get<ui_popup_skin>("ui/popup/skin");
+            popupSkin.icon_rank = new[] { Add<Image>(popupSkin.gameObject, "rank_0"), Add<Image>(popupSkin.gameObject, "rank_1"), Add<Image>(popupSkin.gameObject, "rank_2") };
+
+            // the skin stat of each skin type (bonus per rank; the rank that opens the type)
+            var skin = Get<player_skin>("player/skin");
+            skin.stats = new List<player_skin_stat>();
+            foreach (data_skin.Type type in System.Enum.GetValues(typeof(data_skin.Type)))
+                skin.stats.Add(new player_skin_stat(type, 0.05f));
+
+            // particle prefabs in anim_particle.type order; balloon icons in its State order (gold, mana)
+            var particle = Get<anim_particle>("anim/particle");
+            foreach (var name in System.Enum.GetNames(typeof(anim_particle.type)))
+                particle.prefabs.Add(Template<ParticleSystem>(particle.gameObject, name).gameObject);
+            var balloon = Get<game_balloon>("game/balloon");
+            balloon.icons = new[] { new GameObject("icon_gold"), new GameObject("icon_mana") };
+            foreach (var icon in balloon.icons) icon.transform.SetParent(balloon.transform, false);
+
+            // tips: a routine tip now and then
+            var alert = Get<ui_alert>("ui/alert");
+            alert.routine_time = 30f;
+            alert.routine_codes = new[] { "alert_tip_fish_charge", "alert_tip_fish_idle" };
+
             if (System.Environment.GetEnvironmentVariable("H8DUMP") != null) Dump();
+        }
+
+        // The script T on the object at path.
+        static T Get<T>(string path) where T : Component
+        {
+            return Engine.Find(path).GetComponent<T>();
+        }
+
+        // A new template under parent: inactive, holding script T.
+        static T Template<T>(GameObject parent, string name) where T : Component
+        {
+            var t = Add<T>(parent, name);
+            t.gameObject.SetActive(false);
+            return t;
         }
 
         // The object at path made a template: inactive, holding script T.
@@ -104,6 +142,10 @@ namespace Host
         static void Dump(Transform t, string ind)
         {
             System.Console.Error.WriteLine("DUMP " + ind + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", System.Linq.Enumerable.Select(t.gameObject.GetComponents<Component>(), c => c.GetType().Name)) + "]");
+            foreach (var c in t.gameObject.GetComponents<MonoBehaviour>())
+                foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) is System.Collections.ICollection col && col.Count == 0)
+                        System.Console.Error.WriteLine("EMPTY " + t.name + " " + c.GetType().Name + "." + f.Name + " : " + f.FieldType.Name);
             foreach (Transform c in t) Dump(c, ind + "  ");
         }
 

@@ -189,7 +189,6 @@ namespace UnityEngine
             Debug.LogError(e.Message);
         }
 
-        public static Type TypeNamedPublic(string name) { return TypeNamed(name); }
         internal static Type TypeNamed(string name)
         {
             if (types.TryGetValue(name, out var t)) return t;
