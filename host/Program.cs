@@ -2,6 +2,7 @@
 // standard input (see README.md): wait S | down PATH | up PATH | call PATH Class.Method [ARG ...] | key NAME |
 // show [PATH] | quit. PlayerPrefs are kept in GAME_PREFS_DIR (default: ./prefs).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -45,15 +46,17 @@ namespace Host
             Console.WriteLine("bye");
         }
 
-        // Engine.Errors not shown yet: exceptions thrown by the game's scripts.
+        // Engine.Errors not shown yet: exceptions thrown by the game's scripts (one that repeats each frame, once).
         static void PrintErrors()
         {
             for (; errorsShown < Engine.Errors.Count; errorsShown++)
             {
                 var e = Engine.Errors[errorsShown];
-                Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message + " at " + (e.StackTrace ?? "").Split('\n')[0].Trim());
+                string text = "error: " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim();
+                if (errorsSeen.Add(text)) Console.WriteLine(text);
             }
         }
+        static readonly HashSet<string> errorsSeen = new HashSet<string>();
 
         /// <summary>Runs one command (all but quit) and at least one frame; returns what it prints.</summary>
         public static string Execute(string line)

@@ -63,12 +63,23 @@ namespace Host
         // What the load rule can't know, set on the objects it made.
         static void Wire()
         {
+            // the title: a touch on the start button starts the game
+            var start = Add<Button>(Engine.Find("ui"), "button_start");
+            start.onClick.AddListener(() => game.ins.Start_Game(true));
+
+            // the EU consent window (shown by addon_eu_gdpr until accepted)
+            var gdpr = Get<ui_gdpr>("ui/gdpr");
+            Add<Button>(gdpr.gameObject, "button_accept").onClick.AddListener(gdpr.OnClick_Accept);
+            Add<Button>(gdpr.gameObject, "button_policy").onClick.AddListener(gdpr.OnClick_Policy);
+            gdpr.gameObject.SetActive(false);
+
             // windows: closed at start; those the code opens by name (ui_win.Open) under their names
             var win = Engine.Find("ui/window");
             Add<ui_win_base>(win, "win_parallel");
             var skinrank = Add<ui_win_skinrank>(win, "win_skinrank");
             Add<ui_win_daerisave>(win, "win_ralvarenSave");
             Add<ui_win_daerisave_testerLoad>(win, "win_ralvarenSave_testerLoad");
+            WireShop(win);
             foreach (Transform w in win.transform) w.gameObject.SetActive(false);
 
             // popups: closed at start
@@ -96,6 +107,10 @@ namespace Host
             skin.stats = new List<player_skin_stat>();
             foreach (data_skin.Type type in System.Enum.GetValues(typeof(data_skin.Type)))
                 skin.stats.Add(new player_skin_stat(type, 0.05f));
+            // a turret's skins open at the rank that opens the turret
+            var turrets = Resources.Load<data_setting>("SO/setting/data_setting").turret;
+            foreach (var stat in skin.stats)
+                if (stat.type >= data_skin.Type.turret_00) stat.rank = turrets[stat.type - data_skin.Type.turret_00].need_rank;
 
             // particle prefabs in anim_particle.type order; balloon icons in its State order (gold, mana)
             var particle = Get<anim_particle>("anim/particle");
@@ -105,18 +120,279 @@ namespace Host
             balloon.icons = new[] { new GameObject("icon_gold"), new GameObject("icon_mana") };
             foreach (var icon in balloon.icons) icon.transform.SetParent(balloon.transform, false);
 
+            // the character's meshes: materials 0 (base), 1 (hair), 2 (body)
+            var character = Get<anim_character>("anim/character");
+            foreach (var r in new Renderer[] { character.body_front, character.body_back })
+                r.materials = new[] { new Material { name = "base" }, new Material { name = "hair" }, new Material { name = "body" } };
+
+            // inspector references to assets (the load rule gave blank ones); no preview at start
+            Get<player_skin>("player/skin").preview = null;
+            var helper = Get<game_helper>("game/helper");
+            helper.tuto_needMove = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_move");
+            helper.tuto_charge_low = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_charge_low");
+            helper.tuto_hard = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_hard");
+            helper.tuto_autoFail = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_autofail");
+            Get<ui_win_alchemy>("ui/window/alchemy").tutorial = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_special_alchemy");
+
             // tips: a routine tip now and then
             var alert = Get<ui_alert>("ui/alert");
             alert.routine_time = 30f;
             alert.routine_codes = new[] { "alert_tip_fish_charge", "alert_tip_fish_idle" };
 
-            if (System.Environment.GetEnvironmentVariable("H8DUMP") != null) Dump();
+            // the world: the map panel, the top bar's place, the place shown beside the ship, the map's ship and backgrounds
+            Add<ui_map>(Engine.Find("ui"), "map");
+            Add<ui_top_place>(Engine.Find("ui"), "top_place").gameObject.AddComponent<Button>();
+            var shown = Add<anim_place>(Engine.Find("anim"), "place");
+            shown.pos_start = new Vector3(-10, 0, 0); shown.pos_end = new Vector3(10, 0, 0);
+            shown.speed_move = 20; shown.speed_scale = 4;
+            var mapShip = new GameObject("player");
+            mapShip.transform.SetParent(Engine.Find("map").transform, false);
+            mapShip.AddComponent<LineRenderer>(); mapShip.AddComponent<map_player>();
+            foreach (var dim in new[] { Dimension_Type.Base, Dimension_Type.Parallel })
+            {
+                var back = new GameObject("background_" + dim);
+                back.transform.SetParent(Engine.Find("map").transform, false);
+                back.AddComponent<RectTransform>().sizeDelta = new Vector2(50, 30);
+                back.transform.position = new Vector3(dim == Dimension_Type.Base ? 430 : 480, 176, 0);
+                back.AddComponent<RawImage>();
+                back.AddComponent<map_background>().target_Dimension = dim;
+            }
+            // the world's windows: auto-move, tutorials (group and cell templates), quests, rank rewards
+            Add<ui_win_autoMove>(win, "win_autoMove").gameObject.SetActive(false);
+            var tutorials = Add<ui_win_tutorial>(win, "win_tutorial");
+            var group = Add<ui_win_tutorial_group>(tutorials.gameObject, "prefab_group");
+            tutorials.prefab_group = group.gameObject;
+            group.prefab = Add<ui_win_tutorial_cell>(group.gameObject, "prefab").gameObject;
+            group.prefab.SetActive(false); group.gameObject.SetActive(false); tutorials.gameObject.SetActive(false);
+            var quests = Add<ui_win_rewards_quest>(win, "win_quest");
+            quests.cell_prefab = Add<ui_win_rewards_quest_cell>(quests.gameObject, "cell_prefab").gameObject;
+            quests.cell_prefab.SetActive(false); quests.gameObject.SetActive(false);
+            var ranks = Add<ui_win_rewards_rank>(win, "win_rank");
+            var rankCell = Add<ui_win_rewards_rank_cell>(ranks.gameObject, "cell_prefab");
+            ranks.cell_prefab = rankCell.gameObject;
+            rankCell.icons_prefab = Add<ui_win_rewards_rank_cell_icon>(rankCell.gameObject, "icons_prefab").gameObject;
+            rankCell.icons_prefab.SetActive(false); rankCell.gameObject.SetActive(false); ranks.gameObject.SetActive(false);
+            // the parallel world: difficulty d opens at base rank d-1; the portal opens once the first main quest is done
+            var dimension = Get<player_dimension>("player/dimension");
+            dimension.portal_quest_need = Resources.Load<data_quest_element>("SO/quest/quest_main_000");
+            dimension.difficulty_unlock_conditions = new List<Dimension_Difficulty_Unlock_Pair>();
+            for (int d = 1; d <= player_dimension.MAX_DIFFICULTY; d++)
+            {
+                var pair = new Dimension_Difficulty_Unlock_Pair { difficulty = d, conditionChecker = new DimensionalConditionChecker() };
+                pair.conditionChecker.check_mode = DimensionalConditionChecker.Check_Mode.Check_Conditions;
+                pair.conditionChecker.Add_Condition(DimensionalConditionChecker.Condition.Condition_Type.Rank_Base_Over, d - 1);
+                dimension.difficulty_unlock_conditions.Add(pair);
+            }
+
+            WireScreens();
+            WireAddons();
+        }
+
+        // The HUD, the side bar, the cutscene fader and the godmod panel: the scripts nothing else holds, their buttons.
+        static void WireScreens()
+        {
+            var u = Engine.Find("ui");
+            Add<ui_character>(u, "character");
+            Add<ui_top_character>(u, "top_character");
+            var saver = Add<ui_top_screensaver>(u, "top_screensaver");
+            saver.gameObject.AddComponent<Button>().onClick.AddListener(saver.OnClick);
+            var center = Engine.Find("ui/center");
+            Add<ui_center_placeState>(center, "placeState");
+            Add<ui_center_rampage>(center, "rampage");
+            Add<ui_center_gameState>(center, "gameState");
+            Add<ui_fish>(u, "fish");   // the fight HUD: a panel per kind of fight
+            Add<ui_center_skill_buff>(center, "skill_buff");
+            foreach (var skill in Resources.LoadAll<data_skill_element>("SO/skill")) Add<ui_center_skill>(center, skill.name).skill = skill;
+
+            // the side bar: a button per notice, the legend, mastery and record badges, the fold, sonar and place 003
+            var side = new GameObject("side");
+            side.transform.SetParent(u.transform, false);
+            var notice = Add<ui_side_notice>(side, "notice");
+            notice.button_connect = Add<Button>(notice.gameObject, "button_connect");
+            notice.button_connect.onClick.AddListener(notice.Click_Connect);
+            notice.button_version = Add<Button>(notice.gameObject, "button_version").gameObject;
+            notice.button_version.GetComponent<Button>().onClick.AddListener(notice.Need_Version);
+            notice.button_parallel = Add<Button>(notice.gameObject, "button_parallel").gameObject;
+            notice.button_parallel.GetComponent<Button>().onClick.AddListener(notice.Click_parallel);
+            var scroll = Add<ScrollRect>(notice.gameObject, "scrollrect");
+            notice.scrollrect = scroll;
+            scroll.viewport = Add<RectTransform>(scroll.gameObject, "viewport");
+            scroll.content = Add<RectTransform>(scroll.viewport.gameObject, "content");
+            var legend = Add<ui_side_legend>(side, "legend");
+            legend.gameObject.AddComponent<Button>().onClick.AddListener(legend.Click);
+            Add<ui_side_mastery>(side, "mastery");
+            Add<ui_side_record>(side, "record");
+            var right = Add<ui_side_right>(side, "right");
+            right.gameObject.AddComponent<Button>().onClick.AddListener(right.OnOff);
+            var sonar = Add<ui_side_sonar>(side, "sonar");
+            sonar.button = Add<ui_button>(sonar.gameObject, "button");
+            sonar.button.OnClick = new UnityEngine.Events.UnityEvent();
+            sonar.button.OnClick.AddListener(sonar.OnClick);
+            Add<ui_side_special_003>(side, "special_003").place_special_003 = Resources.Load<data_place_element>("SO/place/place_special_003");
+            Add<ui_side_questgroup_temp>(side, "questgroup");
+
+            // the cutscene's fade panel
+            Engine.Find("ui/loading/Panel_Fader").AddComponent<Image>();
+
+            // the godmod panel (it removes itself outside god mode): sliders, the rank input, the simulator's level inputs
+            var god = Add<ui_godmod>(u, "godmod");
+            god.obj_parent = new GameObject("obj_parent");
+            god.obj_parent.transform.SetParent(god.transform, false);
+            god.slider_time = Add<Slider>(god.obj_parent, "slider_time");
+            god.slider_time.onValueChanged.AddListener(v => god.Slider_Time());
+            god.slider_speed = Add<Slider>(god.obj_parent, "slider_speed");
+            god.slider_speed.onValueChanged.AddListener(v => god.Slider_Speed());
+            god.slider_haste = Add<Slider>(god.obj_parent, "slider_haste");
+            god.slider_haste.onValueChanged.AddListener(v => god.Slider_Haste());
+            var simulator = Add<ui_godmod_simulator>(god.obj_parent, "simulator");
+            var inputs = new List<string> { "input_lv", "input_rod", "input_pet", "input_turret_0", "input_turret_1", "input_turret_2", "input_turret_3" };
+            foreach (var e in Resources.LoadAll<data_enhance_element>("SO/enhance")) inputs.Add("input_" + e.name);
+            foreach (var pl in Resources.LoadAll<data_place_element>("SO/place")) if (pl.type == data_place.Type.monument) inputs.Add("input_" + pl.name);
+            foreach (var name in inputs) Add<InputField>(simulator.gameObject, name);
+            simulator.gameObject.AddComponent<Button>().onClick.AddListener(simulator.Click_Submit);
+        }
+
+        // Settings, chat and the other add-ons: the settings window and its controls, the fonts, the mixer's groups,
+        // the chat preview, the chat window's room buttons and cells, the block list, the bottom tabs; GC saves.
+        static void WireAddons()
+        {
+            var u = Engine.Find("ui");
+            var s = Get<addon_setting>("addon/setting");
+            var w = Add<ui_win_setting>(Engine.Find("ui/window"), "win_setting");
+            Children(w);
+            Add<Button>(u, "button_setting").onClick.AddListener(() => w.gameObject.SetActive(true));
+            System.Action<Button, UnityEngine.Events.UnityAction> on = (b, a) => { b.onClick.AddListener(a); b.onClick.AddListener(w.Refreshser); };
+            on(w.button_fps_min, () => s.fps = 15); on(w.button_fps_mid, () => s.fps = 30); on(w.button_fps_max, () => s.fps = 60);
+            on(w.button_res_min, () => s.resolution = 2); on(w.button_res_mid, () => s.resolution = 1); on(w.button_res_max, () => s.resolution = 0);
+            on(w.button_quality_low, () => s.Set_Water((int)anim_water.Quality.low)); on(w.button_quality_high, () => s.Set_Water((int)anim_water.Quality.high));
+            var langs = new[] { w.button_lang_en, w.button_lang_kr, w.button_lang_jp, w.button_lang_ch, w.button_lang_tw };
+            var popups = new[] { w.button_popup_0, w.button_popup_1, w.button_popup_2 };
+            var tips = new[] { w.button_tip_0, w.button_tip_1, w.button_tip_2 };
+            for (int i = 0; i < langs.Length; i++)
+            {
+                int n = i;
+                on(langs[n], () => s.Set_Language(n));
+                if (n < 3) { on(popups[n], () => s.Set_Popup(n)); on(tips[n], () => s.tip = n); }
+            }
+            var toggles = new Dictionary<Toggle, UnityEngine.Events.UnityAction> {
+                { w.toggle_itemeffect, w.toggle_changed_itemeffect }, { w.toggle_skilleffect, w.toggle_changed_skilleffect },
+                { w.toggle_vibrate, w.toggle_changed_vibrate }, { w.toggle_push, w.toggle_changed_push }, { w.toggle_mute, w.toggle_changed_mute },
+                { w.toggle_sound_sonar, w.toggle_changed_sound_sonar }, { w.toggle_damage, w.toggle_changed_damage },
+                { w.toggle_fastupgrade, w.toggle_changed_fastupgrade }, { w.toggle_autosave, w.toggle_changed_autosave } };
+            foreach (var t in toggles) { var a = t.Value; t.Key.onValueChanged.AddListener(v => a()); }
+            var sliders = new[] { w.slider_volume_ambient, w.slider_volume_bgm, w.slider_volume_sfx };
+            for (int i = 0; i < sliders.Length; i++)
+            {
+                var volume = sliders[i].gameObject.AddComponent<ui_win_setting_volume>();
+                volume.group = (sound.group_type)i;
+                sliders[i].onValueChanged.AddListener(v => volume.Change_volume());
+            }
+            w.gameObject.SetActive(false);
+            var fonts = Get<addon_fontchanger>("addon/font_changer");
+            fonts.arial = Resources.Load<Font>("Font/arial");
+            fonts.nanumgothic = Resources.Load<Font>("Font/nanumgothic");
+            var snd = Get<sound>("sound");
+            snd.group_ambient = new AudioMixerGroup { name = "ambient" };
+            snd.group_bgm = new AudioMixerGroup { name = "bgm" };
+            snd.group_sfx = new AudioMixerGroup { name = "sfx" };
+            Get<addon_gc>("addon/gc").memoryLogger = null;
+
+            // chat: the preview opens the window; room buttons; message and blocked-user cells
+            Get<addon_sendbird>("addon/sendbird").list_message_max = 50;
+            var preview = Add<ui_sendbird>(u, "sendbird");
+            preview.gameObject.AddComponent<Button>().onClick.AddListener(preview.Open_Window);
+            var chat = Get<ui_win_sendbird>("ui/window/sendbird_global");
+            chat.button_qna.OnClick.AddListener(() => chat.Submit_Login("#QNA"));
+            chat.button_default.OnClick.AddListener(() => chat.Submit_Login("default"));
+            chat.button_anime.OnClick.AddListener(() => chat.Submit_Login("anime"));
+            Template<ui_win_sendbird_cell>("ui/window/sendbird_global/cell_prefab");
+            var block = Add<ui_win_sendbird_block>(chat.gameObject, "block");
+            block.cell_prefab = Template<ui_win_sendbird_block_cell>(block.gameObject, "cell_prefab").gameObject;
+
+            // the bottom tabs: two pages that open and close from their buttons
+            var tabs = Get<ui_global_tab>("ui/tab_bottom");
+            tabs.allowSwitchOff = true;
+            for (int i = 0; i < 2; i++)
+            {
+                int n = i;
+                new GameObject("page_" + i).transform.SetParent(tabs.parent_page, false);
+                var tab = Add<ui_button_selectable>(tabs.parent_button.gameObject, "tab_" + i);
+                tab.OnClick = new UnityEngine.Events.UnityEvent();
+                tab.OnClick.AddListener(() => tabs.Open_Page(n));
+            }
+        }
+
+        // A child for each of script c's own object fields, as the load rule makes them, made now so their events can be wired.
+        static void Children(MonoBehaviour c)
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                {
+                    var go = new GameObject(f.Name);
+                    go.transform.SetParent(c.transform, false);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
+                }
         }
 
         // The script T on the object at path.
         static T Get<T>(string path) where T : Component
         {
             return Engine.Find(path).GetComponent<T>();
+        }
+
+        // Skins, shop, events, share: the windows the side buttons open, their tabs, cells and inspector values.
+        static void WireShop(GameObject win)
+        {
+            // the skin window: a tab per skin type (Set_Type), cells cloned from its template
+            var skinWin = Add<ui_win_skin>(win, "win_skin");
+            foreach (data_skin.Type type in System.Enum.GetValues(typeof(data_skin.Type)))
+            {
+                var tab = Add<Button>(skinWin.gameObject, "button_" + type);
+                tab.gameObject.AddComponent<CanvasGroup>();
+                int n = (int)type;
+                tab.onClick.AddListener(() => skinWin.Set_Type(n));
+                skinWin.buttons.Add(tab);
+            }
+            var skinCell = Template<ui_win_skin_cell>(skinWin.gameObject, "cell_prefab");
+            skinWin.cell_prefab = skinCell.gameObject;
+            skinCell.icon_rank = new[] { Add<Image>(skinCell.gameObject, "rank_0"), Add<Image>(skinCell.gameObject, "rank_1"), Add<Image>(skinCell.gameObject, "rank_2") };
+            // the skin rank window's filter: off lists the cheapest skin of each type
+            var skinrank = Engine.Find("ui/window/win_skinrank").GetComponent<ui_win_skinrank>();
+            skinrank.toggle_filter = Add<Toggle>(skinrank.gameObject, "toggle_filter");
+            skinrank.toggle_filter.isOn = false;
+            skinrank.toggle_filter.onValueChanged.AddListener(on => skinrank.Click_toggle_filter());
+
+            // the shop (opened by the side button): a cell per product, the special shop, the ads offer, a buff
+            var shop = Engine.Find("ui/window/shop");
+            foreach (var product in Resources.LoadAll<data_iap_element>("SO/iap"))
+            {
+                var go = Add<ui_button>(shop, "cell_" + product.name).gameObject;
+                var shopCell = go.AddComponent<ui_win_shop_cell>();
+                shopCell.product = product;
+                shopCell.rewards = new List<ui_win_shop_cell.Reward_UI> { new ui_win_shop_cell.Reward_UI { img = Add<Image>(go, "reward_img"), text = Add<Text>(go, "reward_text") } };
+            }
+            var special = Add<ui_win_shop_special>(shop, "special");
+            special.button_store_skins = new List<ui_win_shop_special_skin>();
+            for (int i = 0; i < player_www.STORE_NUM; i++)
+            {
+                var storeSkin = Add<ui_win_shop_special_skin>(special.gameObject, "store_" + i);
+                storeSkin.list_img_ranks = new List<Image> { Add<Image>(storeSkin.gameObject, "rank_0"), Add<Image>(storeSkin.gameObject, "rank_1"), Add<Image>(storeSkin.gameObject, "rank_2") };
+                special.button_store_skins.Add(storeSkin);
+            }
+            Add<ui_win_shop_removeAds>(shop, "removeAds");
+            var buff = Add<ui_win_shop_special_buff>(shop, "buff");
+            buff.time_buff = 3600d;
+            buff.price = new CurNumPair(Resources.Load<data_currency_element>("SO/currency/cur_diamond"), 10d);
+            Add<ui_side_shop>(Engine.Find("ui"), "side_shop");
+
+            // the daily rewards of the special shop
+            var www = Get<player_www>("player/www");
+            www.reward_daily = new List<CurNumPair> { new CurNumPair(Resources.Load<data_currency_element>("SO/currency/cur_diamond"), 5d) };
+            www.reward_daily_vip = new List<CurNumPair> { new CurNumPair(Resources.Load<data_currency_element>("SO/currency/cur_gem"), 20d) };
+
+            Add<ui_win_events>(win, "events");
+            Add<ui_win_share>(win, "share");
+            Add<ui_win_credit>(win, "credit");
         }
 
         // A new template under parent: inactive, holding script T.
@@ -133,20 +409,6 @@ namespace Host
             var g = Engine.Find(path);
             g.SetActive(false);
             return g.AddComponent<T>();
-        }
-
-        static void Dump()
-        {
-            foreach (var r in Engine.Roots()) Dump(r.transform, "");
-        }
-        static void Dump(Transform t, string ind)
-        {
-            System.Console.Error.WriteLine("DUMP " + ind + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", System.Linq.Enumerable.Select(t.gameObject.GetComponents<Component>(), c => c.GetType().Name)) + "]");
-            foreach (var c in t.gameObject.GetComponents<MonoBehaviour>())
-                foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) is System.Collections.ICollection col && col.Count == 0)
-                        System.Console.Error.WriteLine("EMPTY " + t.name + " " + c.GetType().Name + "." + f.Name + " : " + f.FieldType.Name);
-            foreach (Transform c in t) Dump(c, ind + "  ");
         }
 
         /// <summary>A new root object holding script T.</summary>

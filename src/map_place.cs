@@ -21,6 +21,8 @@ public class map_place : SimplePool_element<data_place_element>
     {
         transform.localPosition = (Vector2)Data.position;
         img_icon.sprite = Data.icon;
+        // Named after the place, so the marker is found by it in the hierarchy.
+        gameObject.name = Data.name;
         Refresh_UI();
     }
 

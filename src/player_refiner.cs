@@ -18,8 +18,7 @@ public class player_refiner
             ret["character"]["rank"].AsInt = 0;
             ret["ship"]["position"]["x"].AsFloat = data.ins.setting.default_position.x;
             ret["ship"]["position"]["y"].AsFloat = data.ins.setting.default_position.y;
-            // This writes the live player json, not the parsed save.
-            player.ins.json["ship"]["place"].Value = string.Empty;
+            ret["ship"]["place"].Value = string.Empty;
             ret.Remove("record");
             UnityEngine.Debug.Log("v1");
         }

@@ -40,7 +40,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             loading = false; makingAssets = false; pressed = null;
             Time.now = 0; Time.deltaTime = 0f; Time.timeScale = 1f; Time.frameCount = 0;
-            Input.Clear(); Screen.Reset(); Application.targetFrameRate = -1;
+            Input.Clear(); Screen.Reset(); Application.targetFrameRate = -1; AudioListener.volume = 1f;
             Resources.ClearCache();
             PlayerPrefs.Reload();
             QuitRequested = false;
@@ -57,22 +57,24 @@ namespace UnityEngine
             try
             {
                 build();
-                FillScene(first);
-                if (wire != null) { wire(); FillScene(first); }
+                var filled = new HashSet<Component>();
+                FillScene(first, filled);
+                if (wire != null) { wire(); FillScene(first, filled); }
             }
             finally { loading = false; }
             foreach (var g in objects.Skip(first).ToList())
                 if (!g.isAsset && g.activeInHierarchy) WakeObject(g);
         }
 
-        static void FillScene(int first)
+        // Fills the fields of scene scripts from first on, each script once.
+        static void FillScene(int first, HashSet<Component> filled)
         {
             for (int i = first; i < objects.Count; i++)
             {
                 var g = objects[i];
                 if (g.isAsset || g.destroyed) continue;
                 foreach (var c in g.components.ToList())
-                    if (c is MonoBehaviour) FillFields(c, c, g, new List<Type>());
+                    if (c is MonoBehaviour && filled.Add(c)) FillFields(c, c, g, new List<Type>());
             }
         }
 

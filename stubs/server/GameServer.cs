@@ -27,7 +27,7 @@ namespace StandinServer
     ///   payloads {payload: {userId, itemId, price}}                        issued by getGooglePayLoad
     ///   paid     [productId]   purchases a test has marked paid; each verification uses one up
     ///   orders   [orderId]     verified purchases
-    ///   calls    {function: count}
+    ///   calls    {function: count} answers given ("notice" for the notice document)
     /// Failures answer success false with a detail: 1 unknown (coupon, save, mail, payload), 2 coupon already used
     /// or payment not made, 5 order already verified.
     /// </summary>
@@ -114,7 +114,10 @@ namespace StandinServer
             if (!post)
             {
                 if (path == "/notice" && state["notice"] != null)
+                {
+                    Count("notice");
                     Reply(ctx, 200, state["notice"].ToJsonString());
+                }
                 else
                     Reply(ctx, 404, "not found");
                 return;
@@ -144,9 +147,7 @@ namespace StandinServer
                 Reply(ctx, 404, "unknown function " + function);
                 return;
             }
-            var calls = Obj("calls");
-            calls[function] = (calls[function] == null ? 0 : (int)calls[function]) + 1;
-            Save();
+            Count(function);
             Reply(ctx, 200, MadCrypt.AESEncrypt256(res.ToJsonString(), addon_ralvaren.ralvarenKey, IV_SIZE));
         }
 
@@ -277,6 +278,14 @@ namespace StandinServer
             paid.RemoveAt(i);
             orders.Add(order);
             return Success();
+        }
+
+        // Answers given per function (the notice document as "notice"); the state is written after each.
+        void Count(string function)
+        {
+            var calls = Obj("calls");
+            calls[function] = (calls[function] == null ? 0 : (int)calls[function]) + 1;
+            Save();
         }
 
         static JsonObject Success()

@@ -1,0 +1,94 @@
+// Issue 12, screens: the HUD and top bar, the side bar, the popup queue, alerts and effects, god mode.
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    public class ScreenTests
+    {
+        readonly ITestOutputHelper o;
+        public ScreenTests(ITestOutputHelper o) { this.o = o; }
+
+        // from the title to the fisher awake and idle
+        static void Wake(GameHost g)
+        {
+            g.Click("ui/button_start");
+            g.Down("ui/touch"); g.Up("ui/touch");
+            g.RunUntil(() => game.ins.state_now == game.state.idle, 5);
+        }
+
+        [Fact]
+        public void TheHudFollowsChargeLevelRankPlaceAndSailing()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Run(60);
+                Assert.Equal("01:0", g.Text("ui/character/text_time").Substring(0, 4));
+                Assert.Equal("0", g.Text("ui/top_character/text_rank"));
+                Assert.Equal("0.0 %", g.Text("ui/character/text_exp"));
+
+                // holding charges the gauge; the level marker shows while the line waits
+                g.Down("ui/touch"); g.Run(1);
+                o.WriteLine("fill " + g.Get<Image>("ui/center/charge/img_charge").fillAmount + " " + game.ins.state_now);
+                g.Up("ui/touch"); g.Run(1);
+                o.WriteLine("marker " + g.Active("ui/center/charge/trans_fishLv") + " " + game.ins.state_now);
+
+                player.ins.character.Add_Exp(2.412f);
+                g.Call("player/character", "player_character.Add_Rank");
+                o.WriteLine("exp " + g.Text("ui/character/text_exp") + " rank " + g.Text("ui/top_character/text_rank") + " lv " + g.Text("ui/center/charge/text_lvMax") + "/" + g.Text("ui/center/charge/text_lvMin"));
+
+                game.ins.character.Add_rampage(); g.Run(1);
+                o.WriteLine("rampage " + g.Active("ui/center/rampage/panel") + " " + g.Text("ui/center/rampage/text_rampage") + " " + g.Get<Image>("ui/center/rampage/img_rampage").fillAmount);
+
+                g.Call("player/ship", "player_ship.Set_Place", "place_field_001");
+                g.Run(1.1f);
+                o.WriteLine("eta " + g.Text("ui/top_place/text_timeLeft") + " | " + g.Text("ui/top_place/text_place"));
+                g.RunUntil(() => !player.ins.ship.moving, 30);
+                g.Run(1.1f);
+                o.WriteLine("eta " + g.Text("ui/top_place/text_timeLeft") + " | " + g.Text("ui/top_place/text_place") + " " + g.Active("ui/top_place/img_placeState") + " " + g.Active("ui/center/placeState/img_placeState"));
+                o.WriteLine(g.Show("ui"));
+                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
+            }
+        }
+
+        [Fact]
+        public void SideProbe()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " legend " + g.Active("ui/side/notice/button_legend") + " shop " + g.Active("ui/side/notice/button_shop"));
+                player.ins.currency.trace.Add(3); Refresher.UI.Invoke();
+                o.WriteLine("legend " + g.Active("ui/side/notice/button_legend") + " " + g.Text("ui/side/legend/text_rate"));
+                g.Click("ui/side/legend"); g.Run(0.5f);
+                o.WriteLine("alert " + g.Text("ui/alert/myText"));
+                g.Click("ui/side/sonar/button"); g.Run(5);
+                o.WriteLine("sonar " + g.Get<CanvasGroup>("ui/side/sonar/canvasGroup").alpha + " reach " + g.Active("ui/center/sonar/img_reach"));
+                player.ins.dimension.switch_dimension(); Refresher.UI.Invoke();
+                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel"));
+                g.Click("ui/side/notice/button_parallel"); g.Run(5);
+                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel") + " " + player.ins.dimension.dimension_state + " " + g.Text("ui/warning/text_info"));
+                var path = System.IO.Path.GetTempFileName();
+                System.IO.File.WriteAllText(path, "{\"server\":{\"version_latest\":9}}");
+                using (var server = new StandinServer.GameServer(path))
+                {
+                    System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start(0));
+                    g.Click("ui/side/notice/button_connect");
+                    o.WriteLine("cool " + g.Get<Button>("ui/side/notice/button_connect").interactable);
+                    g.RunUntil(() => addon.ins.www.isConnected, 5);
+                    g.Run(0.5f);
+                    o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " shop " + g.Active("ui/side/notice/button_shop"));
+                    g.Click("ui/side/notice/button_version");
+                    o.WriteLine("warn " + g.Text("ui/warning/text_info"));
+                    System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                }
+                o.WriteLine(g.Show("ui/side"));
+                o.WriteLine(g.Show("ui/warning"));
+                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
+            }
+        }
+    }
+}
