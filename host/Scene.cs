@@ -228,8 +228,15 @@ namespace Host
             sonar.button = Add<ui_button>(sonar.gameObject, "button");
             sonar.button.OnClick = new UnityEngine.Events.UnityEvent();
             sonar.button.OnClick.AddListener(sonar.OnClick);
+            sonar.canvasGroup = sonar.gameObject.AddComponent<CanvasGroup>();
             Add<ui_side_special_003>(side, "special_003").place_special_003 = Resources.Load<data_place_element>("SO/place/place_special_003");
             Add<ui_side_questgroup_temp>(side, "questgroup");
+
+            // the alert and the infinite popup's reward cells fade their own canvas groups, not the whole UI's
+            var alert = Get<ui_alert>("ui/alert");
+            alert.myCanvas = alert.gameObject.AddComponent<CanvasGroup>();
+            var rewardCell = Get<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");
+            rewardCell.canvasGroup = rewardCell.gameObject.AddComponent<CanvasGroup>();
 
             // the cutscene's fade panel
             Engine.Find("ui/loading/Panel_Fader").AddComponent<Image>();
@@ -295,6 +302,8 @@ namespace Host
             snd.group_ambient = new AudioMixerGroup { name = "ambient" };
             snd.group_bgm = new AudioMixerGroup { name = "bgm" };
             snd.group_sfx = new AudioMixerGroup { name = "sfx" };
+            snd.ambient.clip = Resources.Load<AudioClip>("Res/sound/ambient");
+            snd.ambient_move.clip = Resources.Load<AudioClip>("Res/sound/ambient_move");
             Get<addon_gc>("addon/gc").memoryLogger = null;
 
             // chat: the preview opens the window; room buttons; message and blocked-user cells

@@ -208,6 +208,7 @@ public class addon_iap_unity : MonoBehaviour, IStoreListener, IGarlicIapInterfac
         {
             this.state = State.newPurchaseReady;
         }
+        onPurchaseFailed(data.ins.iap.Get_element(i.definition.id));
     }
 
     public string localizedPriceString(string iap_item_name_withoutPrefix)
@@ -369,6 +370,7 @@ public class addon_iap_unity : MonoBehaviour, IStoreListener, IGarlicIapInterfac
 
     public void onPurchaseFailed(data_iap_element product)
     {
+        ui.ins.alert.alert("alert_iap_fail", true);
     }
 
     public void tryRestore()

@@ -235,13 +235,13 @@ public class player_inven : MonoBehaviour
     }
     public void Sell_All_Autosell(Vector3? effect_pos, bool isWorldPos)
     {
-        Sell_All(effect_pos, isWorldPos);
+        Sell_All(effect_pos, isWorldPos, true);
     }
     /// <summary>
     /// Sells every unlocked entry with all its stacked copies; returns true only when a sale
     /// happened.
     /// </summary>
-    private bool Sell_All(Vector3? effect_pos, bool isWorldPos)
+    private bool Sell_All(Vector3? effect_pos, bool isWorldPos, bool isAutosell = false)
     {
         // 잠기지 않은 아이템 검사.
         List<player_inven_element> items = item_list.Where(i => !i.locked).ToList();
@@ -263,7 +263,7 @@ public class player_inven : MonoBehaviour
         }
 
 
-        if (player.ins.ship.isHarbor)
+        if (isAutosell || player.ins.ship.isHarbor)
         {
             player.ins.currency.Adds(list, effect_pos, isWorldPos);
             // Removes whole entries by reference; locked entries stay in their original order.

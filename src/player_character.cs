@@ -244,6 +244,7 @@ public class player_character : MonoBehaviour
 		rank++;
 
 		player.ins.quest.Add_Quest_List(data.ins.quest.Get_Current_Rank_Quest_List());
+		addon.ins.facebook.LogRank(rank);
 
 		// 차원 깰 경우
 		if (player.ins.dimension.is_base_dimension(false) == false

@@ -125,6 +125,6 @@ public class player_craft_element
 		if (godmod.ins.isGodmod == false)
 			return;
 
-		items = element.needs[lv];
+		items = new ItemNumPair_List(element.needs[lv].Get_Json());
 	}
 }

@@ -29,9 +29,8 @@ public class player_iap : MonoBehaviour {
         }
 
         /* xsolla */
+        verifyInfos.Clear();
         if (player.ins.json["iap"]["verifyinfos"] != null) {
-            // Entries are appended to the current list, which is not cleared here, so loading
-            // twice duplicates pending checks.
             int count = player.ins.json["iap"]["verifyinfos"].Count;
             for (int i = 0; i < count; i++) {
                 var payload = (string)player.ins.json["iap"]["verifyinfos"][i]["payload"];

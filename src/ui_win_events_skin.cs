@@ -121,5 +121,6 @@ public class ui_win_events_skin_cell : SimplePool_element<data_skin_element> {
 	}
 
 	public void OnClick () {
+		player.ins.skin.Buy(Data, button.transform.position, false, true);
 	}
 }

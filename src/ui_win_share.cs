@@ -54,12 +54,9 @@ public class ui_win_share : ui_win_base {
                 break;
         }
 
-        // Twitter sets shared at once, so give_reward's check fails and no diamonds are added; the
-        // refresh also closes the window.
+        // As with Facebook, give_reward sets shared and closes the window one second later.
         if (player.ins.sharestate != player.share_state.shared) {
             Invoke("give_reward", 1f);
-            player.ins.sharestate = player.share_state.shared;
-            Refresher.UI.Invoke();
         }
 
 

@@ -164,14 +164,43 @@ namespace Game.Tests
         [Fact]
         public void DuringAutoMoveItemsAreSoldOnArrivalAtAFieldForOneAutosell()
         {
-            using (var g = Saved("\"mastery\":{\"mastery_chargepin\":2,\"mastery_move\":1},\"currency\":{\"cur_autosell\":3},\"inven\":{\"item\":[{\"e\":\"000\"},{\"e\":\"000\",\"l\":true}]}"))
+            using (var g = Saved("\"character\":{\"base\":{\"rank\":1}},\"mastery\":{\"mastery_chargepin\":2,\"mastery_move\":1},\"currency\":{\"cur_autosell\":3},\"inven\":{\"item\":[{\"e\":\"000\"},{\"e\":\"000\",\"l\":true}]}"))
             {
-                game.ins.automove.Play(false, false, false, false, true, game_automove.State.near);
+                game.ins.automove.Play(true, false, false, false, true, game_automove.State.near);   // to the nearest charged field
                 Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 30));
                 Assert.Equal(data_place.Type.field, player.ins.ship.place_now.type);
                 Assert.Equal(50, Num("cur_gold"));
                 Assert.Equal(2, Num("cur_autosell"));
                 Assert.True(player.ins.inven.item_list.Single().locked);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void AtACraftPlaceItemsFeedTheCraftAndFinishItsLevels()
+        {
+            using (var g = Saved("\"inven\":{\"item\":[{\"e\":\"000\"},{\"e\":\"000\"},{\"e\":\"000\"}]}", "place_special_000"))
+            {
+                var inven = player.ins.inven;
+                var craft = player.ins.craft.Get_element("craft_special_000");
+                inven.Sell(inven.item_list[0], null, false);
+                Assert.Equal(1, craft.items.Get_num(Item("item_000")));
+                inven.Sell(inven.item_list[0], null, false);                         // level 0 needs one
+                g.Run(0.1f);
+                Assert.Equal("This item is not needed here.", Alert(g));
+                Assert.Equal(2, inven.item_list.Count);
+                craft.Done();
+                Assert.Equal(1, (int)craft.lv);
+                Assert.Empty(craft.items.lists);
+                Assert.Equal(11, player.ins.place.Get_dic("place_special_000").place.charge_time_now());   // 10 s, +10% a level
+
+                Main.ins.BuildOptions.Godmod = true;
+                g.Call("godmod", "godmod.Craft_Full");                              // level 1's needs, given at once
+                craft.Done();
+                Assert.Equal(2, (int)craft.lv);
+                Assert.Equal(2, (int)craft.element.needs[1].lists.Single().num);    // the craft's data keeps its needs
+                g.Restart();
+                Assert.Equal(2, (int)player.ins.craft.Get_element("craft_special_000").lv);
                 g.NoErrors();
             }
         }

@@ -57,25 +57,24 @@ namespace Game.Tests
         [Fact]
         public void SideProbe()
         {
+            var path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "{\"server\":{\"version_latest\":9}}");
+            string url;
+            using (var free = new StandinServer.GameServer(path)) url = free.Start(0);
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+            try
+            {
             using (var g = new GameHost())
             {
                 Wake(g);
                 o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " legend " + g.Active("ui/side/notice/button_legend") + " shop " + g.Active("ui/side/notice/button_shop"));
-                player.ins.currency.trace.Add(3); Refresher.UI.Invoke();
-                o.WriteLine("legend " + g.Active("ui/side/notice/button_legend") + " " + g.Text("ui/side/legend/text_rate"));
-                g.Click("ui/side/legend"); g.Run(0.5f);
-                o.WriteLine("alert " + g.Text("ui/alert/myText"));
-                g.Click("ui/side/sonar/button"); g.Run(5);
-                o.WriteLine("sonar " + g.Get<CanvasGroup>("ui/side/sonar/canvasGroup").alpha + " reach " + g.Active("ui/center/sonar/img_reach"));
                 player.ins.dimension.switch_dimension(); Refresher.UI.Invoke();
                 o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel"));
-                g.Click("ui/side/notice/button_parallel"); g.Run(5);
-                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel") + " " + player.ins.dimension.dimension_state + " " + g.Text("ui/warning/text_info"));
-                var path = System.IO.Path.GetTempFileName();
-                System.IO.File.WriteAllText(path, "{\"server\":{\"version_latest\":9}}");
+                g.Click("ui/side/notice/button_parallel"); g.Call("ui/warning", "ui_warning.Click_Yes"); g.Run(5);
+                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel") + " " + player.ins.dimension.dimension_state);
                 using (var server = new StandinServer.GameServer(path))
                 {
-                    System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start(0));
+                    server.Start(new System.Uri(url).Port);
                     g.Click("ui/side/notice/button_connect");
                     o.WriteLine("cool " + g.Get<Button>("ui/side/notice/button_connect").interactable);
                     g.RunUntil(() => addon.ins.www.isConnected, 5);
@@ -83,10 +82,59 @@ namespace Game.Tests
                     o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " shop " + g.Active("ui/side/notice/button_shop"));
                     g.Click("ui/side/notice/button_version");
                     o.WriteLine("warn " + g.Text("ui/warning/text_info"));
-                    System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    g.Call("ui/warning", "ui_warning.Click_Yes");
+                    o.WriteLine("urls " + string.Join(",", Engine.OpenedURLs));
                 }
                 o.WriteLine(g.Show("ui/side"));
-                o.WriteLine(g.Show("ui/warning"));
+                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
+            }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); }
+        }
+
+        [Fact]
+        public void PopupProbe()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
+                var pop = ui.ins.popup;
+                pop.Add_lv(5);
+                pop.Add_Rank(1);
+                pop.Add_Fish(data.ins.fish.dic["fish_nor_000"], ui_popup.State.isNew, 3);
+                pop.Add_parallel(2);
+                pop.Add_tutorial("tutorial_nothing");
+                g.Run(0.2f);
+                for (int i = 0; i < 6; i++)
+                {
+                    o.WriteLine("--- " + pop.isPlaying + " " + pop.list.Count);
+                    o.WriteLine(g.Show("ui/popup"));
+                    g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
+                }
+                game.ins.fish.time_legend_bonus = 2f;
+                pop.Add_legend(30, Vector3.zero);
+                g.Run(0.5f);
+                o.WriteLine(g.Show("ui/popup"));
+                g.Run(2f);
+                o.WriteLine("after legend " + pop.isPlaying + " " + pop.list.Count);
+                pop.Add_Skin(Resources.Load<data_skin_element>("SO/skin/skin_rod_001"), ui_popup_skin.State.buy);
+                g.Run(0.2f);
+                o.WriteLine(g.Show("ui/popup"));
+                g.Call("ui/popup/skin", "ui_popup_skin.Click_Preview"); g.Run(0.2f);
+                o.WriteLine(g.Show("ui/popup") + " cam " + cam.ins.mode_now);
+                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
+                o.WriteLine(g.Show("ui/popup") + " cam " + cam.ins.mode_now);
+                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
+                pop.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000"), ui_popup.State.isNew);
+                g.Run(0.2f);
+                o.WriteLine(g.Show("ui/popup"));
+                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
+                pop.Add_infinite(5, 25);
+                g.Run(0.2f);
+                o.WriteLine(g.Show("ui/popup"));
+                g.Run(3f);
+                o.WriteLine(g.Show("ui/popup"));
                 foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
             }
         }

@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -125,20 +126,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WrongId()
-        {
-            using (var s = new Served("{\"coupons\":{\"GIFT10\":{\"item\":{\"cur_gem\":10}}}}"))
-            using (var g = Play("\"setting\":{\"gpgs_id\":\"someone_else\"}"))
-            {
-                Console.WriteLine("gpgs " + (string)player.ins.setting.gpgs_id + " social " + addon.ins.social.id + " check " + player.ins.setting.Check_GPGS_id(addon.ins.social.id));
-                g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "GIFT10", "true");
-                Until(() => Gems == 10);
-                Console.WriteLine("alert '" + Alert + "' " + s.State.ToJsonString());
-                Assert.True(false);
-            }
-        }
-
-        [Fact]
         public void ServerMail_LandsInMailbox_AndIsConfirmed()
         {
             using (var s = new Served("{\"mail\":[{\"mailId\":\"m1\",\"userId\":\"" + Me + "\",\"item\":{\"cur_gem\":5},\"message\":\"hello\"},"
@@ -183,13 +170,18 @@ namespace Game.Tests
             using (var g = Play("\"www\":{\"last_gift_received\":1}"))
             {
                 Until(() => player.ins.mail.list.Count > 0);
-                g.Run(300);
-                Until(() => s.Calls("notice") == 2);
-                g.Frames(5);
                 var mail = Assert.Single(player.ins.mail.list);
                 Assert.Equal("new gift", mail.text);
                 Assert.Equal(5, mail.reward.num);
-                Assert.Equal(2, (int)player.ins.www.last_gift_received);
+
+                // the next check, 300 s later, mails only a gift added since
+                var notice = s.State["notice"];
+                notice["live"]["gift"]["3"] = JsonNode.Parse("{\"info\":{\"en\":\"newest gift\"},\"reward\":{\"cur_gem\":9}}");
+                s.Set("{\"notice\":" + notice.ToJsonString() + "}");
+                g.Run(300);
+                Until(() => player.ins.mail.list.Count > 1);
+                Assert.Equal(new[] { "new gift", "newest gift" }, player.ins.mail.list.Select(m => m.text));
+                Assert.Equal(3, (int)player.ins.www.last_gift_received);
             }
         }
 

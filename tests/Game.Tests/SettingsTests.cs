@@ -1,9 +1,17 @@
 // Issue 11: settings, chat and the other add-ons (EU consent, analytics, GC, the back key, camera modes, sound).
+using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.Storage;
+using Facebook.Unity;
+using IgaworksUnityAOS;
 using SendBird;
 using SendBird.Model;
+using SimpleJSON_Ex;
+using StandinServer;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -174,6 +182,204 @@ namespace Game.Tests
                 Receive("u2", "Bob", "default<Bob<back");
                 g.Run(0.1f);
                 Assert.Equal("<blue>Bob:</blue> back", Lines(g).Last());
+                g.NoErrors();
+            }
+        }
+        [Fact]
+        public void PurchaseAndRankAreLoggedAndThePushChoiceIsKept()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "j11_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, "{\"paid\":[\"gem_000\"]}");
+            using (var server = new GameServer(file))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start(0));
+                try
+                {
+                    using (var g = new GameHost())
+                    {
+                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 10));
+                        int logged = FB.LoggedEvents.Count;
+                        g.Call("ui/side_shop", "ui_side_shop.OnClick");
+                        g.Call("ui/window/shop/cell_iap_gem_000", "ui_win_shop_cell.OnClick");   // the store answers unpaid
+                        g.Run(2);
+                        StandinStore.SetPaid("gem_000");
+                        g.Call("ui/window/shop/cell_iap_gem_000", "ui_win_shop_cell.OnClick");
+                        Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 10));
+                        var purchase = Assert.Single(FB.LoggedEvents.Skip(logged), e => e.name == "fb_mobile_purchase");
+                        Assert.Equal(1100f, purchase.valueToSum);
+                        Assert.Equal("KRW", purchase.currency);
+
+                        g.Call("player/character", "player_character.Add_Rank");
+                        var rank = FB.LoggedEvents.Last();
+                        Assert.Equal("Rank_1_reached", rank.name);
+                        Assert.Equal(1, (int)(CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)rank.parameters["level"]);
+
+                        // push is on until the player turns it off; the choice holds at the next start
+                        Assert.True(IgaworksUnityPluginAOS.LiveOps.serviceEnabled);
+                        g.Click("ui/button_setting");
+                        g.Click(W + "toggle_push");
+                        Assert.False(IgaworksUnityPluginAOS.LiveOps.serviceEnabled);
+                        g.Restart();
+                        Assert.Contains("LiveOps.enableService False", IgaworksUnityPluginAOS.Calls.Last(c => c.StartsWith("LiveOps.enableService")));
+                        Assert.False(IgaworksUnityPluginAOS.LiveOps.serviceEnabled);
+                        g.Click("ui/button_setting");
+                        Assert.False(g.Get<Toggle>(W + "toggle_push").isOn);
+                        g.NoErrors();
+                    }
+                }
+                finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); File.Delete(file); }
+            }
+        }
+        [Fact]
+        public void ConsentOnceGivenIsNotAskedAgain()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                using (var g = new GameHost())
+                {
+                    Assert.False(player.isLoaded);
+                    g.Click("ui/gdpr/button_accept");
+                    Assert.True(g.RunUntil(() => player.isLoaded, 2));
+                    g.Restart();
+                    Assert.True(player.isLoaded);
+                    Assert.False(g.Active("ui/gdpr"));
+                }
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
+
+        [Fact]
+        public void GCSavesEvery900sOrAfter20FishOnce300sPassed()
+        {
+            using (var g = new GameHost())
+            {
+                g.Run(890);
+                Assert.Equal("", GameHost.Pref("player_data"));
+                g.Run(20);
+                Assert.Equal(0, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
+
+                player.ins.currency.gold.Add(10);
+                addon.ins.gc.fish_num = 21;                 // as 21 finished fights leave it
+                g.Run(280);
+                Assert.Equal(0, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
+                g.Run(30);
+                Assert.Equal(10, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
+                Assert.Equal(0, addon.ins.gc.fish_num);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheTopLayerFirstThenAsksToQuit()
+        {
+            using (var g = new GameHost())
+            {
+                g.Click("ui/tab_bottom/parent_button/tab_0");
+                g.Click("ui/top_screensaver");
+                g.Click("ui/button_setting");
+                g.Call("ui/popup", "ui_popup.Add_lv", "2");
+                g.Call("ui/warning", "ui_warning.Add", "warning_reviewApp");
+                g.Run(0.1f);
+
+                g.Key(KeyCode.Escape);
+                Assert.False(ui.ins.warning.isOpened);
+                Assert.True(g.Active("ui/popup/lv"));
+                g.Key(KeyCode.Escape);
+                Assert.False(g.Active("ui/popup/lv"));
+                Assert.True(g.Active("ui/window/win_setting"));
+                g.Key(KeyCode.Escape);
+                Assert.False(g.Active("ui/window/win_setting"));
+                Assert.Equal(cam.mode.screensaver_uiOnly, cam.ins.mode_now);
+                g.Key(KeyCode.Escape);
+                Assert.Equal(cam.mode.main, cam.ins.mode_now);
+                Assert.True(g.Active("ui/tab_bottom/parent_page/page_0"));
+                g.Key(KeyCode.Escape);
+                Assert.False(g.Active("ui/tab_bottom/parent_page/page_0"));
+                Assert.False(Engine.QuitRequested);
+
+                g.Key(KeyCode.Escape);
+                Assert.Equal("Quit the game?", g.Get<Candlelight.UI.HyperText>("ui/warning/text_info").text);
+                g.Call("ui/warning", "ui_warning.Click_Yes");
+                Assert.True(Engine.QuitRequested);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheScreensaverHidesTheWorldThenEverythingAndLowersTheFrameRate()
+        {
+            using (var g = new GameHost())
+            {
+                var world = g.Get<Camera>("cam/game/myCamera");
+                int mask = world.cullingMask;
+                Assert.Equal(30, Application.targetFrameRate);
+
+                g.Click("ui/top_screensaver");
+                Assert.Equal(cam.mode.screensaver_uiOnly, cam.ins.mode_now);
+                Assert.Equal(0, world.cullingMask);
+                Assert.Equal(1f, cam.ins.canvas_ui.alpha);
+                Assert.Equal(30, Application.targetFrameRate);
+
+                g.Click("ui/top_screensaver");
+                Assert.Equal(cam.mode.screensaver_hideAll, cam.ins.mode_now);
+                Assert.Equal(0f, cam.ins.canvas_ui.alpha);
+                Assert.Equal(10, Application.targetFrameRate);
+                Ambient_Controller.ins.color_sky = Color.red;          // the sky is not redrawn while hidden
+                g.Run(0.1f);
+                Assert.NotEqual(Color.red, Ambient_Controller.ins.MainCam.backgroundColor);
+
+                // a touch brings the game back
+                g.Down("ui/touch"); g.Up("ui/touch");
+                Assert.Equal(cam.mode.main, cam.ins.mode_now);
+                Assert.Equal(mask, world.cullingMask);
+                Assert.Equal(1f, cam.ins.canvas_ui.alpha);
+                Assert.Equal(30, Application.targetFrameRate);
+                Assert.Equal(Color.red, Ambient_Controller.ins.MainCam.backgroundColor);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void SoundAmbientFadesInAndFollowsTheShipChannelsPlayByName()
+        {
+            using (var g = new GameHost())
+            {
+                g.Run(1);
+                Assert.True(sound.ins.ambient.isPlaying);
+                Assert.Equal(1f, sound.ins.ambient.volume);
+                Assert.False(sound.ins.ambient_move.isPlaying);
+
+                // sailing: the moving ambient fades in over a second, and out after arrival
+                g.Call("player/ship", "player_ship.Set_Place", "place_field_000");
+                g.Run(0.5f);
+                Assert.True(sound.ins.ambient_move.isPlaying);
+                Assert.InRange(sound.ins.ambient_move.volume, 0.4f, 0.6f);
+                g.Run(1);
+                Assert.Equal(1f, sound.ins.ambient_move.volume);
+                Assert.True(g.RunUntil(() => !player.ins.ship.moving, 15));
+                g.Run(0.5f);
+                Assert.True(sound.ins.ambient_move.isPlaying);
+                g.Run(1);
+                Assert.Equal(0f, sound.ins.ambient_move.volume);
+                Assert.False(sound.ins.ambient_move.isPlaying);
+
+                // a charge plays on its own channel in the sfx group; a settings button ticks by name
+                g.Click("ui/button_start");
+                g.Down("ui/touch"); g.Up("ui/touch");
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 5));
+                g.Down("ui/touch");
+                var channel = g.Get<AudioSource>("sound/channel_fishing");
+                Assert.True(channel.isPlaying);
+                Assert.Equal("sfx_fish_charge", channel.clip.name);
+                Assert.Equal("sfx", channel.outputAudioMixerGroup.name);
+                Assert.False(channel.loop);
+                g.Up("ui/touch");
+                Assert.False(channel.isPlaying);
+                g.Click("ui/button_setting");
+                g.Click(W + "button_tip_0");
+                Assert.Equal("sfx_tic_pos", sound.ins.sfx.played.Last().name);
                 g.NoErrors();
             }
         }

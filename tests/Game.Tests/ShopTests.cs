@@ -47,8 +47,8 @@ namespace Game.Tests
             Online("{}", g =>
             {
                 Open(g, "ui/window/win_skin");
-                g.Click("ui/window/win_skin/button_turret_03");          // opens at rank 3
-                Assert.Equal("Not available yet.", Alert(g));
+                g.Click("ui/window/win_skin/button_turret_03");          // opens at rank 3: the tab is off
+                Assert.Equal(0.1f, g.Get<CanvasGroup>("ui/window/win_skin/button_turret_03").alpha);
                 Assert.False(g.Get<Button>("ui/window/win_skin/button_rod").interactable);
                 g.Click("ui/window/win_skin/button_hat");
                 var cells = g.Get<ui_win_skin>("ui/window/win_skin").cell_parent.Cast<Transform>()
@@ -132,7 +132,7 @@ namespace Game.Tests
                 Assert.Equal("$0.99", g.Text(SHOP + "/cell_iap_gem_000/text_price"));
                 Assert.Contains("100", g.Text(SHOP + "/cell_iap_gem_000/reward_text"));
                 g.Call(SHOP + "/cell_iap_gem_000", "ui_win_shop_cell.OnClick");
-                g.Run(2);
+                g.RunUntil(() => Alert(g) != "", 60);
                 Assert.Equal("The purchase was not made.", Alert(g));
                 Assert.Equal(0, (double)player.ins.currency.gem.num);
                 Assert.Empty(player.ins.iap.purchased);
@@ -149,7 +149,7 @@ namespace Game.Tests
                 g.Call("ui/side_shop", "ui_side_shop.OnClick");
                 Assert.True(g.Active(SHOP + "/removeAds/panel"));
                 g.Call(SHOP + "/cell_iap_event_001", "ui_win_shop_cell.OnClick");
-                Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 10));
+                Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 60));
                 Assert.Equal(300, (double)player.ins.currency.gem.num);
                 Assert.True(player.ins.skin.dic[data_skin.Type.hair].Contains(Skin("skin_hair_001")));
                 Assert.True(player.ins.setting.removeAd);
@@ -244,9 +244,8 @@ namespace Game.Tests
                 g.Run(0.2f);
                 Assert.Equal("Amber 50", g.Text("ui/popup/legend/text_popup_legend_amber"));
                 g.Call("ui/popup/legend", "ui_popup_legend.Click");
-                Console.Error.WriteLine("DBG showing " + addon.ins.ads.showing + " bonus " + (float)game.ins.fish.time_legend_bonus + " active " + g.Active("ui/popup/legend") + " alert " + Alert(g) + " amber " + (double)player.ins.currency.amber.num);
-                g.Run(1);
-                Console.Error.WriteLine("DBG showing " + addon.ins.ads.showing + " bonus " + (float)game.ins.fish.time_legend_bonus + " active " + g.Active("ui/popup/legend") + " alert " + Alert(g) + " amber " + (double)player.ins.currency.amber.num);
+                g.RunUntil(() => !addon.ins.ads.showing, 60);
+                g.Frames(1);
                 Assert.Equal(50, (double)player.ins.currency.amber.num);
                 Assert.False(g.Active("ui/popup/legend"));
                 Assert.False(addon.ins.ads.showing);

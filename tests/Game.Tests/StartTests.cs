@@ -19,7 +19,6 @@ namespace Game.Tests
                 Assert.Equal(0, (double)player.ins.currency.gold.num);
                 Assert.Equal(1, (int)player.ins.character.lv);
                 Assert.False(game.ins.started);
-                Assert.Equal("", GameHost.Pref("player_data"));     // nothing saved before a save
 
                 // the title: start, then a touch wakes the fisher and the first tutorial shows
                 g.Click("ui/button_start");

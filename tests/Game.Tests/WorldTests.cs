@@ -15,6 +15,14 @@ namespace Game.Tests
 
         static void Yes(GameHost g) { g.Call("ui/warning", "ui_warning.Click_Yes"); }
 
+        // the place's prefab, shown beside the ship once it has arrived
+        static string Shown(GameHost g, string place)
+        {
+            var path = "anim/place/" + place + "(Clone)";
+            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 3), place + " not shown");
+            return path;
+        }
+
         // a game saved with the ship at a place (and more save keys, as "key": value pairs)
         static GameHost At(string place, string more = "")
         {
@@ -83,6 +91,81 @@ namespace Game.Tests
                 g.Run(10);
                 ClickMarker(g, "place_farm_000");
                 Assert.Equal("Use the farm portal?", g.Text("ui/warning/text_info"));
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void AutoMoveSailsToTheNearOrTheRareTargetAndAutosellsAtTheField()
+        {
+            using (var g = At("place_monument_gold", "\"character\":{\"base\":{\"rank\":2}},\"mastery\":{\"mastery_move\":5,\"mastery_chargepin\":2},"))
+            {
+                player.ins.inven.Add(Resources.Load<data_item_element>("SO/item/item_000"), null);
+                g.Call("ui/window", "ui_win.Open", "win_autoMove");
+                g.Click("ui/window/win_autoMove/toggle_gem");
+                g.Click("ui/window/win_autoMove/toggle_autoSell");
+                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Add_Autosell_fast");   // one autosell for 2 potions
+                Assert.StartsWith("Auto-sell tickets: ", g.Text("ui/window/win_autoMove/text_autosell_num"));
+                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Start");
+                Assert.Equal(Place("place_field_000"), player.ins.ship.place);   // near: the closest charged field below the rank
+                Assert.False(g.Active("ui/window/win_autoMove"));
+
+                g.Call("player/ship", "player_ship.UnSet_Place");                   // a manual pick stops it
+                Assert.Equal(game_automove.State.off, game.ins.automove.state_now);
+                g.Call("ui/window", "ui_win.Open", "win_autoMove");
+                g.Click("ui/window/win_autoMove/toggle_rare");
+                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Start");
+                Assert.Equal(Place("place_field_001"), player.ins.ship.place);   // rare: the highest-ranked one
+                Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 40));
+                Assert.Empty(player.ins.inven.item_list);                  // sold at the field
+                Assert.Equal(50, (double)player.ins.currency.gold.num);
+                Assert.Equal(0, (double)player.ins.currency.autosell.num);
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void TheMonumentAndTheLegendUpgradeForAmberUpToTheirCap()
+        {
+            using (var g = At("place_monument_gold", "\"currency\":{\"cur_amber\":1000,\"cur_essence\":300},\"place\":{\"place_legend_000\":{\"lv\":7}},"))
+            {
+                var monument = Shown(g, "place_monument_gold");
+                for (int i = 0; i < 5; i++)                        // 10, 15, 23, 34, 51 amber; cap 5 at rank 0
+                {
+                    g.Call(monument, "prefab_place_monument.OnClick");
+                    Yes(g);
+                }
+                Assert.Equal(5, (int)player.ins.place.dic["place_monument_gold"].lv);
+                Assert.Equal(867, (double)player.ins.currency.amber.num);
+                Assert.Equal("Gold +50%", g.Text(monument + "/text_info"));
+                g.Call(monument, "prefab_place_monument.OnClick");
+                Assert.Equal("It cannot be upgraded further now.", g.Text("ui/alert/myText"));
+
+                // the legend place opens while trace is full; two upgrades asked at lv 7 give only lv 8
+                ClickMarker(g, "place_legend_000");
+                Assert.Null(player.ins.ship.place);                // not its turn: nothing happens
+                player.ins.currency.trace.Add(10);
+                ClickMarker(g, "place_legend_000");
+                Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 20));
+                var legend = Shown(g, "place_legend_000");
+                g.Call(legend, "prefab_place_legend.OnClick");
+                g.Call(legend, "prefab_place_legend.OnClick");
+                Yes(g); g.Run(5);
+                Yes(g); g.Run(5);
+                Assert.Equal(8, (int)player.ins.place.dic["place_legend_000"].lv);
+                Assert.Equal(867 - 171, (double)player.ins.currency.amber.num);
+
+                // at 8 it is awakened with essence; the flag holds until trace empties and fills again
+                g.Call(legend, "prefab_place_legend.OnClick");
+                Assert.Equal("Spend 250 essence (you have 300) to awaken the legend?", g.Text("ui/warning/text_info"));
+                Yes(g);
+                Assert.Equal(50, (double)player.ins.currency.essence.num);
+                Assert.True(g.Active(legend + "/obj_legend_upgrade"));
+                player.ins.currency.trace.Use(1);
+                Assert.Null(player.ins.place.place_legend);
+                player.ins.currency.trace.Add(1);
+                Assert.Equal(Place("place_legend_000"), player.ins.place.place_legend);
+                Assert.False((bool)player.ins.place.place_legend_upgrade);
                 g.NoErrors();
             }
         }
