@@ -238,6 +238,14 @@ namespace Host
             var rewardCell = Get<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");
             rewardCell.canvasGroup = rewardCell.gameObject.AddComponent<CanvasGroup>();
 
+            // reward icons fly from a pool to their counters; damage numbers drift up and fade
+            var effect = Get<ui_effect>("ui/effect");
+            effect.pool_max = 10; effect.play_max = 5;
+            effect.pos_gem.position = new Vector3(300, 600, 0);
+            effect.pos_gold.position = new Vector3(200, 600, 0);
+            var dmg = Get<ui_fishDmg>("ui/fishDmg");
+            dmg.max = 10; dmg.time = 1f; dmg.power_ver = 2; dmg.power_ver_max = 1; dmg.power_hor = 1;
+
             // the cutscene's fade panel
             Engine.Find("ui/loading/Panel_Fader").AddComponent<Image>();
 

@@ -204,5 +204,97 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+
+        [Fact]
+        public void ExperienceRaisesTheLevelARankUpShowsItsPopupsAndGoldUpgradesTheRod()
+        {
+            using (var g = Saved(""))
+            {
+                var c = player.ins.character;
+                c.Add_Rank();
+                g.Run(0.5f);
+                Assert.Equal(1, (int)c.rank);
+                Assert.True(g.Active("ui/popup/rank"));
+                Assert.Equal("1", g.Text("ui/popup/rank/text_rank"));
+                g.Call("ui/popup", "ui_popup.Next");
+                g.Run(0.5f);
+                Assert.False(g.Active("ui/popup/rank"));
+
+                c.Add_Exp(10);                                                       // 4.82 for level 2, then 4.85 for 3
+                g.Run(0.5f);
+                Assert.Equal(3, (int)c.lv);
+                Assert.InRange((float)c.exp, 0.27f, 0.29f);
+                Assert.Equal("3", g.Text("ui/popup/lv/text_lv"));
+                Assert.Equal("61 → 92", g.Text("ui/popup/lv/text_dmg"));
+
+                c.rod_Upgrade();
+                g.Run(0.1f);
+                Assert.Equal("Not enough gold.", Alert(g));
+                player.ins.currency.gold.Add(100);
+                c.rod_Upgrade();                                                     // 10 x 1.02 x 8 x 1.008
+                Assert.Equal(2, (int)c.rod_lv);
+                Assert.Equal(100 - 82.25, Num("cur_gold"), 2);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void ThePetGainsLevelsOnlyOnceItsQuestIsDoneAndEachWorldHasItsOwnPet()
+        {
+            using (var g = Saved(""))
+            {
+                var pet = player.ins.pet;
+                pet.Add_Exp(10);
+                Assert.Equal(1, (int)pet.lv);
+                Assert.Equal(1f, player.ins.status.dps_mult);
+
+                var quest = data.ins.quest.Get_Quest_Element("quest_main_000", true);
+                player.ins.quest.Add_Quest(quest);
+                player.ins.quest.Add_Task("fish_nor_000", 3);
+                player.ins.quest.Finish_Quest(quest, Vector3.zero);
+                Assert.True(pet.isActivated);
+                pet.Add_Exp(10);
+                Assert.Equal(3, (int)pet.lv);
+                Assert.Equal(1.3f, player.ins.status.dps_mult, 4);                 // +0.1 a level
+
+                player.ins.dimension.switch_dimension();
+                Assert.Equal(1, (int)pet.lv);
+                pet.Add_Exp(5);
+                Assert.Equal(2, (int)pet.lv);
+                player.ins.dimension.switch_dimension();
+                Assert.Equal(3, (int)pet.lv);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TurretsOpenByRankAndBuyLevelsWithGoldThatRaiseTheirDamage()
+        {
+            using (var g = Saved(""))
+            {
+                var t0 = player.ins.turret[0];
+                var t1 = player.ins.turret[1];
+                Assert.False(t1.canUse);                                            // needs rank 1
+                Assert.Equal(0, t1.damage);
+                Assert.Equal(0.1 * 1.01, t0.damage, 5);                             // 0.1 x lv x 1.01^lv a second, 1 s volleys
+
+                t0.Upgrade();
+                g.Run(0.1f);
+                Assert.Equal("Not enough gold.", Alert(g));
+                player.ins.currency.gold.Add(200);
+                t0.Upgrade();                                                        // 10 x 1.02 x 10 x 1.1
+                Assert.Equal(2, (int)t0.lv);
+                Assert.Equal(200 - 112.2, Num("cur_gold"), 2);
+                Assert.Equal(0.2 * 1.01 * 1.01, t0.damage, 5);
+
+                player.ins.character.Add_Rank();
+                Assert.True(t1.canUse);
+                t1.Upgrade();
+                Assert.Equal(2, (int)t1.lv);
+                g.Restart();
+                Assert.Equal(2, (int)player.ins.turret[0].lv);
+                g.NoErrors();
+            }
+        }
     }
 }

@@ -15,6 +15,8 @@ namespace Game.Tests
         static data_place_element Place(string name) { return data.ins.place.dic[name]; }
 
         static void Tap(GameHost g) { g.Down(Touch); g.Up(Touch); }
+        // A tap between two frames.
+        static void TapNow(GameHost g) { Engine.PointerDown(g.Find(Touch)); Engine.PointerUp(g.Find(Touch)); }
 
         // A new game, started from the title; a touch wakes the fisher, who is then idle at the start.
         static GameHost Idle()
@@ -41,6 +43,14 @@ namespace Game.Tests
             Tap(g);
             Assert.True(g.RunUntil(() => State == game.state.fight, 3));
             while (State == game.state.fight) { Tap(g); g.Frames(2); }
+        }
+
+        // Closes the popups in the way until the named one shows.
+        static bool Popup(GameHost g, string name)
+        {
+            g.Run(0.5f);
+            for (int i = 0; i < 8 && !g.Active("ui/popup/" + name); i++) { g.Call("ui/popup", "ui_popup.Next"); g.Run(0.5f); }
+            return g.Active("ui/popup/" + name);
         }
 
         static void Mastery(string name, int lv)
@@ -83,9 +93,8 @@ namespace Game.Tests
         {
             using (var g = Idle())
             {
-                Mastery("mastery_chargepin", 1);
                 for (int i = 0; i < 3; i++) player.ins.character.Add_Rank();   // rank 3: levels 3 to 5
-                g.Run(0.1f);
+                Mastery("mastery_chargepin", 1);
                 var input = g.Get<InputField>("ui/center/pin/input_lv");
                 input.text = "4";
                 g.Call("ui/center/pin", "ui_center_pin.Input_finished");
@@ -119,16 +128,18 @@ namespace Game.Tests
                 Assert.True((float)player.ins.character.exp > 0);
                 Assert.Equal(1, Record("record_fish_success"));
                 Assert.Equal(1, Record("record_fish_nor_success"));
-                var quest = data.ins.quest.Get_Quest_Element("quest_main_000");
-                Assert.Equal(1, player.ins.quest.Get_task_num(quest));      // catch 3 sardines: 1 of 3
+                Assert.True(player.ins.quest.doing.ContainsKey(data.ins.quest.Get_Quest_Element("quest_main_000")));
                 Assert.Equal(lv, (int)player.ins.fish.dic[fish]);           // into the collection
                 Assert.Equal(lv, player.ins.fish.bestRecord);
-                // the popups: the new fish, after the move tutorial
+                // the popups: the new fish, after the move tutorial; a better catch later shows it up
                 g.Run(1);
-                while (g.Active("ui/popup/tutorial")) { g.Call("ui/popup", "ui_popup.Next"); g.Run(0.5f); }
-                Assert.True(g.Active("ui/popup/fish"));
+                Assert.True(Popup(g, "fish"));
                 Assert.True(g.Active("ui/popup/fish/img_new"));
                 Assert.Equal("Sardine", g.Text("ui/popup/fish/text_name"));
+                g.Call("ui/popup", "ui_popup.Next");
+                player.ins.fish.Add_fish(fish, lv + 1);
+                g.Run(0.5f);
+                Assert.True(g.Active("ui/popup/fish/img_up"));
                 g.NoErrors();
             }
         }
@@ -169,6 +180,8 @@ namespace Game.Tests
                 Assert.True(game.ins.success);
                 g.Frames(1);
                 Assert.Equal(1, Record("record_fish_success_auto"));
+                var quest = data.ins.quest.Get_Quest_Element("quest_main_000");
+                Assert.Equal(1, player.ins.quest.Get_task_num(quest));      // catch 3 sardines: the quest came with the first
                 g.NoErrors();
             }
         }
@@ -182,17 +195,104 @@ namespace Game.Tests
                 Tap(g);
                 Assert.True(g.RunUntil(() => State == game.state.fight, 3));
                 double life = game.ins.fish.life, hit = player.ins.character.dps_total / 5;
-                for (int i = 0; i < 14; i++) Tap(g);                        // 14 taps within a second
+                Assert.Equal(0.15f, player.ins.status.crit_rate, 4);       // 0.1 and the hat's 0.05
+                for (int i = 0; i < 14; i++) TapNow(g);
                 Assert.Equal(7, (int)game.ins.tps);
-                Assert.Equal(7 * hit, life - game.ins.life_left, 6);
+                Assert.Equal(7 * hit, life - game.ins.life_left, 6);        // 7 count; 7 * 0.15 = 1.05 built up
                 g.Run(1.1f);
                 Assert.Equal(0, (int)game.ins.tps);
-                for (int i = 0; i < 3; i++) Tap(g);
-                Assert.Equal(10 * hit, life - game.ins.life_left, 6);       // crit rate 0.1: 1.0 after 10 taps
-                Tap(g);
-                Assert.Equal(10 * hit + hit * player.ins.status.crit_mult, life - game.ins.life_left, 6);
+                life = game.ins.life_left;
+                TapNow(g);
+                Assert.Equal(hit * player.ins.status.crit_mult, life - game.ins.life_left, 6);
+                TapNow(g);
+                Assert.Equal(hit + hit * player.ins.status.crit_mult, life - game.ins.life_left, 6);
+                g.Frames(1);
                 var texts = g.Find("ui/fishDmg").GetComponentsInChildren<Candlelight.UI.HyperText>().Select(t => t.text).ToList();
                 Assert.Single(texts, t => t.StartsWith("<yellow>"));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheFieldBossBitesAtTheOwnRankAndItsCatchRanksUp()
+        {
+            using (var g = Idle())
+            {
+                Sail(g, "place_field_000");                                 // the field of rank 0
+                Cast(g, 1);
+                for (int i = 0; i < 12 && game.ins.fish.fish.type != data_fish.Type.boss; i++)
+                {
+                    // not the boss (1 in 5): let it go, the line goes out again
+                    Assert.True(g.RunUntil(() => State == game.state.done, 8));
+                    Assert.True(g.RunUntil(() => State == game.state.found, 10));
+                }
+                Assert.Equal("fish_boss_000", game.ins.fish.fish.name);
+                Assert.True(game.ins.fish.rank_add);
+                Fight(g);
+                Assert.True(game.ins.success);
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(1, (int)player.ins.character.rank);
+                Assert.Equal(1, player.ins.inven.Get_num(data.ins.item.Get_element("item_000", true)));   // the boss's item
+                Assert.Equal(1, Record("record_fish_boss_success"));
+                Assert.True(player.ins.place.Get_dic(Place("place_field_000")).charge_time_left > 0);
+                g.NoErrors();
+            }
+        }
+
+        // The fish of 40 bites as Set_Fish picks them at the charge given.
+        static string[] Bites(float charge)
+        {
+            return Enumerable.Range(0, 40).Select(i => { game.ins.fish.Set_Fish(charge); return game.ins.fish.fish.name; }).Distinct().OrderBy(n => n).ToArray();
+        }
+
+        [Fact]
+        public void TheFishIsChosenBySonarQuestRollPlaceAndCharge()
+        {
+            using (var g = Idle())
+            {
+                var fish = game.ins.fish;
+                for (int i = 0; i < 3; i++) player.ins.character.Add_Rank();   // rank 3: levels 3 to 5
+                // at sea a normal fish of the rank; no charge gives the lowest level, a full one up to the top
+                Assert.Equal(new[] { "fish_nor_000", "fish_nor_001" }, Bites(1));
+                Assert.Equal(new[] { 3 }, Enumerable.Range(0, 20).Select(i => { fish.Set_Fish(0); return (int)fish.lv; }).Distinct());
+                var lvs = Enumerable.Range(0, 40).Select(i => { fish.Set_Fish(1); return (int)fish.lv; }).ToList();
+                Assert.Equal(3, lvs.Min()); Assert.Equal(5, lvs.Max());
+
+                // the sonar on and a hidden spot in reach: its fish, never auto
+                for (int i = 0; i < 30 && player.ins.hidden.elements[0].name != "hidden_000"; i++) player.ins.hidden.Use_element(player.ins.hidden.elements[0]);
+                g.Click("ui/side/sonar/button");
+                Assert.True(game.ins.sonar.isActive);
+                Assert.Equal(new[] { "fish_hidden_000" }, Bites(1));
+                Assert.False(fish.canAuto);
+                g.Click("ui/side/sonar/button");
+
+                // a charged field of another rank: 3 in 10 bites are special, rare below the place's roll of 90, boss above
+                Sail(g, "place_field_001");
+                var field = player.ins.place.Get_dic(Place("place_field_001"));
+                field.Set_Rand_int(0, 1);
+                Assert.Equal(new[] { "fish_nor_000", "fish_nor_001", "fish_rare_001" }, Bites(1));
+                field.Set_Rand_int(95, 96);
+                Assert.Equal(new[] { "fish_boss_001", "fish_nor_000", "fish_nor_001" }, Bites(1));
+                Assert.Equal(data.ins.setting.Get_lvMax(1), (int)fish.lv);      // never below the top of the place's rank
+                // an open quest for its rare or its boss brings that one, the boss first
+                player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_rare_001"));
+                Assert.Equal(new[] { "fish_rare_001" }, Bites(1));
+                player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_boss_001"));
+                Assert.Equal(new[] { "fish_boss_001" }, Bites(1));
+
+                // the first field once its charge is used: the infinite fish
+                Sail(g, "place_field_000");
+                player.ins.place.Get_dic(Place("place_field_000")).Use_charge(true);
+                Assert.Equal(new[] { "fish_infinite_000" }, Bites(1));
+
+                // the legend place, once the trace is full: the mermaid, after the upgrade the essence
+                player.ins.currency.trace.Add(10);
+                Assert.Equal(Place("place_legend_000"), player.ins.place.place_legend);
+                Sail(g, "place_legend_000");
+                Assert.Equal(new[] { "fish_legend_mermaid" }, Bites(1));
+                player.ins.place.place_legend_upgrade = true;
+                Assert.Equal(new[] { "fish_legend_essence" }, Bites(1));
                 g.NoErrors();
             }
         }

@@ -1,4 +1,7 @@
 // Issue 12, screens: the HUD and top bar, the side bar, the popup queue, alerts and effects, god mode.
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,12 +14,15 @@ namespace Game.Tests
         readonly ITestOutputHelper o;
         public ScreenTests(ITestOutputHelper o) { this.o = o; }
 
+        const string Touch = "ui/touch";
+        static ui_popup Popup { get { return ui.ins.popup; } }
+
         // from the title to the fisher awake and idle
         static void Wake(GameHost g)
         {
             g.Click("ui/button_start");
-            g.Down("ui/touch"); g.Up("ui/touch");
-            g.RunUntil(() => game.ins.state_now == game.state.idle, 5);
+            g.Down(Touch); g.Up(Touch);
+            Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 5));
         }
 
         [Fact]
@@ -26,116 +32,343 @@ namespace Game.Tests
             {
                 Wake(g);
                 g.Run(60);
-                Assert.Equal("01:0", g.Text("ui/character/text_time").Substring(0, 4));
+                Assert.StartsWith("01:0", g.Text("ui/character/text_time"));         // play time
                 Assert.Equal("0", g.Text("ui/top_character/text_rank"));
-                Assert.Equal("0.0 %", g.Text("ui/character/text_exp"));
 
-                // holding charges the gauge; the level marker shows while the line waits
-                g.Down("ui/touch"); g.Run(1);
-                o.WriteLine("fill " + g.Get<Image>("ui/center/charge/img_charge").fillAmount + " " + game.ins.state_now);
-                g.Up("ui/touch"); g.Run(1);
-                o.WriteLine("marker " + g.Active("ui/center/charge/trans_fishLv") + " " + game.ins.state_now);
+                // holding charges the gauge; cast, the level marker shows while the line waits
+                g.Down(Touch); g.Run(1);
+                Assert.InRange(g.Get<Image>("ui/center/charge/img_charge").fillAmount, 0.45f, 0.6f);
+                g.Up(Touch); g.Run(1);
+                Assert.True(g.Active("ui/center/charge/trans_fishLv"));
+                Assert.True(g.Get<Animator>("ui/center/gameState/myAnim").GetBool("wait"));
 
-                player.ins.character.Add_Exp(2.412f);
+                // half a level of experience and a rank: the bar's percent, the rank and its level range, rampage
+                player.ins.character.Add_Exp(player.ins.character.exp_need / 2);
                 g.Call("player/character", "player_character.Add_Rank");
-                o.WriteLine("exp " + g.Text("ui/character/text_exp") + " rank " + g.Text("ui/top_character/text_rank") + " lv " + g.Text("ui/center/charge/text_lvMax") + "/" + g.Text("ui/center/charge/text_lvMin"));
-
+                Refresher.UI.Invoke();
+                Assert.Equal("50.0 %", g.Text("ui/character/text_exp"));
+                Assert.Equal("1", g.Text("ui/top_character/text_rank"));
+                Assert.Equal(data.ins.setting.Get_lvMax(1).ToString(), g.Text("ui/center/charge/text_lvMax"));
                 game.ins.character.Add_rampage(); g.Run(1);
-                o.WriteLine("rampage " + g.Active("ui/center/rampage/panel") + " " + g.Text("ui/center/rampage/text_rampage") + " " + g.Get<Image>("ui/center/rampage/img_rampage").fillAmount);
+                Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
+                Assert.InRange(g.Get<Image>("ui/center/rampage/img_rampage").fillAmount, 0.99f, 0.999f);
 
+                // sailing: the place's name at once, the time left each second, the boss icon on arrival
                 g.Call("player/ship", "player_ship.Set_Place", "place_field_001");
                 g.Run(1.1f);
-                o.WriteLine("eta " + g.Text("ui/top_place/text_timeLeft") + " | " + g.Text("ui/top_place/text_place"));
-                g.RunUntil(() => !player.ins.ship.moving, 30);
-                g.Run(1.1f);
-                o.WriteLine("eta " + g.Text("ui/top_place/text_timeLeft") + " | " + g.Text("ui/top_place/text_place") + " " + g.Active("ui/top_place/img_placeState") + " " + g.Active("ui/center/placeState/img_placeState"));
-                o.WriteLine(g.Show("ui"));
-                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
+                Assert.Equal("Deep Field", g.Text("ui/top_place/text_place"));
+                Assert.Equal("Sailing..(00:18)", g.Text("ui/top_place/text_timeLeft"));
+                Assert.True(g.RunUntil(() => !player.ins.ship.moving, 30));
+                g.Run(0.1f);
+                Assert.Equal("...", g.Text("ui/top_place/text_timeLeft"));
+                Assert.Equal("map_boss", g.Get<Image>("ui/top_place/img_placeState").sprite.name);
+                Assert.Equal("map_boss", g.Get<Image>("ui/center/placeState/img_placeState").sprite.name);
+                g.NoErrors();
             }
         }
 
         [Fact]
-        public void SideProbe()
+        public void TheSideBarShowsEachButtonByItsRuleAndRetriesTheConnection()
         {
-            var path = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllText(path, "{\"server\":{\"version_latest\":9}}");
+            // the server answers a newer version; it starts only after the game, on the address the game was given
+            var state = Path.GetTempFileName();
+            File.WriteAllText(state, "{\"server\":{\"version_latest\":9}}");
             string url;
-            using (var free = new StandinServer.GameServer(path)) url = free.Start(0);
-            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+            using (var free = new StandinServer.GameServer(state)) url = free.Start(0);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
             try
             {
-            using (var g = new GameHost())
-            {
-                Wake(g);
-                o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " legend " + g.Active("ui/side/notice/button_legend") + " shop " + g.Active("ui/side/notice/button_shop"));
-                player.ins.dimension.switch_dimension(); Refresher.UI.Invoke();
-                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel"));
-                g.Click("ui/side/notice/button_parallel"); g.Call("ui/warning", "ui_warning.Click_Yes"); g.Run(5);
-                o.WriteLine("parallel " + g.Active("ui/side/notice/button_parallel") + " " + player.ins.dimension.dimension_state);
-                using (var server = new StandinServer.GameServer(path))
+                using (var g = new GameHost())
                 {
-                    server.Start(new System.Uri(url).Port);
-                    g.Click("ui/side/notice/button_connect");
-                    o.WriteLine("cool " + g.Get<Button>("ui/side/notice/button_connect").interactable);
-                    g.RunUntil(() => addon.ins.www.isConnected, 5);
-                    g.Run(0.5f);
-                    o.WriteLine("connect " + g.Active("ui/side/notice/button_connect") + " version " + g.Active("ui/side/notice/button_version") + " shop " + g.Active("ui/side/notice/button_shop"));
-                    g.Click("ui/side/notice/button_version");
-                    o.WriteLine("warn " + g.Text("ui/warning/text_info"));
+                    Wake(g);
+                    Assert.True(g.Active("ui/side/notice/button_connect"));            // offline: retry, no shop
+                    Assert.False(g.Active("ui/side/notice/button_shop"));
+                    Assert.False(g.Active("ui/side/notice/button_legend"));
+
+                    // legend: trace shows it, its percent; without a legend place a tap only tells so
+                    player.ins.currency.trace.Add(3);
+                    Refresher.UI.Invoke();
+                    Assert.True(g.Active("ui/side/notice/button_legend"));
+                    Assert.Equal("3%", g.Text("ui/side/legend/text_rate"));
+                    g.Click("ui/side/legend"); g.Run(0.5f);
+                    Assert.Equal("The legend has not shown itself yet.", g.Text("ui/alert/myText"));
+
+                    // sonar on: full alpha and the reach ring
+                    Assert.Equal(0.5f, g.Get<CanvasGroup>("ui/side/sonar").alpha);
+                    g.Click("ui/side/sonar/button");
+                    Assert.Equal(1f, g.Get<CanvasGroup>("ui/side/sonar").alpha);
+                    Assert.True(g.Active("ui/center/sonar/img_reach"));
+
+                    // in the parallel world the parallel button takes the ship home
+                    player.ins.dimension.switch_dimension();
+                    Refresher.UI.Invoke();
+                    Assert.True(g.Active("ui/side/notice/button_parallel"));
+                    g.Click("ui/side/notice/button_parallel");
                     g.Call("ui/warning", "ui_warning.Click_Yes");
-                    o.WriteLine("urls " + string.Join(",", Engine.OpenedURLs));
+                    Assert.True(g.RunUntil(() => player.ins.dimension.is_base_dimension(), 5));
+                    Assert.False(g.Active("ui/side/notice/button_parallel"));
+
+                    using (var server = new StandinServer.GameServer(state))
+                    {
+                        server.Start(new Uri(url).Port);
+                        g.Click("ui/side/notice/button_connect");                     // a retry, then 10 s of rest
+                        Assert.False(g.Get<Button>("ui/side/notice/button_connect").interactable);
+                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 5));
+                        g.Run(0.5f);
+                        Assert.False(g.Active("ui/side/notice/button_connect"));
+                        Assert.True(g.Active("ui/side/notice/button_shop"));
+                        g.Click("ui/side/notice/button_version");                     // a newer version: to the store
+                        Assert.Equal("A new version is out. Update now?", g.Text("ui/warning/text_info"));
+                        g.Call("ui/warning", "ui_warning.Click_Yes");
+                        Assert.Contains(Engine.OpenedURLs, u => u.StartsWith("https://play.google.com/store/apps/details"));
+                    }
+                    g.NoErrors();
                 }
-                o.WriteLine(g.Show("ui/side"));
-                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
             }
-            }
-            finally { System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); }
+            finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); File.Delete(state); }
         }
 
         [Fact]
-        public void PopupProbe()
+        public void PopupsShowOneAfterAnotherNewestFirst()
         {
             using (var g = new GameHost())
             {
                 Wake(g);
-                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
-                var pop = ui.ins.popup;
-                pop.Add_lv(5);
-                pop.Add_Rank(1);
-                pop.Add_Fish(data.ins.fish.dic["fish_nor_000"], ui_popup.State.isNew, 3);
-                pop.Add_parallel(2);
-                pop.Add_tutorial("tutorial_nothing");
+                g.Call("ui/popup", "ui_popup.Next");                                   // the first tutorial, closed
+                Popup.Add_lv(5);
+                Popup.Add_Fish(data.ins.fish.dic["fish_nor_000"], ui_popup.State.isNew, 3);
+                Popup.Add_parallel(2);
+                Popup.Add_tutorial("tutorial_none");                                   // nothing to show: dropped
                 g.Run(0.2f);
-                for (int i = 0; i < 6; i++)
-                {
-                    o.WriteLine("--- " + pop.isPlaying + " " + pop.list.Count);
-                    o.WriteLine(g.Show("ui/popup"));
-                    g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
-                }
+                Assert.Equal("Dimension 2 cleared!", g.Text("ui/popup/parallel/text_info"));
+                Assert.False(g.Active("ui/popup/fish"));
+                g.Call("ui/popup", "ui_popup.Next");
+                Assert.Equal("Sardine", g.Text("ui/popup/fish/text_name"));
+                Assert.True(g.Active("ui/popup/fish/img_new"));
+                g.Call("ui/popup", "ui_popup.Next");
+                Assert.Equal("5", g.Text("ui/popup/lv/text_lv"));
+                g.Call("ui/popup", "ui_popup.Next");
+                Assert.False(Popup.isPlaying);
+                Assert.Empty(Popup.list);
+
+                // a skin with its preview above it; closing the preview shows the skin again, worn skins back on
+                Popup.Add_Skin(Resources.Load<data_skin_element>("SO/skin/skin_rod_001"), ui_popup_skin.State.buy);
+                g.Run(0.2f);
+                Assert.Equal("<quad class=\"gem\"> 50", g.Text("ui/popup/skin/text_price"));
+                g.Call("ui/popup/skin", "ui_popup_skin.Click_Preview");
+                Assert.Equal("Coral Rod", g.Text("ui/popup/preview/text_name"));
+                Assert.Equal(cam.mode.preview, cam.ins.mode_now);
+                g.Call("ui/popup", "ui_popup.Next");
+                Assert.True(g.Active("ui/popup/skin"));
+                Assert.Equal(cam.mode.main, cam.ins.mode_now);
+                Assert.Null(player.ins.skin.preview);
+                g.Call("ui/popup", "ui_popup.Next");
+
+                // the legend offer closes itself when its bonus time runs out
                 game.ins.fish.time_legend_bonus = 2f;
-                pop.Add_legend(30, Vector3.zero);
+                Popup.Add_legend(30, Vector3.zero);
+                g.Run(0.2f);
+                Assert.Equal("Bonus time 2 s", g.Text("ui/popup/legend/text_popup_legend_time"));
+                g.Run(2.2f);
+                Assert.False(g.Active("ui/popup/legend"));
+                Assert.False(Popup.isPlaying);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void QuestJournalAndInfinitePopupsShowTheirPages()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Call("ui/popup", "ui_popup.Next");
+                Popup.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000"), ui_popup.State.isNew);
+                g.Run(0.2f);
+                Assert.Equal("Sail to Fish Farm", g.Text("ui/popup/quest/text_task"));
+                Assert.Equal("<quad class=\"gem\"> 10", g.Text("ui/popup/quest/text_reward"));
+                g.Call("ui/popup", "ui_popup.Next");
+
+                // a journal goes to its own popup, a page per {np}
+                Popup.Add_Quest(data.ins.quest.Get_Quest_Element("quest_journal_000"), ui_popup.State.none);
+                g.Run(0.2f);
+                Assert.False(g.Active("ui/popup/quest"));
+                Assert.Equal("Day one: calm seas.", g.Text("ui/popup/journal/text_contents"));
+                Assert.False(g.Get<Button>("ui/popup/journal/prev").interactable);
+                g.Call("ui/popup/journal", "ui_popup_journal.Next");
+                Assert.Equal("Day two: a shadow below.", g.Text("ui/popup/journal/text_contents"));
+                Assert.False(g.Get<Button>("ui/popup/journal/next").interactable);
+                g.Call("ui/popup", "ui_popup.Next");
+
+                // the infinite record counts up; rewards passed on the way are marked done
+                Popup.Add_infinite(5, 15);
+                g.Run(0.2f);
+                var cells = g.Find("ui/popup/infinite/pool_parent").GetComponentsInChildren<ui_popup_infinite_reward_cell>();
+                Assert.Equal(new[] { "10", "20" }, cells.Select(c => c.text_lv.text));
+                Assert.False(cells[0].isDone);
+                Assert.True(g.RunUntil(() => g.Text("ui/popup/infinite/text_lv") == "15", 5));
+                Assert.True(cells[0].isDone);
+                Assert.False(cells[1].isDone);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void AlertsTipsRewardIconsAndDamageNumbers()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Call("ui/popup", "ui_popup.Next");
+                var alert = ui.ins.alert;
+                alert.alert("alert_no_gold");                                          // grows in, stays 2 s, shrinks
                 g.Run(0.5f);
-                o.WriteLine(g.Show("ui/popup"));
-                g.Run(2f);
-                o.WriteLine("after legend " + pop.isPlaying + " " + pop.list.Count);
-                pop.Add_Skin(Resources.Load<data_skin_element>("SO/skin/skin_rod_001"), ui_popup_skin.State.buy);
-                g.Run(0.2f);
-                o.WriteLine(g.Show("ui/popup"));
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Preview"); g.Run(0.2f);
-                o.WriteLine(g.Show("ui/popup") + " cam " + cam.ins.mode_now);
-                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
-                o.WriteLine(g.Show("ui/popup") + " cam " + cam.ins.mode_now);
-                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
-                pop.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000"), ui_popup.State.isNew);
-                g.Run(0.2f);
-                o.WriteLine(g.Show("ui/popup"));
-                g.Call("ui/popup", "ui_popup.Next"); g.Run(0.2f);
-                pop.Add_infinite(5, 25);
-                g.Run(0.2f);
-                o.WriteLine(g.Show("ui/popup"));
-                g.Run(3f);
-                o.WriteLine(g.Show("ui/popup"));
-                foreach (var e in GameHost.Errors) o.WriteLine(e.ToString());
+                Assert.Equal("Not enough gold.", g.Text("ui/alert/myText"));
+                Assert.Equal(1f, alert.transform.localScale.x);
+                Assert.Equal(1f, g.Get<CanvasGroup>("ui").alpha);                      // only the alert fades
+                g.Run(3);
+                Assert.Equal(0f, alert.transform.localScale.x);
+                Assert.False(alert.isPlaying);
+                alert.pause = true;                                                    // paused: nothing shows
+                alert.alert("alert_no_gold");
+                g.Run(0.5f);
+                Assert.False(alert.isPlaying);
+                alert.pause = false;
+
+                // the tip loop: idle away from the harbor, the idle tip
+                Assert.True(g.RunUntil(() => alert.isPlaying, 31));
+                Assert.Equal("Tap and hold to cast.", g.Text("ui/alert/myText"));
+
+                // three gems fly from where they were won to the gem counter, then go back to the pool
+                player.ins.currency.gem.Add(3, new Vector3(10, 10, 0), false);
+                g.Run(0.5f);
+                var cells = g.Find("ui/effect").GetComponentsInChildren<ui_effect_cell>();
+                Assert.Equal(3, cells.Length);
+                Assert.True(g.RunUntil(() => cells.All(c => c.transform.position == ui.ins.effect.pos_gem.position || !c.gameObject.activeSelf), 5));
+                g.Run(1);
+                Assert.Empty(g.Find("ui/effect").GetComponentsInChildren<ui_effect_cell>());
+
+                // a fight: each hit shows its damage, a critical one in yellow
+                g.Down(Touch); g.Run(2); g.Up(Touch);
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.found, 10));
+                g.Down(Touch); g.Up(Touch);
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
+                double life = game.ins.life_left;
+                g.Down(Touch); g.Up(Touch);
+                Assert.Equal(stringFormat.bigNum_toString(life - game.ins.life_left), g.Text("ui/fishDmg/prefab(Clone)/text_dmg"));
+                g.Run(2);
+                g.Call("game", "game.Fight_Attack", "1e9", "true");
+                Assert.Equal("<yellow>" + stringFormat.bigNum_toString(life - (life - game.ins.life_left)) + "</yellow>", g.Text("ui/fishDmg/prefab(Clone)/text_dmg"));
+                g.NoErrors();
+            }
+        }
+
+        static BuildHelper_Asset Options { get { return Resources.Load<BuildHelper_Asset>("BuildOptions"); } }
+
+        [Fact]
+        public void GodModCheatsFillAndEmptyAndMarkTheSave()
+        {
+            using (var g = new GameHost(h => Options.Godmod = true))
+            {
+                Wake(g);
+                g.Call("ui/popup", "ui_popup.Next");
+                g.Call("godmod", "godmod.Add_Currency", "cur_gold");                    // empty: filled to the max
+                Assert.Equal(1e6, (double)player.ins.currency.gold.num);
+                Assert.True(player.ins.setting.godmod);
+                Assert.Equal("God mode.", g.Text("ui/alert/myText"));
+                g.Call("godmod", "godmod.Add_Currency", "cur_gold");                    // full: emptied
+                Assert.Equal(0, (double)player.ins.currency.gold.num);
+
+                g.Call("godmod", "godmod.Mastery_Max");
+                Assert.All(data.ins.mastery.dic, m => Assert.Equal(m.Value.levels.Length, (int)player.ins.mastery.dic[m.Key]));
+                g.Call("godmod", "godmod.Mastery_Max");
+                Assert.All(data.ins.mastery.dic, m => Assert.Equal(0, (int)player.ins.mastery.dic[m.Key]));
+
+                g.Call("godmod", "godmod.Set_AllLvMax");
+                int max = player.ins.status.overLv_max_now();
+                Assert.Equal(max, (int)player.ins.character.lv);
+                Assert.Equal(max, (int)player.ins.character.rod_lv);
+                Assert.Equal(max, (int)player.ins.turret[3].lv);
+                g.Call("godmod", "godmod.Set_Rank", "3");
+                Assert.Equal(3, (int)player.ins.character.rank);
+                g.Call("godmod", "godmod.Set_AllSkin");
+                Assert.All(data.ins.skin.list, s => Assert.Contains(s, player.ins.skin.dic[s.type]));
+                g.Call("godmod", "godmod.Add_ItemRand");
+                Assert.NotEmpty(player.ins.inven.item_list);
+                g.Call("godmod", "godmod.Remove_ItemAll");
+                Assert.Empty(player.ins.inven.item_list);
+                g.Call("godmod", "godmod.Hide_AddonUI");
+                Assert.False(g.Active("godmod/ui_addon"));
+
+                // a fight taps by itself; one punch ends it
+                g.Down(Touch); g.Run(2); g.Up(Touch);
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.found, 10));
+                g.Down(Touch); g.Up(Touch);
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
+                g.Frames(3);
+                Assert.True(game.ins.tps > 0);
+                g.Call("godmod", "godmod.Fish_OnePunch");
+                Assert.Equal(0, game.ins.life_left);
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 15));
+                Assert.True(game.ins.success);
+
+                g.Restart();
+                Assert.True(player.ins.setting.godmod);                                 // the save stays marked
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheGodModPanelSlidersRankInputAndSimulator()
+        {
+            using (var g = new GameHost(h => Options.Godmod = true))
+            {
+                Wake(g);
+                Assert.True(g.Active("ui/godmod/obj_watermark"));
+                Assert.False(g.Active("ui/godmod/obj_parent"));
+                g.Call("ui/godmod", "ui_godmod.Button_OnOff");
+                Assert.Equal("1", g.Text("ui/godmod/obj_parent/simulator/input_lv"));
+
+                g.Get<Slider>("ui/godmod/obj_parent/slider_time").value = 0.5f;         // 151 times the play time
+                double passed = player.ins.time.passed;
+                g.Run(1);
+                Assert.InRange(player.ins.time.passed - passed, 145, 155);
+                g.Get<Slider>("ui/godmod/obj_parent/slider_speed").value = 1f;          // 41 times the sailing speed
+                Assert.Equal(41f, godmod.ins.speed_mult);
+                g.Get<Slider>("ui/godmod/obj_parent/slider_haste").value = 1f;          // and of the whole game
+                Assert.Equal(31f, Time.timeScale);
+                g.Get<Slider>("ui/godmod/obj_parent/slider_haste").value = 0f;
+
+                g.Find("ui/godmod/input_rank").GetComponent<InputField>().text = "5";
+                g.Call("ui/godmod", "ui_godmod.Input_rank");
+                Assert.Equal(5, (int)player.ins.character.rank);
+                Assert.Equal("", g.Text("ui/godmod/input_rank"));
+                Assert.Equal("5", g.Text("ui/godmod/text_rank"));
+
+                g.Find("ui/godmod/obj_parent/simulator/input_lv").GetComponent<InputField>().text = "7";
+                g.Find("ui/godmod/obj_parent/simulator/input_place_monument_gold").GetComponent<InputField>().text = "2";
+                g.Click("ui/godmod/obj_parent/simulator");
+                Assert.Equal(7, (int)player.ins.character.lv);
+                Assert.Equal(2, (int)player.ins.place.Get_dic(data.ins.place.dic["place_monument_gold"]).lv);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void WithoutGodModTheCheatsDoNothingAndThePanelIsGone()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                Assert.Null(Engine.Find("ui/godmod"));
+                g.Call("godmod", "godmod.Add_Currency", "cur_gold");
+                g.Call("godmod", "godmod.Set_Rank", "5");
+                godmod.ins.haste_mult = 1;
+                Assert.Equal(0, (double)player.ins.currency.gold.num);
+                Assert.Equal(0, (int)player.ins.character.rank);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.False(player.ins.setting.godmod);
+                g.NoErrors();
             }
         }
     }

@@ -255,17 +255,20 @@ namespace Game.Tests
         {
             using (var g = new GameHost())
             {
-                g.Run(890);
-                Assert.Equal("", GameHost.Pref("player_data"));
-                g.Run(20);
-                Assert.Equal(0, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
-
+                Func<double> saved = () => JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble;
+                Time.timeScale = 10;                         // the idle title, 10 times faster: Run(89) is 890 s
                 player.ins.currency.gold.Add(10);
+                g.Run(89);
+                Assert.Equal(0, saved());
+                g.Run(2);
+                Assert.Equal(10, saved());
+
+                player.ins.currency.gold.Add(5);
                 addon.ins.gc.fish_num = 21;                 // as 21 finished fights leave it
-                g.Run(280);
-                Assert.Equal(0, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
-                g.Run(30);
-                Assert.Equal(10, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsDouble);
+                g.Run(28);
+                Assert.Equal(10, saved());
+                g.Run(3);
+                Assert.Equal(15, saved());
                 Assert.Equal(0, addon.ins.gc.fish_num);
                 g.NoErrors();
             }

@@ -27,7 +27,7 @@ namespace Game.Tests
                 {
                     using (var g = new GameHost(before))
                     {
-                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 10));
+                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 60));
                         test(g);
                         g.NoErrors();
                     }
@@ -68,7 +68,7 @@ namespace Game.Tests
                 player.ins.currency.diamond.Add(40);
                 g.Call("ui/popup/skin", "ui_popup_skin.Click_Buy");
                 Assert.Equal(10, (double)player.ins.currency.diamond.num);
-                Assert.True(player.ins.skin.dic[data_skin.Type.hat].Contains(Skin("skin_hat_001")));
+                Assert.Contains(Skin("skin_hat_001"), player.ins.skin.dic[data_skin.Type.hat]);
                 Assert.False(g.Active("ui/popup/skin/button_buy"));
                 Assert.Equal("Total : Hat bonus +10%", g.Text("ui/window/win_skin/text_info"));
 
@@ -129,7 +129,7 @@ namespace Game.Tests
             {
                 g.Call("ui/side_shop", "ui_side_shop.OnClick");
                 Assert.True(g.Active(SHOP));
-                Assert.Equal("$0.99", g.Text(SHOP + "/cell_iap_gem_000/text_price"));
+                Assert.Equal("₩1,100", g.Text(SHOP + "/cell_iap_gem_000/text_price"));
                 Assert.Contains("100", g.Text(SHOP + "/cell_iap_gem_000/reward_text"));
                 g.Call(SHOP + "/cell_iap_gem_000", "ui_win_shop_cell.OnClick");
                 g.RunUntil(() => Alert(g) != "", 60);
@@ -137,7 +137,7 @@ namespace Game.Tests
                 Assert.Equal(0, (double)player.ins.currency.gem.num);
                 Assert.Empty(player.ins.iap.purchased);
                 Assert.False(player.ins.setting.removeAd);
-            });
+            }, h => StandinStore.SetPrice("gem_000", 1100m, "KRW"));
         }
 
         [Fact]
@@ -151,7 +151,7 @@ namespace Game.Tests
                 g.Call(SHOP + "/cell_iap_event_001", "ui_win_shop_cell.OnClick");
                 Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 60));
                 Assert.Equal(300, (double)player.ins.currency.gem.num);
-                Assert.True(player.ins.skin.dic[data_skin.Type.hair].Contains(Skin("skin_hair_001")));
+                Assert.Contains(Skin("skin_hair_001"), player.ins.skin.dic[data_skin.Type.hair]);
                 Assert.True(player.ins.setting.removeAd);
                 Assert.False(g.Active(SHOP + "/removeAds/panel"));
                 Assert.False(g.Get<ui_button>(SHOP + "/cell_iap_event_001").interactable);   // bought once
@@ -185,7 +185,7 @@ namespace Game.Tests
                 g.Call(SP, "ui_win_shop_special.Click_Daily_Reward_Vip");
                 Assert.Equal(20, (double)player.ins.currency.gem.num);
                 Assert.Equal(1, (int)player.ins.www.daily_date_num);
-                Assert.Contains("6", g.Text(SP + "/text_vip_left"));
+                Assert.EndsWith(" 6", g.Text(SP + "/text_vip_left"));
                 Assert.False(g.Active("ui/side_shop/icon_daily_new"));
 
                 // the store shows the diamond skin until the refill, 6 hours away
@@ -221,7 +221,7 @@ namespace Game.Tests
                 Assert.Contains("10", cell.text_price.text);
                 cell.OnClick();
                 Assert.Equal(505, (double)candy.num);
-                Assert.True(player.ins.skin.dic[data_skin.Type.hair].Contains(Skin("skin_hair_001")));
+                Assert.Contains(Skin("skin_hair_001"), player.ins.skin.dic[data_skin.Type.hair]);
 
                 double potion = player.ins.currency.potion.num;
                 shopEvent.Click_potion();

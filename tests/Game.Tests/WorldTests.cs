@@ -15,11 +15,14 @@ namespace Game.Tests
 
         static void Yes(GameHost g) { g.Call("ui/warning", "ui_warning.Click_Yes"); }
 
+        // the title's start, then a touch wakes the fisher (the places show while idle)
+        static void Wake(GameHost g) { g.Click("ui/button_start"); g.Down("ui/touch"); g.Up("ui/touch"); g.Run(3); }
+
         // the place's prefab, shown beside the ship once it has arrived
         static string Shown(GameHost g, string place)
         {
             var path = "anim/place/" + place + "(Clone)";
-            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 3), place + " not shown");
+            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 3), place + " not shown " + game.ins.state_now + g.Show("anim/place") + string.Join("\n", GameHost.Errors));
             return path;
         }
 
@@ -129,6 +132,7 @@ namespace Game.Tests
         {
             using (var g = At("place_monument_gold", "\"currency\":{\"cur_amber\":1000,\"cur_essence\":300},\"place\":{\"place_legend_000\":{\"lv\":7}},"))
             {
+                Wake(g);
                 var monument = Shown(g, "place_monument_gold");
                 for (int i = 0; i < 5; i++)                        // 10, 15, 23, 34, 51 amber; cap 5 at rank 0
                 {
