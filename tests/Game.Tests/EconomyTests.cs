@@ -276,7 +276,7 @@ namespace Game.Tests
                 var t1 = player.ins.turret[1];
                 Assert.False(t1.canUse);                                            // needs rank 1
                 Assert.Equal(0, t1.damage);
-                Assert.Equal(0.1 * 1.01, t0.damage, 5);                             // 0.1 x lv x 1.01^lv a second, 1 s volleys
+                Assert.Equal(0.1 * 1.01 * 1.05, t0.damage, 5);                      // 0.1 x lv x 1.01^lv a second, x1.05 the turret skin
 
                 t0.Upgrade();
                 g.Run(0.1f);
@@ -285,7 +285,7 @@ namespace Game.Tests
                 t0.Upgrade();                                                        // 10 x 1.02 x 10 x 1.1
                 Assert.Equal(2, (int)t0.lv);
                 Assert.Equal(200 - 112.2, Num("cur_gold"), 2);
-                Assert.Equal(0.2 * 1.01 * 1.01, t0.damage, 5);
+                Assert.Equal(0.2 * 1.01 * 1.01 * 1.05, t0.damage, 5);
 
                 player.ins.character.Add_Rank();
                 Assert.True(t1.canUse);

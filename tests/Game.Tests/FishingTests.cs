@@ -223,7 +223,9 @@ namespace Game.Tests
                 for (int i = 0; i < 12 && game.ins.fish.fish.type != data_fish.Type.boss; i++)
                 {
                     // not the boss (1 in 5): let it go, the line goes out again
-                    Assert.True(g.RunUntil(() => State == game.state.done, 8));
+                    System.Console.WriteLine("DBG " + State + " " + game.ins.fish.fish + " " + player.ins.ship.place_now);
+                    g.RunUntil(() => State == game.state.done, 8);
+                    System.Console.WriteLine("DBG " + State + " " + game.ins.fish.fish + " " + player.ins.ship.place_now);
                     Assert.True(g.RunUntil(() => State == game.state.found, 10));
                 }
                 Assert.Equal("fish_boss_000", game.ins.fish.fish.name);

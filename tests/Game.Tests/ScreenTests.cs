@@ -309,6 +309,7 @@ namespace Game.Tests
                 Assert.True(game.ins.tps > 0);
                 g.Call("godmod", "godmod.Fish_OnePunch");
                 Assert.Equal(0, game.ins.life_left);
+                for (int k = 0; k < 30; k++) { g.Run(0.5f); o.WriteLine(game.ins.state_now + " " + game.ins.success + " " + game.ins.life_left); }
                 Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 15));
                 Assert.True(game.ins.success);
 
