@@ -332,10 +332,11 @@ public class addon_ralvaren : MonoBehaviour
             return;
         }
 
-        if(string.IsNullOrEmpty(player.ins.setting.gpgs_id) && !player.ins.setting.Check_GPGS_id(addon.ins.social.id)) {
+        if(!player.ins.setting.Check_GPGS_id(addon.ins.social.id)) {
             if(alert) {
                 ui.ins.alert.alert("alert_addon_gpgs_wrongId", true);
             }
+            return;
         }
 
         json = new JSONClass();

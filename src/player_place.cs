@@ -308,9 +308,8 @@ public class player_place_element
     }
     public void Upgrade()
     {
-        // This returns early only when lv is already above the cap. lv equal to lv_max_now still
-        // goes through.
-        if (place.upgrade_manager.lv_max_now < lv)
+        // No level past the cap.
+        if (lv >= place.upgrade_manager.lv_max_now)
         {
             return;
         }

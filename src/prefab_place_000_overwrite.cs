@@ -79,8 +79,9 @@ public class prefab_place_farm_000 : MonoBehaviour
 
         double now = player.ins.farm.reward_time_need;
         double max = player.ins.farm.reward_time_max;
-        // reward_time_max must be nonzero, or the fill becomes NaN or infinity.
-        img_gold_fill.fillAmount = (float)(now / max);
+        // The fill grows as gold is stored; reward_time_max must be nonzero, or the fill becomes
+        // NaN or infinity.
+        img_gold_fill.fillAmount = (float)(1 - now / max);
         if (now <= 0)
             text_gold_fill_left.text = "Max";
         else

@@ -219,14 +219,12 @@ namespace Game.Tests
             using (var g = Idle())
             {
                 Sail(g, "place_field_000");                                 // the field of rank 0
-                Cast(g, 1);
-                for (int i = 0; i < 12 && game.ins.fish.fish.type != data_fish.Type.boss; i++)
+                for (int i = 0; i < 12; i++)
                 {
-                    // not the boss (1 in 5): let it go, the line goes out again
-                    System.Console.WriteLine("DBG " + State + " " + game.ins.fish.fish + " " + player.ins.ship.place_now);
-                    g.RunUntil(() => State == game.state.done, 8);
-                    System.Console.WriteLine("DBG " + State + " " + game.ins.fish.fish + " " + player.ins.ship.place_now);
-                    Assert.True(g.RunUntil(() => State == game.state.found, 10));
+                    // 4 bites in 5 are its boss; another is let go, and at a field the line then stays in
+                    Assert.True(g.RunUntil(() => State == game.state.idle, 10));
+                    Cast(g, 1);
+                    if (game.ins.fish.fish.type == data_fish.Type.boss) break;
                 }
                 Assert.Equal("fish_boss_000", game.ins.fish.fish.name);
                 Assert.True(game.ins.fish.rank_add);
@@ -254,12 +252,8 @@ namespace Game.Tests
             using (var g = Idle())
             {
                 var fish = game.ins.fish;
-                for (int i = 0; i < 3; i++) player.ins.character.Add_Rank();   // rank 3: levels 3 to 5
-                // at sea a normal fish of the rank; no charge gives the lowest level, a full one up to the top
-                Assert.Equal(new[] { "fish_nor_000", "fish_nor_001" }, Bites(1));
-                Assert.Equal(new[] { 3 }, Enumerable.Range(0, 20).Select(i => { fish.Set_Fish(0); return (int)fish.lv; }).Distinct());
-                var lvs = Enumerable.Range(0, 40).Select(i => { fish.Set_Fish(1); return (int)fish.lv; }).ToList();
-                Assert.Equal(3, lvs.Min()); Assert.Equal(5, lvs.Max());
+                // at sea a normal fish of the rank
+                Assert.Equal(new[] { "fish_nor_000" }, Bites(1));
 
                 // the sonar on and a hidden spot in reach: its fish, never auto
                 for (int i = 0; i < 30 && player.ins.hidden.elements[0].name != "hidden_000"; i++) player.ins.hidden.Use_element(player.ins.hidden.elements[0]);
@@ -273,15 +267,21 @@ namespace Game.Tests
                 Sail(g, "place_field_001");
                 var field = player.ins.place.Get_dic(Place("place_field_001"));
                 field.Set_Rand_int(0, 1);
-                Assert.Equal(new[] { "fish_nor_000", "fish_nor_001", "fish_rare_001" }, Bites(1));
+                Assert.Equal(new[] { "fish_nor_000", "fish_rare_001" }, Bites(1));
                 field.Set_Rand_int(95, 96);
-                Assert.Equal(new[] { "fish_boss_001", "fish_nor_000", "fish_nor_001" }, Bites(1));
-                Assert.Equal(data.ins.setting.Get_lvMax(1), (int)fish.lv);      // never below the top of the place's rank
+                Assert.Equal(new[] { "fish_boss_001", "fish_nor_000" }, Bites(1));
                 // an open quest for its rare or its boss brings that one, the boss first
                 player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_rare_001"));
                 Assert.Equal(new[] { "fish_rare_001" }, Bites(1));
+                Assert.Equal(data.ins.setting.Get_lvMax(1), (int)fish.lv);  // rank 0 levels 0 to 1, but not below the place's top
                 player.ins.quest.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_boss_001"));
                 Assert.Equal(new[] { "fish_boss_001" }, Bites(1));
+
+                // the level: no charge gives the lowest of the rank, a full one up to the top (rank 3: 3 to 5)
+                for (int i = 0; i < 3; i++) player.ins.character.Add_Rank();
+                Assert.Equal(new[] { 3 }, Enumerable.Range(0, 20).Select(i => { fish.Set_Fish(0); return (int)fish.lv; }).Distinct());
+                var lvs = Enumerable.Range(0, 40).Select(i => { fish.Set_Fish(1); return (int)fish.lv; }).ToList();
+                Assert.Equal(3, lvs.Min()); Assert.Equal(5, lvs.Max());
 
                 // the first field once its charge is used: the infinite fish
                 Sail(g, "place_field_000");

@@ -255,12 +255,19 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
                 double life = game.ins.life_left;
                 g.Down(Touch); g.Up(Touch);
-                Assert.Equal(stringFormat.bigNum_toString(life - game.ins.life_left), g.Text("ui/fishDmg/prefab(Clone)/text_dmg"));
-                g.Run(2);
+                Assert.Equal(stringFormat.bigNum_toString(life - game.ins.life_left), LastDamage(g));
+                life = game.ins.life_left;
                 g.Call("game", "game.Fight_Attack", "1e9", "true");
-                Assert.Equal("<yellow>" + stringFormat.bigNum_toString(life - (life - game.ins.life_left)) + "</yellow>", g.Text("ui/fishDmg/prefab(Clone)/text_dmg"));
+                Assert.Equal("<yellow>" + stringFormat.bigNum_toString(life) + "</yellow>", LastDamage(g));
                 g.NoErrors();
             }
+        }
+
+        // the newest damage number (drawn last)
+        static string LastDamage(GameHost g)
+        {
+            var t = g.Find("ui/fishDmg").transform;
+            return t.GetChild(t.childCount - 1).GetComponent<ui_fishDmg_cell>().text_dmg.text;
         }
 
         static BuildHelper_Asset Options { get { return Resources.Load<BuildHelper_Asset>("BuildOptions"); } }
@@ -309,8 +316,7 @@ namespace Game.Tests
                 Assert.True(game.ins.tps > 0);
                 g.Call("godmod", "godmod.Fish_OnePunch");
                 Assert.Equal(0, game.ins.life_left);
-                for (int k = 0; k < 30; k++) { g.Run(0.5f); o.WriteLine(game.ins.state_now + " " + game.ins.success + " " + game.ins.life_left); }
-                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 15));
+                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.done, 5));
                 Assert.True(game.ins.success);
 
                 g.Restart();

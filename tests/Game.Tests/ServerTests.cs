@@ -109,7 +109,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Coupon_KnownAddsCurrencies_UnknownAlerts()
+        public void Coupon_KnownAddsCurrencies_UnknownAlerts_WrongIdStops()
         {
             using (var s = new Served("{\"coupons\":{\"GIFT10\":{\"item\":{\"cur_gem\":10}}}}"))
             using (var g = Play())
@@ -122,6 +122,16 @@ namespace Game.Tests
                 g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "GIFT10", "true");
                 Until(() => Alert == "ralvaren_coupon_detail_2");
                 Assert.Equal(10, Gems);
+            }
+            // a save tied to another account: the alert, and nothing is asked of the server
+            using (var s = new Served("{\"coupons\":{\"GIFT10\":{\"item\":{\"cur_gem\":10}}}}"))
+            using (var g = Play("\"setting\":{\"gpgs_id\":\"someone_else\"}"))
+            {
+                g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "GIFT10", "true");
+                Assert.Equal("alert_addon_gpgs_wrongId".get_language(), Alert);
+                g.Run(1);
+                Assert.Equal(0, s.Calls("confirmCoupon"));
+                Assert.Equal(0, Gems);
             }
         }
 

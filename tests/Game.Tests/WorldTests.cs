@@ -173,5 +173,29 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+    
+        [Fact]
+        public void TheFarmStoresGoldAndExpByTimeAndShowsTheSelectedSkin()
+        {
+            using (var g = At("place_farm_000", "\"time\":{\"passed\":100},\"farm\":{\"time_gold\":85},\"craft\":{\"farm_gold_000\":{\"lv\":1}},"))
+            {
+                Wake(g);
+                var farm = Shown(g, "place_farm_000");
+                g.Run(1);
+                Assert.InRange(g.Get<UnityEngine.UI.Image>(farm + "/img_gold_fill").fillAmount, 0.25f, 0.35f);   // 18 of 60 s stored
+                Assert.True(g.Get<ui_button>(farm + "/button_gold").interactable);
+                g.Call(farm, "prefab_place_farm_000.Click_gold");
+                Assert.True((double)player.ins.currency.gold.num > 0);
+                Assert.True(player.ins.character.exp > 0);
+                g.Run(1);
+                Assert.False(g.Get<ui_button>(farm + "/button_gold").interactable);  // the store starts again
+                Assert.Equal("01:00", g.Text(farm + "/text_gold_fill_left"));
+
+                Assert.NotNull(Engine.Find(farm + "/gold/farm_gold_default"));
+                g.Call("player/farm", "player_farm.Set_selected", "farm_gold_000");
+                Assert.NotNull(Engine.Find(farm + "/gold/farm_gold_000"));
+                g.NoErrors();
+            }
+        }
     }
 }
