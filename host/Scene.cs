@@ -118,7 +118,7 @@ namespace Host
                 particle.prefabs.Add(Template<ParticleSystem>(particle.gameObject, name).gameObject);
             var balloon = Get<game_balloon>("game/balloon");
             balloon.icons = new[] { new GameObject("icon_gold"), new GameObject("icon_mana") };
-            foreach (var icon in balloon.icons) icon.transform.SetParent(balloon.transform, false);
+            foreach (var icon in balloon.icons) { icon.transform.SetParent(balloon.transform, false); icon.SetActive(false); }   // off while disabled
 
             // the character's meshes: materials 0 (base), 1 (hair), 2 (body)
             var character = Get<anim_character>("anim/character");
@@ -172,6 +172,10 @@ namespace Host
             ranks.cell_prefab = rankCell.gameObject;
             rankCell.icons_prefab = Add<ui_win_rewards_rank_cell_icon>(rankCell.gameObject, "icons_prefab").gameObject;
             rankCell.icons_prefab.SetActive(false); rankCell.gameObject.SetActive(false); ranks.gameObject.SetActive(false);
+            // the records window: a cell per record, its button claims the next reward
+            var records = Add<ui_win_rewards_record>(win, "win_record");
+            records.cell_prefab = Add<ui_win_rewards_record_cell>(records.gameObject, "cell_prefab").gameObject;
+            records.cell_prefab.SetActive(false); records.gameObject.SetActive(false);
             // the parallel world: difficulty d opens at base rank d-1; the portal opens once the first main quest is done
             var dimension = Get<player_dimension>("player/dimension");
             dimension.portal_quest_need = Resources.Load<data_quest_element>("SO/quest/quest_main_000");
@@ -246,8 +250,17 @@ namespace Host
             var dmg = Get<ui_fishDmg>("ui/fishDmg");
             dmg.max = 10; dmg.time = 1f; dmg.power_ver = 2; dmg.power_ver_max = 1; dmg.power_hor = 1;
 
-            // the cutscene's fade panel
+            // the cutscene's fade panel; the credit window's roll of credit images (P plays it)
             Engine.Find("ui/loading/Panel_Fader").AddComponent<Image>();
+            Engine.Find("ui/loading/Panel_Fader").SetActive(false);
+            var roll = Add<GarlicCreditController>(Engine.Find("ui/window/credit"), "roll");
+            roll.creditImages = new RawImage[2];
+            for (int i = 0; i < roll.creditImages.Length; i++)
+            {
+                roll.creditImages[i] = Add<RawImage>(roll.gameObject, "image_" + i);
+                roll.creditImages[i].gameObject.AddComponent<GarlicUIImageFader>();
+                roll.creditImages[i].gameObject.SetActive(false);
+            }
 
             // the godmod panel (it removes itself outside god mode): sliders, the rank input, the simulator's level inputs
             var god = Add<ui_godmod>(u, "godmod");

@@ -35,7 +35,7 @@ public class Animator_material : MonoBehaviour
 
     private void Update()
     {
-		int count = 0;
+		int count = materials.Length;
         for(int i = 0; i < count; i++)
         {
 			materials[i].Set_Color(color);

@@ -159,6 +159,7 @@ public class player_farm : MonoBehaviour {
 
 		// Exp
 		double expTemp = data.ins.setting.Get_exp( player.ins.fish.bestRecord, (int)player.ins.character.lv ) * player.ins.status.exp_mult * rate;
+		player.ins.character.Add_Exp((float)expTemp);
 
 		ui.ins.alert.alert("alert_currency_get", true, reward.currency.toStringFormat(reward.num) );
 		

@@ -298,5 +298,155 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+
+        [Fact]
+        public void LegendAndInfiniteFightsCountDamageUpInStepsAndPayAmber()
+        {
+            using (var g = Idle())
+            {
+                // the legend: at its place with the trace full; the damage of 10 s adds up
+                player.ins.currency.trace.Add(10);
+                Sail(g, "place_legend_000");
+                Cast(g, 1);
+                Assert.Equal("fish_legend_mermaid", game.ins.fish.fish.name);
+                Fight(g);
+                var legend = game.ins.fish_legend;
+                double dealt = game.ins.life_left;
+                Assert.True(game.ins.success);
+                Assert.True(dealt > data.ins.setting.Get_fish_life_base(legend.lv_now - 1) * 10 && dealt <= legend.life_target_lv);
+                Assert.Equal(data.ins.setting.Get_fish_life_base(legend.lv_now) * 10, legend.life_target_lv, 6);
+                Assert.Equal(1, legend.rate_now);                           // under the first step of ten levels
+                Assert.Equal(System.Math.Pow(1.0007, legend.lv_now), legend.amber_num, 9);
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(legend.amber_num, (double)player.ins.currency.amber.num, 9);
+                Assert.Equal(0, (double)player.ins.currency.trace.num);
+                Assert.True(player.ins.place.place_legend_upgrade);
+                Assert.Equal(1, Record("record_fish_legend_success"));
+                Assert.True(Popup(g, "legend"));
+
+                // the infinite fish: the level reached in the fight is its record, and the rewards on the way are paid
+                for (int i = 0; i < 5; i++) player.ins.character.Add_Lv();
+                player.ins.character.Add_Rank();
+                Sail(g, "place_field_000");
+                player.ins.place.Get_dic(Place("place_field_000")).Use_charge(true);
+                Assert.True(g.RunUntil(() => State == game.state.idle, 15));
+                Cast(g, 1);
+                Assert.Equal("fish_infinite_000", game.ins.fish.fish.name);
+                Tap(g);
+                Assert.True(g.RunUntil(() => State == game.state.fight, 3));
+                Assert.True(g.Active("ui/fish/Panel_Infinite"));
+                while (State == game.state.fight) { Tap(g); g.Frames(2); }
+                var infinite = game.ins.fish_infinite;
+                Assert.InRange(infinite.lv_now, 10, 19);
+                Assert.True(game.ins.life_left > data.ins.setting.Get_fish_life_base(infinite.lv_now - 1) * 10);
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(infinite.lv_now, player.ins.fish.get_fish_bestrecord("fish_infinite_000"));
+                Assert.Equal(10, (double)player.ins.currency.gem.num);      // the reward of level 10
+                Assert.True(Popup(g, "infinite"));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TurretsHitInFightsAndStopWithThemAndGivingUpLosesTheFish()
+        {
+            using (var g = Idle())
+            {
+                double volley = player.ins.turret[0].damage;                // turret 0 opens at rank 0, turret 1 at rank 1
+                Assert.True(volley > 0);
+                Cast(g, 1);
+                for (int fight = 1; fight <= 2; fight++)
+                {
+                    Tap(g);
+                    Assert.True(g.RunUntil(() => State == game.state.fight, 3));
+                    double life = game.ins.life_left;
+                    g.Run(3.5f);
+                    Assert.Equal(3 * volley, life - game.ins.life_left, 6);  // a volley a second, in each fight
+                    Assert.True(g.Find("anim/turret_0").GetComponentInChildren<Animator>().GetBool("attack"));
+                    Assert.False(g.Find("anim/turret_1").GetComponentInChildren<Animator>().GetBool("attack"));
+                    g.Call("game", "game.Fight_Giveup");
+                    Assert.False(game.ins.success);
+                    Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                    g.Frames(1);
+                    Assert.Equal(fight, Record("record_fish_fail"));
+                    Assert.True(g.RunUntil(() => State == game.state.found, 10));
+                }
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void AutoFightNeedsMasterySixAndCatchesBuildARampage()
+        {
+            using (var g = Idle())
+            {
+                player.ins.character.Add_Rank();                            // rampage from rank 1
+                g.Call("game/character", "game_character.Set_autofight", "true");
+                Assert.False(game.ins.character.autofight);
+                Mastery("mastery_auto", 6);
+                g.Call("game/character", "game_character.Set_autofight", "true");
+                Assert.True(game.ins.character.autofight);
+
+                // a fish that can't be caught by auto: the fight starts without a tap
+                Cast(g, 1);
+                Assert.False(game.ins.fish.canAuto);
+                Assert.True(g.RunUntil(() => State == game.state.fight, 5));
+                Assert.False(game.ins.auto);
+                while (State == game.state.fight) { Tap(g); g.Frames(2); }
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(1, (int)game.ins.character.rampage_lv);
+                Assert.Equal(game_character.RAMPAGE_TIME, (float)game.ins.character.rampage_time, 1);
+                Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
+
+                // the next catch pays a tenth more and raises the rampage
+                Assert.True(g.RunUntil(() => State == game.state.found, 12));
+                int lv = game.ins.fish.lv;
+                double gold = player.ins.currency.gold.num;
+                Fight(g);
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(data.ins.setting.Get_gold(lv) * player.ins.status.gold_mult * 1.1f, player.ins.currency.gold.num - gold, 6);
+                Assert.Equal(2, (int)game.ins.character.rampage_lv);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void ABalloonComesEveryFortySecondsATapPaysAndTheRelicPopsIt()
+        {
+            using (var g = Idle())
+            {
+                player.ins.character.Add_Rank();                            // balloons from rank 1
+                player.ins.currency.mana.Use(50);
+                g.Run(39);
+                Assert.False(g.Active("game/balloon/icon_gold") || g.Active("game/balloon/icon_mana"));
+                g.Run(1.5f);
+                bool gold = g.Active("game/balloon/icon_gold");
+                Assert.True(gold || g.Active("game/balloon/icon_mana"));
+                float exp = player.ins.character.exp;
+                g.Down("game/balloon");
+                if (gold)
+                {
+                    Assert.Equal(data.ins.setting.Get_gold(0) * player.ins.status.gold_mult / 2, (double)player.ins.currency.gold.num, 6);
+                    Assert.True((float)player.ins.character.exp > exp);
+                }
+                else Assert.InRange((double)player.ins.currency.mana.num, 51, 60);
+                Assert.Equal(1, Record("record_balloon"));
+                Assert.False(g.Active("game/balloon/icon_gold") || g.Active("game/balloon/icon_mana"));
+
+                // relic_003 at level 5 fills the auto timer in 120 s; the next balloon pops by itself
+                player.ins.relic.Get_element("relic_003").Add(100, Vector3.zero, true);
+                Assert.Equal(0.5f, player.ins.relic.Get_stat_now("relic_003"), 4);
+                int auto = 0;
+                game.ins.balloon.OnAutoActivated.AddListener(() => auto++);
+                Assert.False(g.RunUntil(() => Record("record_balloon") == 2, 110));
+                Assert.True(g.RunUntil(() => Record("record_balloon") == 2, 15));
+                Assert.Equal(1, auto);
+                g.NoErrors();
+            }
+        }
     }
 }

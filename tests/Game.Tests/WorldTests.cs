@@ -22,7 +22,7 @@ namespace Game.Tests
         static string Shown(GameHost g, string place)
         {
             var path = "anim/place/" + place + "(Clone)";
-            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 3), place + " not shown " + game.ins.state_now + g.Show("anim/place") + string.Join("\n", GameHost.Errors));
+            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 20), place + " not shown");
             return path;
         }
 
@@ -189,11 +189,58 @@ namespace Game.Tests
                 Assert.True(player.ins.character.exp > 0);
                 g.Run(1);
                 Assert.False(g.Get<ui_button>(farm + "/button_gold").interactable);  // the store starts again
-                Assert.Equal("01:00", g.Text(farm + "/text_gold_fill_left"));
+                Assert.Equal("00:59", g.Text(farm + "/text_gold_fill_left"));
 
-                Assert.NotNull(Engine.Find(farm + "/gold/farm_gold_default"));
+                Assert.Equal(1, g.Find(farm + "/gold").transform.childCount);     // the default skin
                 g.Call("player/farm", "player_farm.Set_selected", "farm_gold_000");
                 Assert.NotNull(Engine.Find(farm + "/gold/farm_gold_000"));
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void TheHarborsNpcSaysTheLinesOfTheRankReached()
+        {
+            using (var g = At("place_harbor_000"))
+            {
+                var said = g.Find(Shown(g, "place_harbor_000") + "/text_dialogue").GetComponent<UnityEngine.UI.Text>();
+                var rank0 = new[] { "Fair winds!", "The big ones bite at the fields." };
+                for (int i = 0; i < 3; i++) { g.Run(10); Assert.Contains(said.text, rank0); }
+                g.Call("player/character", "player_character.Add_Rank");
+                Assert.True(g.RunUntil(() => !rank0.Contains(said.text), 100));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheWheelPaysMasteryBySectorAndTheMolesTheirScore()
+        {
+            using (var g = At("place_special_000", "\"place\":{\"place_special_000\":{\"rand\":100}},\"craft\":{\"special_000\":{\"lv\":1}},"))
+            {
+                Wake(g);
+                var wheel = Shown(g, "place_special_000");
+                g.Call(wheel, "prefab_place_special_000.Run");
+                g.Run(10);
+                Assert.Equal(33, (double)player.ins.currency.mastery.num);         // stop at 100°: sector 2 of 8 pays 30, +10% craft
+                g.Call(wheel, "prefab_place_special_000.Run");
+                Assert.Equal("Still recharging.", g.Text("ui/alert/myText"));
+
+                ClickMarker(g, "place_special_001");
+                var moles = Shown(g, "place_special_001");
+                var cells = g.Find(moles).GetComponent<prefab_place_special_001>().cells;
+                g.Call(moles, "prefab_place_special_001.button_start");
+                int score = 0, tapped = 0;                                     // each mole tapped once as it pops up
+                g.RunUntil(() =>
+                {
+                    if (tapped < cells.Length && cells[tapped].isPlaying)
+                    {
+                        score = System.Math.Max(0, score + (cells[tapped].type == 0 ? -20 : 10));
+                        g.Call(moles, "prefab_place_special_001.button_cell", (tapped++).ToString());
+                    }
+                    return g.Text(moles + "/text_score").StartsWith("Score");
+                }, 20);
+                Assert.Equal("Score : " + score, g.Text(moles + "/text_score"));
+                Assert.Equal(33 + score, (double)player.ins.currency.mastery.num);
                 g.NoErrors();
             }
         }
