@@ -152,10 +152,12 @@ namespace Host
             {
                 var back = new GameObject("background_" + dim);
                 back.transform.SetParent(Engine.Find("map").transform, false);
-                back.AddComponent<RectTransform>().sizeDelta = new Vector2(50, 30);
+                ((RectTransform)back.transform).sizeDelta = new Vector2(50, 30);
                 back.transform.position = new Vector3(dim == Dimension_Type.Base ? 430 : 480, 176, 0);
                 back.AddComponent<RawImage>();
-                back.AddComponent<map_background>().target_Dimension = dim;
+                var backMap = back.AddComponent<map_background>();
+                backMap.target_Dimension = dim;
+                backMap.place = Resources.Load<data_place_element>("SO/place/place_field_000");   // the sea shown with its first field
             }
             // the world's windows: auto-move, tutorials (group and cell templates), quests, rank rewards
             Add<ui_win_autoMove>(win, "win_autoMove").gameObject.SetActive(false);

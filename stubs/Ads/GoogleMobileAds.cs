@@ -3,7 +3,7 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {
@@ -43,9 +43,7 @@ namespace GoogleMobileAds.Api
         public string adUnitId { get; private set; }
         public AdSize size { get; private set; }
         public AdPosition position { get; private set; }
-        public bool isLoaded { get; private set; }
         public bool isVisible { get; private set; }
-        bool destroyed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -56,32 +54,23 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (destroyed || request == null)
+            if (request == null)
             {
                 if (OnAdFailedToLoad != null)
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = destroyed ? "Banner destroyed" : "No request" });
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No request" });
                 return;
             }
-            isLoaded = true;
             if (OnAdLoaded != null)
                 OnAdLoaded(this, EventArgs.Empty);
         }
 
         public void Show()
         {
-            if (!destroyed)
-                isVisible = true;
+            isVisible = true;
         }
 
         public void Hide()
         {
-            isVisible = false;
-        }
-
-        public void Destroy()
-        {
-            destroyed = true;
-            isLoaded = false;
             isVisible = false;
         }
     }
@@ -94,7 +83,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         public string adUnitId { get; private set; }
-        public int shownCount { get; private set; }
         bool loaded;
         bool destroyed;
 
@@ -126,7 +114,6 @@ namespace GoogleMobileAds.Api
             if (!IsLoaded())
                 return;
             loaded = false;
-            shownCount++;
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }

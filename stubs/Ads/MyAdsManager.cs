@@ -1,5 +1,4 @@
 // Stand-in for the interval/video ad manager the game names UnityEngine.UI.MyAdsManager: each ShowAds call is recorded.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
@@ -10,9 +9,7 @@ namespace UnityEngine.UI
     {
         public struct ShownAd
         {
-            public eMyAdsTypes type;
             public string placement;
-            public DateTime time;
         }
 
         static MyAdsManager instance;
@@ -30,7 +27,7 @@ namespace UnityEngine.UI
 
         public void ShowAds(eMyAdsTypes type, string placement)
         {
-            shown.Add(new ShownAd { type = type, placement = placement, time = DateTime.Now });
+            shown.Add(new ShownAd { placement = placement });
         }
     }
 }

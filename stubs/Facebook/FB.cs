@@ -1,5 +1,4 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): Init completes at once and app events are recorded, nothing is sent.
-using System;
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -14,7 +13,6 @@ namespace Facebook.Unity
         public float? valueToSum;
         public string currency;
         public Dictionary<string, object> parameters;
-        public DateTime time;
     }
 
     public static class FB
@@ -56,8 +54,7 @@ namespace Facebook.Unity
                 name = name,
                 valueToSum = value,
                 currency = currency,
-                parameters = parameters == null ? null : new Dictionary<string, object>(parameters),
-                time = DateTime.Now
+                parameters = parameters == null ? null : new Dictionary<string, object>(parameters)
             });
         }
     }

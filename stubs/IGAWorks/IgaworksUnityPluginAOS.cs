@@ -6,7 +6,6 @@ namespace IgaworksUnityAOS
 {
     public static class IgaworksUnityPluginAOS
     {
-        public static bool pluginInitialized { get; private set; }
         static readonly List<string> calls = new List<string>();
         public static IList<string> Calls { get { return calls.AsReadOnly(); } }
 
@@ -14,37 +13,28 @@ namespace IgaworksUnityAOS
 
         public static void InitPlugin()
         {
-            pluginInitialized = true;
             calls.Add("InitPlugin");
         }
 
         public static class Common
         {
-            public static bool applicationStarted { get; private set; }
-            public static bool inSession { get; private set; }
-            public static string userId { get; private set; }
-
             public static void startApplication()
             {
-                applicationStarted = true;
                 calls.Add("startApplication");
             }
 
             public static void setUserId(string id)
             {
-                userId = id;
                 calls.Add("setUserId " + id);
             }
 
             public static void startSession()
             {
-                inSession = true;
                 calls.Add("startSession");
             }
 
             public static void endSession()
             {
-                inSession = false;
                 calls.Add("endSession");
             }
         }
@@ -53,8 +43,6 @@ namespace IgaworksUnityAOS
         {
             public static bool initialized { get; private set; }
             public static bool serviceEnabled { get; private set; }
-            public static string notificationIconName { get; private set; }
-            public static string lastPopup { get; private set; }
 
             public static void initialize()
             {
@@ -64,7 +52,6 @@ namespace IgaworksUnityAOS
 
             public static void setNotificationIconName(string name)
             {
-                notificationIconName = name;
                 calls.Add("LiveOps.setNotificationIconName " + name);
             }
 
@@ -89,7 +76,6 @@ namespace IgaworksUnityAOS
 
             public static void showPopUp(string spaceKey)
             {
-                lastPopup = spaceKey;
                 calls.Add("LiveOps.showPopUp " + spaceKey);
             }
         }

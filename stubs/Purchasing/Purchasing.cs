@@ -6,13 +6,13 @@ using System.Text;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
     public enum PurchaseProcessingResult { Complete, Pending }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, PaymentDeclined }
+    public enum PurchaseFailureReason { ExistingPurchasePending, ProductUnavailable, PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
     public interface IPurchasingModule { }
 
@@ -48,12 +48,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
@@ -61,14 +59,12 @@ namespace UnityEngine.Purchasing
     {
         public string localizedPriceString { get; private set; }
         public string localizedTitle { get; private set; }
-        public string isoCurrencyCode { get; private set; }
         public decimal localizedPrice { get; private set; }
 
-        public ProductMetadata(string priceString, string title, string currencyCode, decimal price)
+        public ProductMetadata(string priceString, string title, decimal price)
         {
             localizedPriceString = priceString;
             localizedTitle = title;
-            isoCurrencyCode = currencyCode;
             localizedPrice = price;
         }
     }
@@ -92,8 +88,6 @@ namespace UnityEngine.Purchasing
         readonly List<Product> list = new List<Product>();
 
         internal void Add(Product p) { list.Add(p); }
-
-        public Product[] all { get { return list.ToArray(); } }
 
         public Product WithID(string id)
         {
@@ -128,7 +122,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -169,7 +163,7 @@ namespace UnityEngine.Purchasing
             Product product = collection.WithID(productId);
             if (product == null)
             {
-                listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable), StandinStore.Metadata(productId)), PurchaseFailureReason.ProductUnavailable);
+                listener.OnPurchaseFailed(new Product(new ProductDefinition(productId), StandinStore.Metadata(productId)), PurchaseFailureReason.ProductUnavailable);
                 return;
             }
             if (pending.Contains(product))
@@ -248,7 +242,7 @@ namespace UnityEngine.Purchasing
             KeyValuePair<decimal, string> p;
             if (!prices.TryGetValue(productId, out p))
                 p = new KeyValuePair<decimal, string>(DEFAULT_PRICE, DEFAULT_CURRENCY);
-            return new ProductMetadata(PriceString(p.Key, p.Value), productId, p.Value, p.Key);
+            return new ProductMetadata(PriceString(p.Key, p.Value), productId, p.Key);
         }
 
         static string PriceString(decimal price, string iso)

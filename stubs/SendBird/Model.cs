@@ -1,5 +1,4 @@
 // Stand-in for the SendBird chat models (SendBird.Model): channels, senders and messages as the chat client hands them out.
-using System;
 
 namespace SendBird.Model
 {
@@ -31,13 +30,11 @@ namespace SendBird.Model
     {
         public string channelUrl { get; private set; }
         public string message { get; private set; }
-        public DateTime time { get; private set; }
 
         protected MessageModel(string channelUrl, string message)
         {
             this.channelUrl = channelUrl;
             this.message = message;
-            time = DateTime.Now;
         }
     }
 

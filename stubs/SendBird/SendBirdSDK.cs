@@ -16,11 +16,7 @@ namespace SendBird
         public OnErrorEventArgs(Exception exception) { Exception = exception; }
     }
 
-    public class ChannelEventArgs : EventArgs
-    {
-        public Channel Channel { get; private set; }
-        public ChannelEventArgs(Channel channel) { Channel = channel; }
-    }
+    public class ChannelEventArgs : EventArgs { }
 
     public class MessageModelEventArgs : EventArgs
     {

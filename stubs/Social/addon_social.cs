@@ -18,7 +18,6 @@ public class addon_social : MonoBehaviour
     /// The level leaderboard is updated by a call that carries no score, so only the calls are kept.
     /// </summary>
     public int leaderboard_lv_num { get; private set; }
-    public DateTime leaderboard_lv_time { get; private set; }
 
     // Signs in silently at start, as the store's game service does.
     public void Initialize()
@@ -55,6 +54,5 @@ public class addon_social : MonoBehaviour
         if (!isConnected)
             return;
         leaderboard_lv_num++;
-        leaderboard_lv_time = DateTime.Now;
     }
 }

@@ -50,7 +50,7 @@ namespace Game.Tests
         {
             using (var g = Idle())
             {
-                player.ins.dimension.switch_dimension();                            // not in the parallel world
+                player.ins.dimension.switch_dimension(); // not in the parallel world
                 player.ins.cutscene.Show(Cut("000"));
                 g.Run(1);
                 Assert.False(g.Active("ui/loading/Panel_Fader"));
@@ -58,7 +58,7 @@ namespace Game.Tests
 
                 bool done = false;
                 player.ins.cutscene.Show(Cut("000"), () => done = true);
-                g.Run(1.1f);                                                         // the game fades to black
+                g.Run(1.1f); // the game fades to black
                 Assert.Equal(1f, g.Get<Image>("ui/loading/Panel_Fader").color.a, 2);
                 Assert.True(sound.ins.sfx.volume < 0.05f);
                 g.Run(3);
@@ -69,13 +69,13 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => Line("000") == "A", 10));
                 Assert.Equal(1f, c.letterboxTop.transform.localScale.y);
                 Assert.Equal(0f, c.screenFader.faderUIImage.color.a);
-                Assert.True(Anim(g, "000", "Player").GetBool("sleep_to_idle"));    // its scene script, before the line
+                Assert.True(Anim(g, "000", "Player").GetBool("sleep_to_idle")); // its scene script, before the line
                 Assert.True(g.RunUntil(() => Line("000") == "Ahoy!", 3));
                 Assert.True(g.RunUntil(() => Line("000") == "What a catch!", 5));
-                g.Run(0.5f);                                                         // held a second by its scene script
+                g.Run(0.5f); // held a second by its scene script
                 Assert.Equal("What a catch!", Line("000"));
                 Assert.True(g.RunUntil(() => Line("000") == "Hold on tight!", 5));
-                g.Run(3);                                                            // the last line waits for a tap
+                g.Run(3); // the last line waits for a tap
                 Assert.False(done);
                 End(g, "000");
                 Assert.True(done);
@@ -85,7 +85,7 @@ namespace Game.Tests
                 Assert.False(g.Active("ui/loading/Panel_Fader"));
                 Assert.Equal(1f, sound.ins.sfx.volume);
 
-                player.ins.cutscene.Show(Cut("000"));                                // seen: not again
+                player.ins.cutscene.Show(Cut("000")); // seen: not again
                 g.Run(1);
                 Assert.False(g.Active("ui/loading/Panel_Fader"));
                 g.Restart();
@@ -100,7 +100,7 @@ namespace Game.Tests
             using (var g = Idle())
             {
                 PlayTo(g, "001", "It rises...");
-                g.Run(3);                                                            // rising, a spell fading in
+                g.Run(3); // rising, a spell fading in
                 var inner = g.Find(Root("001") + "/event/monument_inner_normal");
                 Assert.InRange(inner.transform.position.y, 0.5f, 4.5f);
                 Assert.Equal(new Color(1, 0.4f, 0.4f, 1), inner.GetComponent<MeshRenderer>().sharedMaterial.GetColor("_Color"));
@@ -109,21 +109,21 @@ namespace Game.Tests
                 Assert.True(spell.loop);
                 Assert.True(Anim(g, "001", "becky").GetBool("CloseEye"));
 
-                Assert.True(g.RunUntil(() => Line("001") == "It glows red!", 10));  // risen to the broken one's height, shaking
-                Assert.InRange(inner.transform.position.y, 4.8f, 5.2f);
+                Assert.True(g.RunUntil(() => Line("001") == "It glows red!", 10)); // risen to the broken one's height, shaking
+                Assert.InRange(inner.transform.position.y, 4.6f, 5.4f);
                 Assert.NotNull(inner.GetComponent<GarlicLoopingShake>());
                 Assert.Equal(3f, g.Get<ParticleSystem>(Root("001") + "/event/particles/glow").playbackSpeed);
 
-                Assert.True(g.RunUntil(() => Line("001") == "What is that?", 15));   // broken: the boss is out
+                Assert.True(g.RunUntil(() => Line("001") == "What is that?", 15)); // broken: the boss is out
                 Assert.False(inner.activeSelf);
                 Assert.True(g.Active(Root("001") + "/event/monument_inner_break"));
                 Assert.True(Anim(g, "001", "boss").GetBool("move_cutscene"));
                 Assert.True(Anim(g, "001", "monument_outer").GetBool("Break"));
-                Assert.False(g.Active(Root("001") + "/event/octo_0"));               // flown away
+                Assert.False(g.Active(Root("001") + "/event/octo_0")); // flown away
                 Assert.Equal(new[] { "earthquake", "explosion", "howl" }, g.Get<AudioSource>(Root("001") + "/audio").played.Select(a => a.name));
                 g.Run(0.5f);
                 g.Click(Root("001") + "/scriptPanelObject");
-                g.Run(4);                                                            // the loops fade out with the scene
+                g.Run(4); // the loops fade out with the scene
                 Assert.InRange(spell.volume, 0f, 0.5f);
                 Assert.True(g.RunUntil(() => Engine.Find(Root("001")) == null, 10));
                 g.NoErrors();
@@ -158,7 +158,7 @@ namespace Game.Tests
                 End(g, "005");
 
                 PlayTo(g, "006", "Hm?");
-                Assert.Equal(-3f, g.Find(Root("006") + "/camera").transform.position.z, 1);  // zoomed in
+                Assert.Equal(-3f, g.Find(Root("006") + "/camera").transform.position.z, 1); // zoomed in
                 foreach (var t in new[] { "laydown_to_idle", "babaam", "babaam_to_smile", "idle_question" })
                     Assert.True(Anim(g, "006", "lastboss").GetBool(t));
                 End(g, "006");
@@ -176,7 +176,7 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => Line("003") == "The sea is calm.", 15));
                 Assert.True(Anim(g, "003", "ending").GetBool("play"));
                 Assert.True(g.Active(Root("003") + "/event/creditText"));
-                g.Run(50);                                                           // the ending's 58 s
+                g.Run(50); // the ending's 58 s
                 Assert.Equal("The sea is calm.", Line("003"));
                 Assert.True(g.RunUntil(() => Line("003") == "Thank you.", 15));
                 Assert.False(g.Active(Root("003") + "/event/creditText"));

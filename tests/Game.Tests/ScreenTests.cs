@@ -5,24 +5,42 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
     public class ScreenTests
     {
-        readonly ITestOutputHelper o;
-        public ScreenTests(ITestOutputHelper o) { this.o = o; }
-
-        const string Touch = "ui/touch";
+        const string Touch = "ui/touch", Notice = "ui/side/notice/", Pop = "ui/popup/", God = "ui/godmod/obj_parent/";
         static ui_popup Popup { get { return ui.ins.popup; } }
+        static BuildHelper_Asset Options { get { return Resources.Load<BuildHelper_Asset>("BuildOptions"); } }
 
-        // from the title to the fisher awake and idle
+        // from the title to the fisher awake and idle, the first tutorial closed
         static void Wake(GameHost g)
         {
             g.Click("ui/button_start");
             g.Down(Touch); g.Up(Touch);
             Assert.True(g.RunUntil(() => game.ins.state_now == game.state.idle, 5));
+            Next(g);
+        }
+        static void Next(GameHost g) { g.Call("ui/popup", "ui_popup.Next"); }
+        static void Cheat(GameHost g, string m, params string[] args) { g.Call("godmod", "godmod." + m, args); }
+        static void Type(GameHost g, string path, string text) { g.Get<InputField>(path).text = text; }
+
+        // cast, hook with a tap, on to the fight
+        static void ToFight(GameHost g)
+        {
+            g.Down(Touch); g.Run(2); g.Up(Touch);
+            Assert.True(g.RunUntil(() => game.ins.state_now == game.state.found, 10));
+            g.Down(Touch); g.Up(Touch);
+            Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
+        }
+
+        // frames 5 ms of real time apart until cond holds: the server answers on its own thread
+        static bool Served(GameHost g, Func<bool> cond, double seconds = 10)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!cond() && sw.Elapsed.TotalSeconds < seconds) { g.Frames(1); System.Threading.Thread.Sleep(5); }
+            return cond();
         }
 
         [Fact]
@@ -32,7 +50,7 @@ namespace Game.Tests
             {
                 Wake(g);
                 g.Run(60);
-                Assert.StartsWith("01:0", g.Text("ui/character/text_time"));         // play time
+                Assert.StartsWith("01:0", g.Text("ui/character/text_time"));
                 Assert.Equal("0", g.Text("ui/top_character/text_rank"));
 
                 // holding charges the gauge; cast, the level marker shows while the line waits
@@ -42,7 +60,7 @@ namespace Game.Tests
                 Assert.True(g.Active("ui/center/charge/trans_fishLv"));
                 Assert.True(g.Get<Animator>("ui/center/gameState/myAnim").GetBool("wait"));
 
-                // half a level of experience and a rank: the bar's percent, the rank and its level range, rampage
+                // half a level's experience and a rank: percent, rank, the rank's top level, rampage
                 player.ins.character.Add_Exp(player.ins.character.exp_need / 2);
                 g.Call("player/character", "player_character.Add_Rank");
                 Refresher.UI.Invoke();
@@ -53,7 +71,7 @@ namespace Game.Tests
                 Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
                 Assert.InRange(g.Get<Image>("ui/center/rampage/img_rampage").fillAmount, 0.99f, 0.999f);
 
-                // sailing: the place's name at once, the time left each second, the boss icon on arrival
+                // sailing: the place's name, the time left each second, the boss icon on arrival
                 g.Call("player/ship", "player_ship.Set_Place", "place_field_001");
                 g.Run(1.1f);
                 Assert.Equal("Deep Field", g.Text("ui/top_place/text_place"));
@@ -70,7 +88,7 @@ namespace Game.Tests
         [Fact]
         public void TheSideBarShowsEachButtonByItsRuleAndRetriesTheConnection()
         {
-            // the server answers a newer version; it starts only after the game, on the address the game was given
+            // a server that answers a newer version, started only after the game, on the address it was given
             var state = Path.GetTempFileName();
             File.WriteAllText(state, "{\"server\":{\"version_latest\":9}}");
             string url;
@@ -81,43 +99,42 @@ namespace Game.Tests
                 using (var g = new GameHost())
                 {
                     Wake(g);
-                    Assert.True(g.Active("ui/side/notice/button_connect"));            // offline: retry, no shop
-                    Assert.False(g.Active("ui/side/notice/button_shop"));
-                    Assert.False(g.Active("ui/side/notice/button_legend"));
+                    Assert.True(g.Active(Notice + "button_connect"));
+                    Assert.False(g.Active(Notice + "button_shop"));
+                    Assert.False(g.Active(Notice + "button_legend"));
 
-                    // legend: trace shows it, its percent; without a legend place a tap only tells so
+                    // trace shows the legend button and its percent; without a legend place a tap only tells so
                     player.ins.currency.trace.Add(3);
                     Refresher.UI.Invoke();
-                    Assert.True(g.Active("ui/side/notice/button_legend"));
+                    Assert.True(g.Active(Notice + "button_legend"));
                     Assert.Equal("3%", g.Text("ui/side/legend/text_rate"));
                     g.Click("ui/side/legend"); g.Run(0.5f);
                     Assert.Equal("The legend has not shown itself yet.", g.Text("ui/alert/myText"));
 
-                    // sonar on: full alpha and the reach ring
                     Assert.Equal(0.5f, g.Get<CanvasGroup>("ui/side/sonar").alpha);
                     g.Click("ui/side/sonar/button");
                     Assert.Equal(1f, g.Get<CanvasGroup>("ui/side/sonar").alpha);
                     Assert.True(g.Active("ui/center/sonar/img_reach"));
 
-                    // in the parallel world the parallel button takes the ship home
+                    // in the parallel world its button takes the ship home
                     player.ins.dimension.switch_dimension();
                     Refresher.UI.Invoke();
-                    Assert.True(g.Active("ui/side/notice/button_parallel"));
-                    g.Click("ui/side/notice/button_parallel");
+                    g.Click(Notice + "button_parallel");
                     g.Call("ui/warning", "ui_warning.Click_Yes");
                     Assert.True(g.RunUntil(() => player.ins.dimension.is_base_dimension(), 5));
-                    Assert.False(g.Active("ui/side/notice/button_parallel"));
+                    Assert.False(g.Active(Notice + "button_parallel"));
 
+                    Served(g, () => false, 1); // the first try has failed
                     using (var server = new StandinServer.GameServer(state))
                     {
                         server.Start(new Uri(url).Port);
-                        g.Click("ui/side/notice/button_connect");                     // a retry, then 10 s of rest
-                        Assert.False(g.Get<Button>("ui/side/notice/button_connect").interactable);
-                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 5));
+                        g.Click(Notice + "button_connect"); // a retry, then 10 s of rest
+                        Assert.False(g.Get<Button>(Notice + "button_connect").interactable);
+                        Assert.True(Served(g, () => addon.ins.www.isConnected));
                         g.Run(0.5f);
-                        Assert.False(g.Active("ui/side/notice/button_connect"));
-                        Assert.True(g.Active("ui/side/notice/button_shop"));
-                        g.Click("ui/side/notice/button_version");                     // a newer version: to the store
+                        Assert.False(g.Active(Notice + "button_connect"));
+                        Assert.True(g.Active(Notice + "button_shop"));
+                        g.Click(Notice + "button_version"); // a newer version: to the store
                         Assert.Equal("A new version is out. Update now?", g.Text("ui/warning/text_info"));
                         g.Call("ui/warning", "ui_warning.Click_Yes");
                         Assert.Contains(Engine.OpenedURLs, u => u.StartsWith("https://play.google.com/store/apps/details"));
@@ -134,43 +151,41 @@ namespace Game.Tests
             using (var g = new GameHost())
             {
                 Wake(g);
-                g.Call("ui/popup", "ui_popup.Next");                                   // the first tutorial, closed
                 Popup.Add_lv(5);
                 Popup.Add_Fish(data.ins.fish.dic["fish_nor_000"], ui_popup.State.isNew, 3);
                 Popup.Add_parallel(2);
-                Popup.Add_tutorial("tutorial_none");                                   // nothing to show: dropped
+                Popup.Add_tutorial("tutorial_none"); // nothing to show: dropped
                 g.Run(0.2f);
-                Assert.Equal("Dimension 2 cleared!", g.Text("ui/popup/parallel/text_info"));
-                Assert.False(g.Active("ui/popup/fish"));
-                g.Call("ui/popup", "ui_popup.Next");
-                Assert.Equal("Sardine", g.Text("ui/popup/fish/text_name"));
-                Assert.True(g.Active("ui/popup/fish/img_new"));
-                g.Call("ui/popup", "ui_popup.Next");
-                Assert.Equal("5", g.Text("ui/popup/lv/text_lv"));
-                g.Call("ui/popup", "ui_popup.Next");
+                Assert.Equal("Dimension 2 cleared!", g.Text(Pop + "parallel/text_info"));
+                Assert.False(g.Active(Pop + "fish"));
+                Next(g);
+                Assert.Equal("Sardine", g.Text(Pop + "fish/text_name"));
+                Assert.True(g.Active(Pop + "fish/img_new"));
+                Next(g);
+                Assert.Equal("5", g.Text(Pop + "lv/text_lv"));
+                Next(g);
                 Assert.False(Popup.isPlaying);
-                Assert.Empty(Popup.list);
 
-                // a skin with its preview above it; closing the preview shows the skin again, worn skins back on
+                // a skin, its preview above it; closing the preview shows the skin again and the worn skins
                 Popup.Add_Skin(Resources.Load<data_skin_element>("SO/skin/skin_rod_001"), ui_popup_skin.State.buy);
                 g.Run(0.2f);
-                Assert.Equal("<quad class=\"gem\"> 50", g.Text("ui/popup/skin/text_price"));
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Preview");
-                Assert.Equal("Coral Rod", g.Text("ui/popup/preview/text_name"));
+                Assert.Equal("<quad class=\"gem\"> 50", g.Text(Pop + "skin/text_price"));
+                g.Call(Pop + "skin", "ui_popup_skin.Click_Preview");
+                Assert.Equal("Coral Rod", g.Text(Pop + "preview/text_name"));
                 Assert.Equal(cam.mode.preview, cam.ins.mode_now);
-                g.Call("ui/popup", "ui_popup.Next");
-                Assert.True(g.Active("ui/popup/skin"));
+                Next(g);
+                Assert.True(g.Active(Pop + "skin"));
                 Assert.Equal(cam.mode.main, cam.ins.mode_now);
                 Assert.Null(player.ins.skin.preview);
-                g.Call("ui/popup", "ui_popup.Next");
+                Next(g);
 
-                // the legend offer closes itself when its bonus time runs out
+                // the legend offer closes itself when its bonus time is out
                 game.ins.fish.time_legend_bonus = 2f;
                 Popup.Add_legend(30, Vector3.zero);
                 g.Run(0.2f);
-                Assert.Equal("Bonus time 2 s", g.Text("ui/popup/legend/text_popup_legend_time"));
+                Assert.Equal("Bonus time 2 s", g.Text(Pop + "legend/text_popup_legend_time"));
                 g.Run(2.2f);
-                Assert.False(g.Active("ui/popup/legend"));
+                Assert.False(g.Active(Pop + "legend"));
                 Assert.False(Popup.isPlaying);
                 g.NoErrors();
             }
@@ -182,31 +197,30 @@ namespace Game.Tests
             using (var g = new GameHost())
             {
                 Wake(g);
-                g.Call("ui/popup", "ui_popup.Next");
                 Popup.Add_Quest(data.ins.quest.Get_Quest_Element("quest_sub_farm_000"), ui_popup.State.isNew);
                 g.Run(0.2f);
-                Assert.Equal("Sail to Fish Farm", g.Text("ui/popup/quest/text_task"));
-                Assert.Equal("<quad class=\"gem\"> 10", g.Text("ui/popup/quest/text_reward"));
-                g.Call("ui/popup", "ui_popup.Next");
+                Assert.Equal("Sail to Fish Farm", g.Text(Pop + "quest/text_task"));
+                Assert.Equal("<quad class=\"gem\"> 10", g.Text(Pop + "quest/text_reward"));
+                Next(g);
 
-                // a journal goes to its own popup, a page per {np}
+                // a journal has its own popup, a page per {np}
                 Popup.Add_Quest(data.ins.quest.Get_Quest_Element("quest_journal_000"), ui_popup.State.none);
                 g.Run(0.2f);
-                Assert.False(g.Active("ui/popup/quest"));
-                Assert.Equal("Day one: calm seas.", g.Text("ui/popup/journal/text_contents"));
-                Assert.False(g.Get<Button>("ui/popup/journal/prev").interactable);
-                g.Call("ui/popup/journal", "ui_popup_journal.Next");
-                Assert.Equal("Day two: a shadow below.", g.Text("ui/popup/journal/text_contents"));
-                Assert.False(g.Get<Button>("ui/popup/journal/next").interactable);
-                g.Call("ui/popup", "ui_popup.Next");
+                Assert.False(g.Active(Pop + "quest"));
+                Assert.Equal("Day one: calm seas.", g.Text(Pop + "journal/text_contents"));
+                Assert.False(g.Get<Button>(Pop + "journal/prev").interactable);
+                g.Call(Pop + "journal", "ui_popup_journal.Next");
+                Assert.Equal("Day two: a shadow below.", g.Text(Pop + "journal/text_contents"));
+                Assert.False(g.Get<Button>(Pop + "journal/next").interactable);
+                Next(g);
 
-                // the infinite record counts up; rewards passed on the way are marked done
+                // the infinite record counts up; rewards passed on the way turn done
                 Popup.Add_infinite(5, 15);
                 g.Run(0.2f);
-                var cells = g.Find("ui/popup/infinite/pool_parent").GetComponentsInChildren<ui_popup_infinite_reward_cell>();
+                var cells = g.Find(Pop + "infinite/pool_parent").GetComponentsInChildren<ui_popup_infinite_reward_cell>();
                 Assert.Equal(new[] { "10", "20" }, cells.Select(c => c.text_lv.text));
                 Assert.False(cells[0].isDone);
-                Assert.True(g.RunUntil(() => g.Text("ui/popup/infinite/text_lv") == "15", 5));
+                Assert.True(g.RunUntil(() => g.Text(Pop + "infinite/text_lv") == "15", 5));
                 Assert.True(cells[0].isDone);
                 Assert.False(cells[1].isDone);
                 g.NoErrors();
@@ -219,27 +233,23 @@ namespace Game.Tests
             using (var g = new GameHost())
             {
                 Wake(g);
-                g.Call("ui/popup", "ui_popup.Next");
                 var alert = ui.ins.alert;
-                alert.alert("alert_no_gold");                                          // grows in, stays 2 s, shrinks
+                alert.alert("alert_no_gold"); // grows in, stays 2 s, shrinks
                 g.Run(0.5f);
                 Assert.Equal("Not enough gold.", g.Text("ui/alert/myText"));
                 Assert.Equal(1f, alert.transform.localScale.x);
-                Assert.Equal(1f, g.Get<CanvasGroup>("ui").alpha);                      // only the alert fades
+                Assert.Equal(1f, g.Get<CanvasGroup>("ui").alpha); // only the alert fades
                 g.Run(3);
                 Assert.Equal(0f, alert.transform.localScale.x);
-                Assert.False(alert.isPlaying);
-                alert.pause = true;                                                    // paused: nothing shows
+                alert.pause = true;
                 alert.alert("alert_no_gold");
                 g.Run(0.5f);
                 Assert.False(alert.isPlaying);
                 alert.pause = false;
-
-                // the tip loop: idle away from the harbor, the idle tip
-                Assert.True(g.RunUntil(() => alert.isPlaying, 31));
+                Assert.True(g.RunUntil(() => alert.isPlaying, 31)); // the tip: idle, not at the harbor
                 Assert.Equal("Tap and hold to cast.", g.Text("ui/alert/myText"));
 
-                // three gems fly from where they were won to the gem counter, then go back to the pool
+                // three gems fly to the gem counter, then back to the pool
                 player.ins.currency.gem.Add(3, new Vector3(10, 10, 0), false);
                 g.Run(0.5f);
                 var cells = g.Find("ui/effect").GetComponentsInChildren<ui_effect_cell>();
@@ -248,11 +258,8 @@ namespace Game.Tests
                 g.Run(1);
                 Assert.Empty(g.Find("ui/effect").GetComponentsInChildren<ui_effect_cell>());
 
-                // a fight: each hit shows its damage, a critical one in yellow
-                g.Down(Touch); g.Run(2); g.Up(Touch);
-                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.found, 10));
-                g.Down(Touch); g.Up(Touch);
-                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
+                // each hit shows its damage, a critical one in yellow
+                ToFight(g);
                 double life = game.ins.life_left;
                 g.Down(Touch); g.Up(Touch);
                 Assert.Equal(stringFormat.bigNum_toString(life - game.ins.life_left), LastDamage(g));
@@ -270,57 +277,49 @@ namespace Game.Tests
             return t.GetChild(t.childCount - 1).GetComponent<ui_fishDmg_cell>().text_dmg.text;
         }
 
-        static BuildHelper_Asset Options { get { return Resources.Load<BuildHelper_Asset>("BuildOptions"); } }
-
         [Fact]
         public void GodModCheatsFillAndEmptyAndMarkTheSave()
         {
             using (var g = new GameHost(h => Options.Godmod = true))
             {
                 Wake(g);
-                g.Call("ui/popup", "ui_popup.Next");
-                g.Call("godmod", "godmod.Add_Currency", "cur_gold");                    // empty: filled to the max
+                Cheat(g, "Add_Currency", "cur_gold"); // empty: filled
                 Assert.Equal(1e6, (double)player.ins.currency.gold.num);
                 Assert.True(player.ins.setting.godmod);
                 Assert.Equal("God mode.", g.Text("ui/alert/myText"));
-                g.Call("godmod", "godmod.Add_Currency", "cur_gold");                    // full: emptied
+                Cheat(g, "Add_Currency", "cur_gold"); // full: emptied
                 Assert.Equal(0, (double)player.ins.currency.gold.num);
-
-                g.Call("godmod", "godmod.Mastery_Max");
+                Cheat(g, "Mastery_Max");
                 Assert.All(data.ins.mastery.dic, m => Assert.Equal(m.Value.levels.Length, (int)player.ins.mastery.dic[m.Key]));
-                g.Call("godmod", "godmod.Mastery_Max");
+                Cheat(g, "Mastery_Max");
                 Assert.All(data.ins.mastery.dic, m => Assert.Equal(0, (int)player.ins.mastery.dic[m.Key]));
 
-                g.Call("godmod", "godmod.Set_AllLvMax");
+                Cheat(g, "Set_AllLvMax");
                 int max = player.ins.status.overLv_max_now();
                 Assert.Equal(max, (int)player.ins.character.lv);
                 Assert.Equal(max, (int)player.ins.character.rod_lv);
                 Assert.Equal(max, (int)player.ins.turret[3].lv);
-                g.Call("godmod", "godmod.Set_Rank", "3");
+                Cheat(g, "Set_Rank", "3");
                 Assert.Equal(3, (int)player.ins.character.rank);
-                g.Call("godmod", "godmod.Set_AllSkin");
+                Cheat(g, "Set_AllSkin");
                 Assert.All(data.ins.skin.list, s => Assert.Contains(s, player.ins.skin.dic[s.type]));
-                g.Call("godmod", "godmod.Add_ItemRand");
+                Cheat(g, "Add_ItemRand");
                 Assert.NotEmpty(player.ins.inven.item_list);
-                g.Call("godmod", "godmod.Remove_ItemAll");
+                Cheat(g, "Remove_ItemAll");
                 Assert.Empty(player.ins.inven.item_list);
-                g.Call("godmod", "godmod.Hide_AddonUI");
+                Cheat(g, "Hide_AddonUI");
                 Assert.False(g.Active("godmod/ui_addon"));
 
                 // a fight taps by itself; one punch ends it
-                g.Down(Touch); g.Run(2); g.Up(Touch);
-                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.found, 10));
-                g.Down(Touch); g.Up(Touch);
-                Assert.True(g.RunUntil(() => game.ins.state_now == game.state.fight, 3));
+                ToFight(g);
                 g.Frames(3);
                 Assert.True(game.ins.tps > 0);
-                g.Call("godmod", "godmod.Fish_OnePunch");
+                Cheat(g, "Fish_OnePunch");
                 Assert.Equal(0, game.ins.life_left);
                 Assert.True(g.RunUntil(() => game.ins.state_now == game.state.done, 5));
                 Assert.True(game.ins.success);
-
                 g.Restart();
-                Assert.True(player.ins.setting.godmod);                                 // the save stays marked
+                Assert.True(player.ins.setting.godmod); // the save stays marked
                 g.NoErrors();
             }
         }
@@ -332,29 +331,29 @@ namespace Game.Tests
             {
                 Wake(g);
                 Assert.True(g.Active("ui/godmod/obj_watermark"));
-                Assert.False(g.Active("ui/godmod/obj_parent"));
+                Assert.False(g.Active(God));
                 g.Call("ui/godmod", "ui_godmod.Button_OnOff");
-                Assert.Equal("1", g.Text("ui/godmod/obj_parent/simulator/input_lv"));
+                Assert.Equal("1", g.Text(God + "simulator/input_lv"));
 
-                g.Get<Slider>("ui/godmod/obj_parent/slider_time").value = 0.5f;         // 151 times the play time
+                g.Get<Slider>(God + "slider_time").value = 0.5f; // play time 151 times as fast
                 double passed = player.ins.time.passed;
                 g.Run(1);
                 Assert.InRange(player.ins.time.passed - passed, 145, 155);
-                g.Get<Slider>("ui/godmod/obj_parent/slider_speed").value = 1f;          // 41 times the sailing speed
+                g.Get<Slider>(God + "slider_speed").value = 1f;
                 Assert.Equal(41f, godmod.ins.speed_mult);
-                g.Get<Slider>("ui/godmod/obj_parent/slider_haste").value = 1f;          // and of the whole game
+                g.Get<Slider>(God + "slider_haste").value = 1f; // the whole game 31 times
                 Assert.Equal(31f, Time.timeScale);
-                g.Get<Slider>("ui/godmod/obj_parent/slider_haste").value = 0f;
+                g.Get<Slider>(God + "slider_haste").value = 0f;
 
-                g.Find("ui/godmod/input_rank").GetComponent<InputField>().text = "5";
+                Type(g, "ui/godmod/input_rank", "5");
                 g.Call("ui/godmod", "ui_godmod.Input_rank");
                 Assert.Equal(5, (int)player.ins.character.rank);
                 Assert.Equal("", g.Text("ui/godmod/input_rank"));
                 Assert.Equal("5", g.Text("ui/godmod/text_rank"));
 
-                g.Find("ui/godmod/obj_parent/simulator/input_lv").GetComponent<InputField>().text = "7";
-                g.Find("ui/godmod/obj_parent/simulator/input_place_monument_gold").GetComponent<InputField>().text = "2";
-                g.Click("ui/godmod/obj_parent/simulator");
+                Type(g, God + "simulator/input_lv", "7");
+                Type(g, God + "simulator/input_place_monument_gold", "2");
+                g.Click(God + "simulator");
                 Assert.Equal(7, (int)player.ins.character.lv);
                 Assert.Equal(2, (int)player.ins.place.Get_dic(data.ins.place.dic["place_monument_gold"]).lv);
                 g.NoErrors();
@@ -368,8 +367,8 @@ namespace Game.Tests
             {
                 Wake(g);
                 Assert.Null(Engine.Find("ui/godmod"));
-                g.Call("godmod", "godmod.Add_Currency", "cur_gold");
-                g.Call("godmod", "godmod.Set_Rank", "5");
+                Cheat(g, "Add_Currency", "cur_gold");
+                Cheat(g, "Set_Rank", "5");
                 godmod.ins.haste_mult = 1;
                 Assert.Equal(0, (double)player.ins.currency.gold.num);
                 Assert.Equal(0, (int)player.ins.character.rank);

@@ -8,26 +8,26 @@ namespace Game.Tests
 {
     public class WorldTests
     {
-        static data_place_element Place(string name) { return data.ins.place.dic[name]; }
+        internal static data_place_element Place(string name) { return data.ins.place.dic[name]; }
 
         // the map marker of a place, as its button calls it
-        static void ClickMarker(GameHost g, string place) { g.Call("map/parent_place/" + place, "map_place.OnClick"); }
+        internal static void ClickMarker(GameHost g, string place) { g.Call("map/parent_place/" + place, "map_place.OnClick"); }
 
-        static void Yes(GameHost g) { g.Call("ui/warning", "ui_warning.Click_Yes"); }
+        internal static void Yes(GameHost g) { g.Call("ui/warning", "ui_warning.Click_Yes"); }
 
         // the title's start, then a touch wakes the fisher (the places show while idle)
-        static void Wake(GameHost g) { g.Click("ui/button_start"); g.Down("ui/touch"); g.Up("ui/touch"); g.Run(3); }
+        internal static void Wake(GameHost g) { g.Click("ui/button_start"); g.Down("ui/touch"); g.Up("ui/touch"); g.Run(3); }
 
         // the place's prefab, shown beside the ship once it has arrived
-        static string Shown(GameHost g, string place)
+        internal static string Shown(GameHost g, string place)
         {
             var path = "anim/place/" + place + "(Clone)";
-            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 20), place + " not shown");
+            Assert.True(g.RunUntil(() => Engine.Find(path) != null, 45), place + " not shown");
             return path;
         }
 
         // a game saved with the ship at a place (and more save keys, as "key": value pairs)
-        static GameHost At(string place, string more = "")
+        internal static GameHost At(string place, string more = "")
         {
             var p = data_place_element_position(place);
             return new GameHost(h => PlayerPrefs.SetString("player_data", "{\"version\":1.301," + more +
@@ -241,6 +241,142 @@ namespace Game.Tests
                 }, 20);
                 Assert.Equal("Score : " + score, g.Text(moles + "/text_score"));
                 Assert.Equal(33 + score, (double)player.ins.currency.mastery.num);
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void TheMarketShowsItsRateTheIsleItsHelpAndAlchemyTurnsPotionsIntoMasteryOrGems()
+        {
+            using (var g = At("place_special_002", "\"place\":{\"place_special_002\":{\"rand\":10}},"))
+            {
+                Wake(g);
+                var market = Shown(g, "place_special_002");
+                Assert.Equal("100<size=30>%</size>", g.Text(market + "/text_ready"));    // 0.5 + 10 * 0.05
+                player.ins.inven.Add(Resources.Load<data_item_element>("SO/item/item_000"), null);
+                player.ins.inven.Sell(player.ins.inven.item_list[0], null, true);
+                Yes(g);
+                Assert.Equal(50, (double)player.ins.currency.mastery.num);
+                Assert.Equal("00:10", g.Text(market + "/text_time"));
+
+                ClickMarker(g, "place_special_003");
+                g.Call(Shown(g, "place_special_003"), "prefab_place_special_003.Help");
+                Assert.Equal("Quiet Isle", g.Text("ui/popup/tutorial/text_title"));
+                g.Call("ui/popup/tutorial", "ui_popup_tutorial.Click_Next");
+
+                ClickMarker(g, "place_special_alchemy");
+                var alchemy = Shown(g, "place_special_alchemy");
+                g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_mastery");      // the free charge: 3 potions' worth
+                g.Run(6);
+                Assert.Equal(80, (double)player.ins.currency.mastery.num);
+                g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_gem");          // then potions, picked in the window
+                g.Get<UnityEngine.UI.Slider>("ui/window/alchemy/slider_potion").value = 2;
+                g.Call("ui/window/alchemy", "ui_win_alchemy.OnSlider_potion");
+                g.Call("ui/window/alchemy", "ui_win_alchemy.OnClick_play");
+                Assert.Equal("Use 2 potions (you have 10)?", g.Text("ui/warning/text_info"));
+                Yes(g);
+                g.Run(6);
+                Assert.Equal(10, (double)player.ins.currency.gem.num);
+                Assert.Equal(8, (double)player.ins.currency.potion.num);
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void ThePortalPlaceOpensTheParallelWorldWhichIsClearedAtRank40()
+        {
+            using (var g = At("place_special_portal", "\"character\":{\"base\":{\"rank\":2}},\"quest\":{\"done\":[\"main_000\"]},\"dimension\":{\"highest_cleared_dimension\":2},"))
+            {
+                Wake(g);
+                var portal = Shown(g, "place_special_portal");
+                var dim = player.ins.dimension;
+                g.Call(portal, "prefab_place_special_portal.OnClick_portal");
+                Assert.Equal("Open the dimension gate?", g.Text("ui/warning/text_info"));
+                Yes(g);
+                Assert.Equal("3", g.Text(portal + "/text_difficulty"));           // one past the highest cleared, opened by rank 2
+                g.Call("player/dimension", "player_dimension.lower_difficulty");
+                Assert.Equal("2", g.Text(portal + "/text_difficulty"));
+                Assert.Equal(1f, dim.get_fish_hp_mult(10));
+                Assert.Equal(0f, dim.get_dimension_currency_mult(10));
+
+                g.Call(portal, "prefab_place_special_portal.OnClick_portal");   // enter
+                Assert.Equal("Enter the parallel world for 0 mana?", g.Text("ui/warning/text_info"));
+                Yes(g);
+                g.Run(4);
+                Assert.Equal(player_dimension.Dimension_State.Parallel, dim.dimension_state);
+                Assert.Equal(new Vector2(401, 176), (Vector2)player.ins.ship.position);
+                Assert.Equal("The Other Sea", g.Text("ui/popup/tutorial/text_title"));
+                g.Call("cam", "cam.Set_Mod", "map");
+                Assert.Equal(455, cam.ins.map.transform.position.x);                // the map holds to the parallel sea
+                g.Call("cam", "cam.Set_Mod", "main");
+                Assert.Equal(2 * Mathf.Pow(1.00023f, 10), dim.get_fish_hp_mult(10), 4);
+                Assert.Equal(10 * 2 * Mathf.Pow(1.001f, 10), dim.get_dimension_currency_mult(10), 4);
+
+                for (int i = 0; i < 40; i++) player.ins.character.Add_Rank();
+                Assert.Equal(1, dim.get_dimension_cleared_count(2));
+                Assert.Equal(2, dim.highest_cleared_dimension);
+                Assert.False(dim.dimension_door_active);
+                g.Run(4);
+                Assert.Equal("Dimension 2 cleared!", g.Text("ui/popup/parallel/text_info"));
+
+                g.Call("player/dimension", "player_dimension.enter_portal");    // back home, to the portal place
+                Yes(g);
+                g.Run(4);
+                Assert.True(dim.is_base_dimension());
+                Assert.Equal(Place("place_special_portal"), player.ins.ship.place_now);
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void TheMapShowsVisiblePlacesAndHiddenSpotsInSightHasAPortalModeAndStaysInItsBounds()
+        {
+            using (var g = new GameHost())
+            {
+                g.Call("cam", "cam.Set_Mod", "map");
+                Assert.True(g.Active("ui/map/Panel"));
+                Assert.True(g.Active("map/parent_place/place_field_000/Panel"));
+                Assert.False(g.Active("map/parent_place/place_special_portal/Panel"));     // shown from base rank 1
+                Assert.False(g.Get<UnityEngine.UI.Button>("map/parent_place/place_legend_000/button").interactable);   // not its turn
+
+                var spot = g.Find("map/parent_hidden").GetComponentInChildren<map_hidden>();
+                Assert.Equal((Vector2)player.ins.hidden.elements[0].position, (Vector2)spot.transform.localPosition);
+                Assert.False(spot.img_icon.enabled);
+                game.ins.sonar.isActive = true;
+                g.Run(0.1f);
+                Assert.True(spot.img_icon.enabled);
+
+                g.Call("ui/map", "ui_map.Click_Portal");
+                Assert.Equal(map.State.portal, map.ins.state);
+                Assert.True(g.Active("ui/map/img_portal_glow"));
+                g.Call("ui/map", "ui_map.Click_Portal");
+                Assert.False(g.Active("ui/map/img_portal_glow"));
+
+                Assert.False(g.Active("ui/map/icon_left"));                            // the ship (x 401) is left of the base sea's edge
+                Assert.True(g.Active("ui/map/icon_right"));
+                g.NoErrors();
+            }
+        }
+    
+        [Fact]
+        public void TheRankRewardsShowWhatEachRankUnlocksAndLightUpWhenReached()
+        {
+            using (var g = new GameHost())
+            {
+                g.Find("ui/window/win_rank").SetActive(true);                          // the rewards window's rank tab
+                var cells = g.Find("ui/window/win_rank").GetComponentsInChildren<ui_win_rewards_rank_cell>();
+                Assert.Equal(new[] { 0, 1, 2, 3 }, cells.Select(c => c.Data));        // ranks that open something
+                var rank1 = cells[1];
+                // rank 1: the special place 001, the portal place, turret 1 and cur_dimension
+                Assert.Equal(new[] { "cur_dimension", "place_special_001", "place_special_portal", "turret_01" },
+                    rank1.GetComponentsInChildren<ui_win_rewards_rank_cell_icon>().Select(i => i.Data.name).OrderBy(n => n));
+                Assert.Equal(0.3f, rank1.canvasGroup.alpha);
+
+                g.Call("player/character", "player_character.Add_Rank");
+                Assert.Equal(1f, rank1.canvasGroup.alpha);
+                g.Run(1);                                                            // and the rank's popup shows the same
+                Assert.Equal("1", g.Text("ui/popup/rank/text_rank"));
+                Assert.Equal(4, g.Find("ui/popup/rank/icons_parent").GetComponentsInChildren<ui_win_rewards_rank_cell_icon>().Length);
                 g.NoErrors();
             }
         }

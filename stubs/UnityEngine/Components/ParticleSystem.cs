@@ -1,4 +1,4 @@
-// Stands in for Unity's ParticleSystem: keeps whether it plays, how often it was played and the particles set on it; nothing is simulated.
+// Stands in for Unity's ParticleSystem: keeps whether it plays and the particles set on it; nothing is simulated.
 using System;
 
 namespace UnityEngine
@@ -15,12 +15,10 @@ namespace UnityEngine
         public int maxParticles = 1000;
         public float playbackSpeed = 1f;
         [field: NonSerialized] public bool isPlaying { get; private set; }
-        // Stand-in only: how many times Play reached this system.
-        [field: NonSerialized] public int playCount { get; private set; }
         public bool isStopped { get { return !isPlaying; } }
 
         // Like Unity, Play/Stop/Clear also act on the particle systems below this one.
-        public void Play() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) { p.isPlaying = true; p.playCount++; } }
+        public void Play() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = true; }
         public void Stop() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = false; }
         public void Clear() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.particles = new Particle[0]; }
 
