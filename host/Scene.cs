@@ -119,6 +119,7 @@ namespace Host
             var balloon = Get<game_balloon>("game/balloon");
             balloon.icons = new[] { new GameObject("icon_gold"), new GameObject("icon_mana") };
             foreach (var icon in balloon.icons) { icon.transform.SetParent(balloon.transform, false); icon.SetActive(false); }   // off while disabled
+            balloon.pos_start = -10; balloon.pos_end = 10; balloon.pos_roam_min = -5; balloon.pos_roam_max = 5;   // in from the left, roams, out to the right
 
             // the character's meshes: materials 0 (base), 1 (hair), 2 (body)
             var character = Get<anim_character>("anim/character");
@@ -237,6 +238,9 @@ namespace Host
             sonar.canvasGroup = sonar.gameObject.AddComponent<CanvasGroup>();
             Add<ui_side_special_003>(side, "special_003").place_special_003 = Resources.Load<data_place_element>("SO/place/place_special_003");
             Add<ui_side_questgroup_temp>(side, "questgroup");
+            var help = Add<ui_tutorial>(side, "tutorial");
+            help.tutorial = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_move");
+            help.gameObject.AddComponent<Button>().onClick.AddListener(help.OnClick);
 
             // the alert and the infinite popup's reward cells fade their own canvas groups, not the whole UI's
             var alert = Get<ui_alert>("ui/alert");

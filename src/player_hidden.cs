@@ -88,9 +88,9 @@ public class player_hidden : MonoBehaviour {
                 // Skips elements the group already holds so one element is never added twice.
                 candidates = candidates.Except(elements_per_group).ToList();
                 for (int i = 0; i < diff; ++i) {
-                    // Index is rand times (count - 1), floored, so the last candidate only comes
-                    // up when rand is exactly 1; with 4 candidates and rand 0.9 the index is 2.
-                    var element = candidates[Mathf.FloorToInt((float)rand * (candidates.Count - 1))];
+                    // Index is rand times count, floored and kept below count; with 4 candidates
+                    // and rand 0.9 the index is 3.
+                    var element = candidates[Mathf.Min(Mathf.FloorToInt((float)rand * candidates.Count), candidates.Count - 1)];
                     // The new seed is drawn after the pick, so the saved rand always decides the
                     // next pick.
                     rand = Random.value;

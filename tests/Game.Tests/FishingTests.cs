@@ -437,14 +437,103 @@ namespace Game.Tests
                 Assert.Equal(1, Record("record_balloon"));
                 Assert.False(g.Active("game/balloon/icon_gold") || g.Active("game/balloon/icon_mana"));
 
-                // relic_003 at level 5 fills the auto timer in 120 s; the next balloon pops by itself
+                // relic_003 at level 5 fills the auto timer in 120 s; then the balloon out pops by itself
                 player.ins.relic.Get_element("relic_003").Add(100, Vector3.zero, true);
                 Assert.Equal(0.5f, player.ins.relic.Get_stat_now("relic_003"), 4);
                 int auto = 0;
                 game.ins.balloon.OnAutoActivated.AddListener(() => auto++);
-                Assert.False(g.RunUntil(() => Record("record_balloon") == 2, 110));
-                Assert.True(g.RunUntil(() => Record("record_balloon") == 2, 15));
+                float start = Time.time;
+                Assert.True(g.RunUntil(() => Record("record_balloon") == 2, 200));
+                Assert.True(Time.time - start >= 119);
                 Assert.Equal(1, auto);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheSonarPulsesEveryFiveSecondsAndShowsTheSpotsInSight()
+        {
+            using (var g = Idle())
+            {
+                // one spot of the two in the group is out at a time; a used one is replaced by a new pick
+                var hidden = player.ins.hidden;
+                var seen = new System.Collections.Generic.HashSet<string>();
+                for (int i = 0; i < 30; i++)
+                {
+                    Assert.Single(hidden.elements);
+                    seen.Add(hidden.elements[0].name);
+                    hidden.Use_element(hidden.elements[0]);
+                }
+                Assert.Equal(new[] { "hidden_000", "hidden_001" }, seen.OrderBy(n => n));
+                for (int i = 0; i < 30 && hidden.elements[0].name != "hidden_001"; i++) hidden.Use_element(hidden.elements[0]);
+
+                int pulses = 0;
+                game_sonar.Refresh_Sonar += () => pulses++;
+                g.Click("ui/side/sonar/button");
+                Assert.True(g.Active("ui/side/sonar/img_active"));
+                System.Func<int> shown = () => g.Find("ui/center/sonar").GetComponentsInChildren<ui_center_sonar_cell>().Length;
+                System.Func<bool> marked = () => g.Find("map").GetComponentsInChildren<map_hidden>().Single().img_icon.enabled;
+                g.Run(4.1f);
+                Assert.Equal(1, pulses);
+                Assert.Equal(1, shown());                                   // 20 away: at the edge of sight
+                Assert.True(marked());
+                g.Run(5);
+                Assert.Equal(2, pulses);
+
+                // from the second field the spot is 28 away: out of sight
+                Sail(g, "place_field_001");
+                int now = pulses;
+                g.Run(5);
+                Assert.Equal(now + 1, pulses);
+                Assert.Equal(0, shown());
+                Assert.False(marked());
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheHelperTipsAfterStreaksAndTheCollectionKeepsTheBestPerWorld()
+        {
+            using (var g = Idle())
+            {
+                // three fish lost by hand at sea: a tip to tap faster comes before the one to move
+                var helper = game.ins.helper;
+                Assert.Null(helper.tutorial_now);
+                Cast(g, 1);
+                for (int i = 0; i < 3; i++)
+                {
+                    if (i > 0) Assert.True(g.RunUntil(() => State == game.state.found, 10));
+                    Tap(g);
+                    Assert.True(g.RunUntil(() => State == game.state.fight, 3));
+                    g.Call("game", "game.Fight_Giveup");
+                    Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                    g.Frames(1);
+                }
+                Assert.Equal(3, helper.stat_hard);
+                Assert.Equal("tutorial_hard", helper.tutorial_now.name);
+                g.Call("game/helper", "game_helper.Show_Tutorial");
+                Assert.True(Popup(g, "tutorial"));
+                Assert.Equal("Tap Faster", g.Text("ui/popup/tutorial/text_title"));
+                Assert.Equal(0, helper.stat_hard);
+                Assert.Equal("tutorial_move", helper.tutorial_now.name);
+                g.Call("ui/popup", "ui_popup.Next");
+
+                // a catch goes into this world's collection only
+                Assert.True(g.RunUntil(() => State == game.state.found, 10));
+                var fish = game.ins.fish.fish;
+                int lv = game.ins.fish.lv;
+                Fight(g);
+                Assert.True(g.RunUntil(() => State == game.state.done, 5));
+                g.Frames(1);
+                Assert.Equal(lv, (int)player.ins.fish.dic[fish]);
+                player.ins.dimension.switch_dimension();
+                Assert.True(player.ins.fish.isNew(fish));
+                Assert.Equal(0, player.ins.fish.bestRecord);
+                player.ins.dimension.switch_dimension();
+                Assert.Equal(lv, player.ins.fish.bestRecord);
+                g.Restart();
+                Assert.Equal(lv, player.ins.fish.get_fish_bestrecord(fish.name));
+                Assert.Equal(lv, (int)player.ins.fish.bestRecord_base);
                 g.NoErrors();
             }
         }

@@ -187,6 +187,8 @@ namespace Game.Tests
                 g.Run(2.2f);
                 Assert.False(g.Active(Pop + "legend"));
                 Assert.False(Popup.isPlaying);
+                g.Click("ui/side/tutorial"); // a help button opens its tutorial
+                Assert.Equal("Setting Sail", g.Text(Pop + "tutorial/text_title"));
                 g.NoErrors();
             }
         }
