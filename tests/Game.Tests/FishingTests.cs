@@ -42,8 +42,12 @@ namespace Game.Tests
         {
             Tap(g);
             Assert.True(g.RunUntil(() => State == game.state.fight, 3));
-            while (State == game.state.fight) { Tap(g); g.Frames(2); }
+            TapOn(g);
         }
+        static void TapOn(GameHost g) { while (State == game.state.fight) { Tap(g); g.Frames(2); } }
+
+        // The fish is settled as the state turns to done.
+        static void Done(GameHost g) { Assert.True(g.RunUntil(() => State == game.state.done, 5)); g.Frames(1); }
 
         // Closes the popups in the way until the named one shows.
         static bool Popup(GameHost g, string name)
@@ -117,11 +121,10 @@ namespace Game.Tests
                 Tap(g);
                 Assert.True(g.RunUntil(() => State == game.state.fight, 3));
                 Assert.Contains("Sardine", g.Text("ui/fish/Panel_Default/text_fish_name"));
-                while (State == game.state.fight) { Tap(g); g.Frames(2); }
+                TapOn(g);
                 Assert.True(game.ins.success);
                 Assert.Equal(0, game.ins.life_left);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
 
                 double gold = data.ins.setting.Get_gold(lv) * player.ins.status.gold_mult;
                 Assert.Equal(gold, (double)player.ins.currency.gold.num, 6);
@@ -157,8 +160,7 @@ namespace Game.Tests
                 Assert.Equal(game.state.fight, State);
                 Assert.True(g.RunUntil(() => State != game.state.fight, 2));  // 10 s, life left
                 Assert.False(game.ins.success);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(1, Record("record_fish_fail"));
                 Assert.Equal(0, (double)player.ins.currency.gold.num);
 
@@ -230,8 +232,7 @@ namespace Game.Tests
                 Assert.True(game.ins.fish.rank_add);
                 Fight(g);
                 Assert.True(game.ins.success);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(1, (int)player.ins.character.rank);
                 Assert.Equal(1, player.ins.inven.Get_num(data.ins.item.Get_element("item_000", true)));   // the boss's item
                 Assert.Equal(1, Record("record_fish_boss_success"));
@@ -317,8 +318,7 @@ namespace Game.Tests
                 Assert.Equal(data.ins.setting.Get_fish_life_base(legend.lv_now) * 10, legend.life_target_lv, 6);
                 Assert.Equal(1, legend.rate_now);                           // under the first step of ten levels
                 Assert.Equal(System.Math.Pow(1.0007, legend.lv_now), legend.amber_num, 9);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(legend.amber_num, (double)player.ins.currency.amber.num, 9);
                 Assert.Equal(0, (double)player.ins.currency.trace.num);
                 Assert.True(player.ins.place.place_legend_upgrade);
@@ -336,12 +336,11 @@ namespace Game.Tests
                 Tap(g);
                 Assert.True(g.RunUntil(() => State == game.state.fight, 3));
                 Assert.True(g.Active("ui/fish/Panel_Infinite"));
-                while (State == game.state.fight) { Tap(g); g.Frames(2); }
+                TapOn(g);
                 var infinite = game.ins.fish_infinite;
                 Assert.InRange(infinite.lv_now, 10, 19);
                 Assert.True(game.ins.life_left > data.ins.setting.Get_fish_life_base(infinite.lv_now - 1) * 10);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(infinite.lv_now, player.ins.fish.get_fish_bestrecord("fish_infinite_000"));
                 Assert.Equal(10, (double)player.ins.currency.gem.num);      // the reward of level 10
                 Assert.True(Popup(g, "infinite"));
@@ -368,8 +367,7 @@ namespace Game.Tests
                     Assert.False(g.Find("anim/turret_1").GetComponentInChildren<Animator>().GetBool("attack"));
                     g.Call("game", "game.Fight_Giveup");
                     Assert.False(game.ins.success);
-                    Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                    g.Frames(1);
+                    Done(g);
                     Assert.Equal(fight, Record("record_fish_fail"));
                     Assert.True(g.RunUntil(() => State == game.state.found, 10));
                 }
@@ -394,9 +392,8 @@ namespace Game.Tests
                 Assert.False(game.ins.fish.canAuto);
                 Assert.True(g.RunUntil(() => State == game.state.fight, 5));
                 Assert.False(game.ins.auto);
-                while (State == game.state.fight) { Tap(g); g.Frames(2); }
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                TapOn(g);
+                Done(g);
                 Assert.Equal(1, (int)game.ins.character.rampage_lv);
                 Assert.Equal(game_character.RAMPAGE_TIME, (float)game.ins.character.rampage_time, 1);
                 Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
@@ -406,8 +403,7 @@ namespace Game.Tests
                 int lv = game.ins.fish.lv;
                 double gold = player.ins.currency.gold.num;
                 Fight(g);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(data.ins.setting.Get_gold(lv) * player.ins.status.gold_mult * 1.1f, player.ins.currency.gold.num - gold, 6);
                 Assert.Equal(2, (int)game.ins.character.rampage_lv);
                 g.NoErrors();
@@ -427,13 +423,14 @@ namespace Game.Tests
                 bool gold = g.Active("game/balloon/icon_gold");
                 Assert.True(gold || g.Active("game/balloon/icon_mana"));
                 float exp = player.ins.character.exp;
+                double mana = player.ins.currency.mana.num;
                 g.Down("game/balloon");
                 if (gold)
                 {
                     Assert.Equal(data.ins.setting.Get_gold(0) * player.ins.status.gold_mult / 2, (double)player.ins.currency.gold.num, 6);
                     Assert.True((float)player.ins.character.exp > exp);
                 }
-                else Assert.InRange((double)player.ins.currency.mana.num, 51, 60);
+                else Assert.InRange(player.ins.currency.mana.num - mana, 1, 10.1);   // 1 to 10, and a frame's regen
                 Assert.Equal(1, Record("record_balloon"));
                 Assert.False(g.Active("game/balloon/icon_gold") || g.Active("game/balloon/icon_mana"));
 
@@ -506,8 +503,7 @@ namespace Game.Tests
                     Tap(g);
                     Assert.True(g.RunUntil(() => State == game.state.fight, 3));
                     g.Call("game", "game.Fight_Giveup");
-                    Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                    g.Frames(1);
+                    Done(g);
                 }
                 Assert.Equal(3, helper.stat_hard);
                 Assert.Equal("tutorial_hard", helper.tutorial_now.name);
@@ -523,8 +519,7 @@ namespace Game.Tests
                 var fish = game.ins.fish.fish;
                 int lv = game.ins.fish.lv;
                 Fight(g);
-                Assert.True(g.RunUntil(() => State == game.state.done, 5));
-                g.Frames(1);
+                Done(g);
                 Assert.Equal(lv, (int)player.ins.fish.dic[fish]);
                 player.ins.dimension.switch_dimension();
                 Assert.True(player.ins.fish.isNew(fish));
