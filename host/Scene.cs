@@ -160,7 +160,7 @@ namespace Host
                 backMap.target_Dimension = dim;
                 backMap.place = Resources.Load<data_place_element>("SO/place/place_field_000");   // the sea shown with its first field
             }
-            // the world's windows: auto-move, tutorials (group and cell templates), quests, rank rewards
+            // the world's windows: auto-move, tutorials (group and cell templates); the rewards window's quest and rank tabs
             Add<ui_win_autoMove>(win, "win_autoMove").gameObject.SetActive(false);
             var tutorials = Add<ui_win_tutorial>(win, "win_tutorial");
             var group = Add<ui_win_tutorial_group>(tutorials.gameObject, "prefab_group");
