@@ -174,6 +174,7 @@ namespace Host
             var rankCell = Add<ui_win_rewards_rank_cell>(ranks.gameObject, "cell_prefab");
             ranks.cell_prefab = rankCell.gameObject;
             rankCell.icons_prefab = Add<ui_win_rewards_rank_cell_icon>(rankCell.gameObject, "icons_prefab").gameObject;
+            rankCell.canvasGroup = rankCell.gameObject.AddComponent<CanvasGroup>();
             rankCell.icons_prefab.SetActive(false); rankCell.gameObject.SetActive(false); ranks.gameObject.SetActive(false);
             // the records window: a cell per record, its button claims the next reward
             var records = Add<ui_win_rewards_record>(win, "win_record");
@@ -391,6 +392,9 @@ namespace Host
             }
             var skinCell = Template<ui_win_skin_cell>(skinWin.gameObject, "cell_prefab");
             skinWin.cell_prefab = skinCell.gameObject;
+            skinCell.canvasGroup = skinCell.gameObject.AddComponent<CanvasGroup>();
+            skinWin.cell_parent_canvas = Add<CanvasGroup>(skinWin.gameObject, "cell_parent");
+            skinWin.cell_parent = skinWin.cell_parent_canvas.transform;
             skinCell.icon_rank = new[] { Add<Image>(skinCell.gameObject, "rank_0"), Add<Image>(skinCell.gameObject, "rank_1"), Add<Image>(skinCell.gameObject, "rank_2") };
             // the skin rank window's filter: off lists the cheapest skin of each type
             var skinrank = Engine.Find("ui/window/win_skinrank").GetComponent<ui_win_skinrank>();
