@@ -2,6 +2,7 @@
 // group rewards; the tutorial window and rank-reached tutorials.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.WorldTests;
 
@@ -60,18 +61,18 @@ namespace Game.Tests
         [Fact]
         public void AJournalReadsByPagesEncountersComeBackAndAGroupsRewardOverflowsToMail()
         {
-            using (var g = At("place_harbor_000", "\"quest\":{\"done\":[\"sub_isle_000\"],\"doing\":{\"sub_isle_001\":0}}," +
-                "\"currency\":{\"cur_gold\":999800},\"character\":{\"base\":{\"rank\":3}},"))
+            using (var g = At("place_harbor_000", "'quest':{'done':['sub_isle_000'],'doing':{'sub_isle_001':0}}," +
+                "'currency':{'cur_gold':999800},'character':{'base':{'rank':3}},"))
             {
                 Cell(g, "quest_sub_isle_001").Click_Reward();                  // +20 gold; its follow-up is a journal, read at once
                 g.Run(1);
                 Assert.Equal(data_quest_element.Status.Done, Quest("quest_journal_000").currentStatus);
                 Assert.Equal("Old Logbook", g.Text("ui/popup/journal/text_title"));
                 Assert.Equal("Day one: calm seas.", g.Text("ui/popup/journal/text_contents"));
-                Assert.False(g.Get<UnityEngine.UI.Button>("ui/popup/journal/prev").interactable);
+                Assert.False(g.Get<Button>("ui/popup/journal/prev").interactable);
                 g.Call("ui/popup/journal", "ui_popup_journal.Next");
                 Assert.Equal("Day two: a shadow below.", g.Text("ui/popup/journal/text_contents"));
-                Assert.False(g.Get<UnityEngine.UI.Button>("ui/popup/journal/next").interactable);
+                Assert.False(g.Get<Button>("ui/popup/journal/next").interactable);
 
                 var bottle = Quest("quest_encount_000");                      // from rank 3, one at a time, never kept as done
                 player.ins.quest.Add_Encount_Quest();

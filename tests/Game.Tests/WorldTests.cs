@@ -2,6 +2,7 @@
 using System.Linq;
 using SimpleJSON_Ex;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -26,16 +27,12 @@ namespace Game.Tests
             return path;
         }
 
-        // a game saved with the ship at a place (and more save keys, as "key": value pairs)
+        // a game saved with the ship at a place, and more save keys ('key': value, written with ' for ")
         internal static GameHost At(string place, string more = "")
         {
-            var p = data_place_element_position(place);
-            return new GameHost(h => PlayerPrefs.SetString("player_data", "{\"version\":1.301," + more +
-                "\"ship\":{\"base\":{\"position\":{\"x\":" + p.x + ",\"y\":" + p.y + "},\"place\":\"" + place + "\"}}}"));
-        }
-        static Vector2 data_place_element_position(string place)
-        {
-            return Resources.Load<data_place_element>("SO/place/" + place).position;
+            Vector2 p = Resources.Load<data_place_element>("SO/place/" + place).position;
+            return new GameHost(h => PlayerPrefs.SetString("player_data", ("{'version':1.301," + more + "'ship':{'base':{'position':{'x':" +
+                p.x + ",'y':" + p.y + "},'place':'" + place + "'}}}").Replace('\'', '"')));
         }
 
         [Fact]
@@ -53,7 +50,7 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void PortalsAreFreeBetweenFreePlacesPaidWithManaOrPotionsAndTheFarmsHasACooldown()
         {
@@ -97,11 +94,11 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void AutoMoveSailsToTheNearOrTheRareTargetAndAutosellsAtTheField()
         {
-            using (var g = At("place_monument_gold", "\"character\":{\"base\":{\"rank\":2}},\"mastery\":{\"mastery_move\":5,\"mastery_chargepin\":2},"))
+            using (var g = At("place_monument_gold", "'character':{'base':{'rank':2}},'mastery':{'mastery_move':5,'mastery_chargepin':2},"))
             {
                 player.ins.inven.Add(Resources.Load<data_item_element>("SO/item/item_000"), null);
                 g.Call("ui/window", "ui_win.Open", "win_autoMove");
@@ -126,11 +123,11 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheMonumentAndTheLegendUpgradeForAmberUpToTheirCap()
         {
-            using (var g = At("place_monument_gold", "\"currency\":{\"cur_amber\":1000,\"cur_essence\":300},\"place\":{\"place_legend_000\":{\"lv\":7}},"))
+            using (var g = At("place_monument_gold", "'currency':{'cur_amber':1000,'cur_essence':300},'place':{'place_legend_000':{'lv':7}},"))
             {
                 Wake(g);
                 var monument = Shown(g, "place_monument_gold");
@@ -173,16 +170,16 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheFarmStoresGoldAndExpByTimeAndShowsTheSelectedSkin()
         {
-            using (var g = At("place_farm_000", "\"time\":{\"passed\":100},\"farm\":{\"time_gold\":85},\"craft\":{\"farm_gold_000\":{\"lv\":1}},"))
+            using (var g = At("place_farm_000", "'time':{'passed':100},'farm':{'time_gold':85},'craft':{'farm_gold_000':{'lv':1}},"))
             {
                 Wake(g);
                 var farm = Shown(g, "place_farm_000");
                 g.Run(1);
-                Assert.InRange(g.Get<UnityEngine.UI.Image>(farm + "/img_gold_fill").fillAmount, 0.25f, 0.35f);   // 18 of 60 s stored
+                Assert.InRange(g.Get<Image>(farm + "/img_gold_fill").fillAmount, 0.25f, 0.35f);   // 18 of 60 s stored
                 Assert.True(g.Get<ui_button>(farm + "/button_gold").interactable);
                 g.Call(farm, "prefab_place_farm_000.Click_gold");
                 Assert.True((double)player.ins.currency.gold.num > 0);
@@ -197,13 +194,13 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheHarborsNpcSaysTheLinesOfTheRankReached()
         {
             using (var g = At("place_harbor_000"))
             {
-                var said = g.Find(Shown(g, "place_harbor_000") + "/text_dialogue").GetComponent<UnityEngine.UI.Text>();
+                var said = g.Find(Shown(g, "place_harbor_000") + "/text_dialogue").GetComponent<Text>();
                 var rank0 = new[] { "Fair winds!", "The big ones bite at the fields." };
                 for (int i = 0; i < 3; i++) { g.Run(10); Assert.Contains(said.text, rank0); }
                 g.Call("player/character", "player_character.Add_Rank");
@@ -215,7 +212,7 @@ namespace Game.Tests
         [Fact]
         public void TheWheelPaysMasteryBySectorAndTheMolesTheirScore()
         {
-            using (var g = At("place_special_000", "\"place\":{\"place_special_000\":{\"rand\":100}},\"craft\":{\"special_000\":{\"lv\":1}},"))
+            using (var g = At("place_special_000", "'place':{'place_special_000':{'rand':100}},'craft':{'special_000':{'lv':1}},"))
             {
                 Wake(g);
                 var wheel = Shown(g, "place_special_000");
@@ -244,11 +241,11 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheMarketShowsItsRateTheIsleItsHelpAndAlchemyTurnsPotionsIntoMasteryOrGems()
         {
-            using (var g = At("place_special_002", "\"place\":{\"place_special_002\":{\"rand\":10}},"))
+            using (var g = At("place_special_002", "'place':{'place_special_002':{'rand':10}},"))
             {
                 Wake(g);
                 var market = Shown(g, "place_special_002");
@@ -270,7 +267,7 @@ namespace Game.Tests
                 g.Run(6);
                 Assert.Equal(80, (double)player.ins.currency.mastery.num);
                 g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_gem");          // then potions, picked in the window
-                g.Get<UnityEngine.UI.Slider>("ui/window/alchemy/slider_potion").value = 2;
+                g.Get<Slider>("ui/window/alchemy/slider_potion").value = 2;
                 g.Call("ui/window/alchemy", "ui_win_alchemy.OnSlider_potion");
                 g.Call("ui/window/alchemy", "ui_win_alchemy.OnClick_play");
                 Assert.Equal("Use 2 potions (you have 10)?", g.Text("ui/warning/text_info"));
@@ -281,11 +278,11 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void ThePortalPlaceOpensTheParallelWorldWhichIsClearedAtRank40()
         {
-            using (var g = At("place_special_portal", "\"character\":{\"base\":{\"rank\":2}},\"quest\":{\"done\":[\"main_000\"]},\"dimension\":{\"highest_cleared_dimension\":2},"))
+            using (var g = At("place_special_portal", "'character':{'base':{'rank':2}},'quest':{'done':['main_000']},'dimension':{'highest_cleared_dimension':2},"))
             {
                 Wake(g);
                 var portal = Shown(g, "place_special_portal");
@@ -327,7 +324,7 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheMapShowsVisiblePlacesAndHiddenSpotsInSightHasAPortalModeAndStaysInItsBounds()
         {
@@ -337,7 +334,7 @@ namespace Game.Tests
                 Assert.True(g.Active("ui/map/Panel"));
                 Assert.True(g.Active("map/parent_place/place_field_000/Panel"));
                 Assert.False(g.Active("map/parent_place/place_special_portal/Panel"));     // shown from base rank 1
-                Assert.False(g.Get<UnityEngine.UI.Button>("map/parent_place/place_legend_000/button").interactable);   // not its turn
+                Assert.False(g.Get<Button>("map/parent_place/place_legend_000/button").interactable);   // not its turn
 
                 var spot = g.Find("map/parent_hidden").GetComponentInChildren<map_hidden>();
                 Assert.Equal((Vector2)player.ins.hidden.elements[0].position, (Vector2)spot.transform.localPosition);
@@ -357,7 +354,7 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
-    
+
         [Fact]
         public void TheRankRewardsShowWhatEachRankUnlocksAndLightUpWhenReached()
         {
