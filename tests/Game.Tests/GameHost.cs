@@ -97,6 +97,14 @@ namespace Game.Tests
             return cond();
         }
 
+        /// <summary>Runs frames a few ms of real time apart until cond holds (a server's answer comes on its own thread).</summary>
+        public bool RunUntilAnswered(Func<bool> cond, double realSeconds = 20)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!cond() && sw.Elapsed.TotalSeconds < realSeconds) { Engine.Step(); System.Threading.Thread.Sleep(5); }
+            return cond();
+        }
+
         // ---------- input (each runs one frame after) ----------
 
         /// <summary>The scene object at "root/child/..." (active or not); fails the test if none.</summary>

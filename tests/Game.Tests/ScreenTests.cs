@@ -36,13 +36,6 @@ namespace Game.Tests
         }
 
         // frames 5 ms of real time apart until cond holds: the server answers on its own thread
-        static bool Served(GameHost g, Func<bool> cond, double seconds = 10)
-        {
-            var sw = System.Diagnostics.Stopwatch.StartNew();
-            while (!cond() && sw.Elapsed.TotalSeconds < seconds) { g.Frames(1); System.Threading.Thread.Sleep(5); }
-            return cond();
-        }
-
         [Fact]
         public void TheHudFollowsChargeLevelRankPlaceAndSailing()
         {
@@ -124,13 +117,13 @@ namespace Game.Tests
                     Assert.True(g.RunUntil(() => player.ins.dimension.is_base_dimension(), 5));
                     Assert.False(g.Active(Notice + "button_parallel"));
 
-                    Served(g, () => false, 1); // the first try has failed
+                    g.RunUntilAnswered(() => false, 1); // the first try has failed
                     using (var server = new StandinServer.GameServer(state))
                     {
                         server.Start(new Uri(url).Port);
                         g.Click(Notice + "button_connect"); // a retry, then 10 s of rest
                         Assert.False(g.Get<Button>(Notice + "button_connect").interactable);
-                        Assert.True(Served(g, () => addon.ins.www.isConnected));
+                        Assert.True(g.RunUntilAnswered(() => addon.ins.www.isConnected));
                         g.Run(0.5f);
                         Assert.False(g.Active(Notice + "button_connect"));
                         Assert.True(g.Active(Notice + "button_shop"));

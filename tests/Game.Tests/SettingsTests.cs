@@ -197,14 +197,14 @@ namespace Game.Tests
                 {
                     using (var g = new GameHost())
                     {
-                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 10));
+                        Assert.True(g.RunUntilAnswered(() => addon.ins.www.isConnected));
                         int logged = FB.LoggedEvents.Count;
                         g.Call("ui/side_shop", "ui_side_shop.OnClick");
                         g.Call("ui/window/shop/cell_iap_gem_000", "ui_win_shop_cell.OnClick");   // the store answers unpaid
                         g.Run(2);
                         StandinStore.SetPaid("gem_000");
                         g.Call("ui/window/shop/cell_iap_gem_000", "ui_win_shop_cell.OnClick");
-                        Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 10));
+                        Assert.True(g.RunUntilAnswered(() => player.ins.iap.purchased.Count > 0));
                         var purchase = Assert.Single(FB.LoggedEvents.Skip(logged), e => e.name == "fb_mobile_purchase");
                         Assert.Equal(1100f, purchase.valueToSum);
                         Assert.Equal("KRW", purchase.currency);

@@ -27,7 +27,7 @@ namespace Game.Tests
                 {
                     using (var g = new GameHost(before))
                     {
-                        Assert.True(g.RunUntil(() => addon.ins.www.isConnected, 60));
+                        Assert.True(g.RunUntilAnswered(() => addon.ins.www.isConnected));
                         test(g);
                         g.NoErrors();
                     }
@@ -132,7 +132,7 @@ namespace Game.Tests
                 Assert.Equal("₩1,100", g.Text(SHOP + "/cell_iap_gem_000/text_price"));
                 Assert.Contains("100", g.Text(SHOP + "/cell_iap_gem_000/reward_text"));
                 g.Call(SHOP + "/cell_iap_gem_000", "ui_win_shop_cell.OnClick");
-                g.RunUntil(() => Alert(g) != "", 60);
+                g.RunUntilAnswered(() => Alert(g) != "");
                 Assert.Equal("The purchase was not made.", Alert(g));
                 Assert.Equal(0, (double)player.ins.currency.gem.num);
                 Assert.Empty(player.ins.iap.purchased);
@@ -149,7 +149,7 @@ namespace Game.Tests
                 g.Call("ui/side_shop", "ui_side_shop.OnClick");
                 Assert.True(g.Active(SHOP + "/removeAds/panel"));
                 g.Call(SHOP + "/cell_iap_event_001", "ui_win_shop_cell.OnClick");
-                Assert.True(g.RunUntil(() => player.ins.iap.purchased.Count > 0, 60));
+                Assert.True(g.RunUntilAnswered(() => player.ins.iap.purchased.Count > 0));
                 Assert.Equal(300, (double)player.ins.currency.gem.num);
                 Assert.Contains(Skin("skin_hair_001"), player.ins.skin.dic[data_skin.Type.hair]);
                 Assert.True(player.ins.setting.removeAd);
