@@ -244,7 +244,7 @@ namespace Game.Tests
                 g.Run(0.2f);
                 Assert.Equal("Amber 50", g.Text("ui/popup/legend/text_popup_legend_amber"));
                 g.Call("ui/popup/legend", "ui_popup_legend.Click");
-                g.RunUntil(() => !addon.ins.ads.showing, 60);
+                g.RunUntilAnswered(() => !addon.ins.ads.showing);
                 g.Frames(1);
                 Assert.Equal(50, (double)player.ins.currency.amber.num);
                 Assert.False(g.Active("ui/popup/legend"));
@@ -259,7 +259,7 @@ namespace Game.Tests
             {
                 bool rewarded = false;
                 addon.ins.ads.Show(() => rewarded = true, true, true);
-                g.RunUntil(() => !addon.ins.ads.showing, 30);
+                g.RunUntilAnswered(() => !addon.ins.ads.showing);
                 Assert.False(rewarded);
                 Assert.Equal("Connect to the server first.", Alert(g));
 
