@@ -1,6 +1,6 @@
 // The host: does the engine's part for the game — builds the scene, runs frames, reads commands one a line from
 // standard input (see README.md): wait S | down PATH | up PATH | call PATH Class.Method [ARG ...] | key NAME |
-// show [PATH] | quit. PlayerPrefs are kept in GAME_PREFS_DIR (default: ./prefs).
+// show [PATH] | pause | resume | quit. PlayerPrefs are kept in GAME_PREFS_DIR (default: ./prefs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,6 +83,10 @@ namespace Host
                     break;
                 case "show":
                     return Show(parts.Length > 1 ? Need(parts[1]) : null);
+                case "pause":
+                case "resume":
+                    Engine.Pause(cmd == "pause");
+                    break;
                 default:
                     return "unknown command: " + cmd;
             }
@@ -97,14 +101,17 @@ namespace Host
             return g;
         }
 
-        /// <summary>Calls public method Class.Method of the script of that class on g, as a button wired to it would;
-        /// args are converted to the parameter types (an asset parameter by the asset's name). Returns the result.</summary>
+        /// <summary>Calls public method Class.Method of the script of that class on g, as a button wired to it would, or
+        /// Class.list[i].Method of an entry of that script's list; args are converted to the parameter types (an asset
+        /// parameter by the asset's name, Class.list[i] an entry of a list of g's script, x,y,z a Vector3). Returns the result.
+        /// Only the store calls its listener's methods and Set_RemoveAD: they are refused.</summary>
         public static object Call(GameObject g, string classDotMethod, params string[] args)
         {
             int dot = classDotMethod.LastIndexOf('.');
             string cls = classDotMethod.Substring(0, dot), name = classDotMethod.Substring(dot + 1);
-            var script = g.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == cls || c.GetType().FullName == cls);
-            if (script == null) throw new ArgumentException(g.name + " has no script " + cls);
+            object script = cls.EndsWith("]") ? Entry(g, cls) : Script(g, cls);
+            if (script is UnityEngine.Purchasing.IStoreListener || (script is player_setting && name == "Set_RemoveAD"))
+                throw new ArgumentException(classDotMethod + " is refused: only the store's answer grants a purchase");
             var m = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
                 .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length)
                 ?? script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
@@ -112,14 +119,42 @@ namespace Host
             if (m == null) throw new ArgumentException(cls + " has no public method " + name + " with " + args.Length + " arguments");
             var ps = m.GetParameters();
             var values = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+            for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType, g) : ps[i].DefaultValue;
             try { return m.Invoke(m.IsStatic ? null : script, values); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
-        static object Convert(string s, Type t)
+        static Component Script(GameObject g, string cls)
+        {
+            var script = g.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == cls || c.GetType().FullName == cls);
+            if (script == null) throw new ArgumentException(g.name + " has no script " + cls);
+            return script;
+        }
+
+        // "Class.list[i]": entry i of the list (field or property) list of g's script Class.
+        static object Entry(GameObject g, string s)
+        {
+            int open = s.IndexOf('['), dot = s.LastIndexOf('.', open);
+            var script = Script(g, s.Substring(0, dot));
+            string member = s.Substring(dot + 1, open - dot - 1);
+            var f = script.GetType().GetField(member);
+            var p = script.GetType().GetProperty(member);
+            var list = (f != null ? f.GetValue(script) : p != null ? p.GetValue(script) : null) as System.Collections.IList;
+            if (list == null) throw new ArgumentException(script.GetType().Name + " has no list " + member);
+            return list[int.Parse(s.Substring(open + 1, s.Length - open - 2))];
+        }
+
+        static object Convert(string s, Type t, GameObject g)
         {
             if (t == typeof(string)) return s;
+            if (s == "null" && (!t.IsValueType || Nullable.GetUnderlyingType(t) != null)) return null;
+            if (s.EndsWith("]") && s.Contains("[")) return Entry(g, s);
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            if (t == typeof(Vector3))
+            {
+                var v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                return new Vector3(v[0], v[1], v[2]);
+            }
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (typeof(ScriptableObject).IsAssignableFrom(t))
             {
@@ -127,11 +162,10 @@ namespace Host
                 if (asset == null) throw new ArgumentException("no asset " + s + " of " + t.Name);
                 return asset;
             }
-            if (typeof(UnityEngine.Object).IsAssignableFrom(t) && s == "null") return null;
             // Obscured* and other types with an implicit conversion from a plain value
             var conv = t.GetMethods(BindingFlags.Static | BindingFlags.Public)
                 .FirstOrDefault(x => x.Name == "op_Implicit" && x.ReturnType == t && x.GetParameters()[0].ParameterType.IsPrimitive);
-            if (conv != null) return conv.Invoke(null, new[] { Convert(s, conv.GetParameters()[0].ParameterType) });
+            if (conv != null) return conv.Invoke(null, new[] { Convert(s, conv.GetParameters()[0].ParameterType, g) });
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
 

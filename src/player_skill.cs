@@ -189,6 +189,10 @@ public class player_skill : MonoBehaviour {
       return player.ins.mastery.dic["mastery_skill_auto"] > 0;
     }
   }
+  public void Use_Auto(data_skill_element skill) {
+    if (!canAuto) return;
+    dic[skill].auto_enabled = !dic[skill].auto_enabled;
+  }
   public void Use_Potion() {
     if (player.ins.currency.potion.Can_Use(1)) {
       if (!player.ins.currency.mana.isFull) {
