@@ -77,7 +77,12 @@ namespace Host
             var win = Engine.Find("ui/window");
             Add<ui_win_base>(win, "win_parallel");
             var skinrank = Add<ui_win_skinrank>(win, "win_skinrank");
-            Add<ui_win_daerisave>(win, "win_ralvarenSave");
+            var cloud = Add<ui_win_daerisave>(win, "win_ralvarenSave");   // cloud save: its save and load buttons
+            Children(cloud);
+            cloud.save_button.onClick.AddListener(cloud.cloud_save_clicked);
+            cloud.load_button.onClick.AddListener(cloud.cloud_load_clicked);
+            var coupon = Add<ui_win_coupon>(win, "win_coupon");               // the coupon input and its submit button
+            Add<Button>(coupon.gameObject, "button_submit").onClick.AddListener(coupon.Submit);
             Add<ui_win_daerisave_testerLoad>(win, "win_ralvarenSave_testerLoad");
             WireShop(win);
             foreach (Transform w in win.transform) w.gameObject.SetActive(false);
@@ -141,8 +146,14 @@ namespace Host
             alert.routine_codes = new[] { "alert_tip_fish_charge", "alert_tip_fish_idle" };
 
             // the world: the map panel, the top bar's place, the place shown beside the ship, the map's ship and backgrounds
-            Add<ui_map>(Engine.Find("ui"), "map");
-            Add<ui_top_place>(Engine.Find("ui"), "top_place").gameObject.AddComponent<Button>();
+            // (the map panel holds its portal buttons and icons; the place button enters map mode)
+            var uiMap = Add<ui_map>(Engine.Find("ui"), "map");
+            Children(uiMap);
+            Under(uiMap.Panel, uiMap.icon_left, uiMap.icon_right, uiMap.img_portal_farm, uiMap.img_portal_farm_glow, uiMap.text_portal_farm_time,
+                uiMap.img_portal, uiMap.img_portal_glow, uiMap.button_portal_farm, uiMap.button_portal);
+            uiMap.button_portal_farm.onClick.AddListener(uiMap.Click_Portal_Farm);
+            uiMap.button_portal.onClick.AddListener(uiMap.Click_Portal);
+            Add<ui_top_place>(Engine.Find("ui"), "top_place").gameObject.AddComponent<Button>().onClick.AddListener(() => cam.ins.Set_Mod(cam.mode.map));
             var shown = Add<anim_place>(Engine.Find("anim"), "place");
             shown.pos_start = new Vector3(-10, 0, 0); shown.pos_end = new Vector3(10, 0, 0);
             shown.speed_move = 20; shown.speed_scale = 4;
@@ -160,25 +171,33 @@ namespace Host
                 backMap.target_Dimension = dim;
                 backMap.place = Resources.Load<data_place_element>("SO/place/place_field_000");   // the sea shown with its first field
             }
-            // the world's windows: auto-move, tutorials (group and cell templates); the rewards window's quest and rank tabs
+            // the world's windows: auto-move, tutorials (group and cell templates)
             Add<ui_win_autoMove>(win, "win_autoMove").gameObject.SetActive(false);
             var tutorials = Add<ui_win_tutorial>(win, "win_tutorial");
             var group = Add<ui_win_tutorial_group>(tutorials.gameObject, "prefab_group");
             tutorials.prefab_group = group.gameObject;
             group.prefab = Add<ui_win_tutorial_cell>(group.gameObject, "prefab").gameObject;
             group.prefab.SetActive(false); group.gameObject.SetActive(false); tutorials.gameObject.SetActive(false);
-            var quests = Add<ui_win_rewards_quest>(win, "win_quest");
-            quests.cell_prefab = Add<ui_win_rewards_quest_cell>(quests.gameObject, "cell_prefab").gameObject;
+            // the bottom tab's pages (closed until their tab opens them): quests, whose cell's button claims its reward
+            // and whose group panel's button sends the group's by mail; what each rank unlocks; records, whose cell claims
+            var pages = Get<ui_global_tab>("ui/tab_bottom").parent_page.gameObject;
+            var quests = Add<ui_win_rewards_quest>(pages, "win_quest");
+            var questCell = Add<ui_win_rewards_quest_cell>(quests.gameObject, "cell_prefab");
+            quests.cell_prefab = questCell.gameObject;
+            Children(questCell); OnClick(questCell.button_reward, questCell.Click_Reward);
+            Children(quests); Under(quests.Panel_group, quests.text_group, quests.text_group_reward, quests.button_group);
+            OnClick(quests.button_group, quests.Click_Group_Reward);
             quests.cell_prefab.SetActive(false); quests.gameObject.SetActive(false);
-            var ranks = Add<ui_win_rewards_rank>(win, "win_rank");
+            var ranks = Add<ui_win_rewards_rank>(pages, "win_rank");
             var rankCell = Add<ui_win_rewards_rank_cell>(ranks.gameObject, "cell_prefab");
             ranks.cell_prefab = rankCell.gameObject;
             rankCell.icons_prefab = Add<ui_win_rewards_rank_cell_icon>(rankCell.gameObject, "icons_prefab").gameObject;
             rankCell.canvasGroup = rankCell.gameObject.AddComponent<CanvasGroup>();
             rankCell.icons_prefab.SetActive(false); rankCell.gameObject.SetActive(false); ranks.gameObject.SetActive(false);
-            // the records window: a cell per record, its button claims the next reward
-            var records = Add<ui_win_rewards_record>(win, "win_record");
-            records.cell_prefab = Add<ui_win_rewards_record_cell>(records.gameObject, "cell_prefab").gameObject;
+            var records = Add<ui_win_rewards_record>(pages, "win_record");
+            var recordCell = Add<ui_win_rewards_record_cell>(records.gameObject, "cell_prefab");
+            records.cell_prefab = recordCell.gameObject;
+            Children(recordCell); OnClick(recordCell.button_reward, recordCell.Add_Reward);
             records.cell_prefab.SetActive(false); records.gameObject.SetActive(false);
             // the parallel world: difficulty d opens at base rank d-1; the portal opens once the first main quest is done
             var dimension = Get<player_dimension>("player/dimension");
@@ -206,7 +225,9 @@ namespace Host
             saver.gameObject.AddComponent<Button>().onClick.AddListener(saver.OnClick);
             var center = Engine.Find("ui/center");
             Add<ui_center_placeState>(center, "placeState");
-            Add<ui_center_rampage>(center, "rampage");
+            var rampage = Add<ui_center_rampage>(center, "rampage");
+            Children(rampage);
+            Under(rampage.panel, rampage.img_rampage, rampage.text_rampage);
             Add<ui_center_gameState>(center, "gameState");
             Add<ui_fish>(u, "fish");   // the fight HUD: a panel per kind of fight
             Add<ui_center_skill_buff>(center, "skill_buff");
@@ -229,7 +250,19 @@ namespace Host
             var legend = Add<ui_side_legend>(side, "legend");
             legend.gameObject.AddComponent<Button>().onClick.AddListener(legend.Click);
             Add<ui_side_mastery>(side, "mastery");
-            Add<ui_side_record>(side, "record");
+            var record = Add<ui_side_record>(side, "record");
+            // the notices the bar shows by its rules: the legend, shop and record buttons; quest, event and share open theirs
+            var tabs = Get<ui_global_tab>("ui/tab_bottom");
+            record.gameObject.AddComponent<Button>().onClick.AddListener(() => tabs.Open_Page(2));
+            notice.button_legend = legend.gameObject;
+            notice.button_shop = Engine.Find("ui/side_shop");
+            notice.button_record = record.gameObject;
+            notice.button_quest = Add<Button>(notice.gameObject, "button_quest").gameObject;
+            notice.button_quest.GetComponent<Button>().onClick.AddListener(() => tabs.Open_Page(0));
+            notice.button_event = Add<Button>(notice.gameObject, "button_event").gameObject;
+            notice.button_event.GetComponent<Button>().onClick.AddListener(() => ui.ins.window.Open("events"));
+            notice.button_share = Add<Button>(notice.gameObject, "button_share").gameObject;
+            notice.button_share.GetComponent<Button>().onClick.AddListener(() => ui.ins.window.Open("share"));
             var right = Add<ui_side_right>(side, "right");
             right.gameObject.AddComponent<Button>().onClick.AddListener(right.OnOff);
             var sonar = Add<ui_side_sonar>(side, "sonar");
@@ -242,6 +275,15 @@ namespace Host
             var help = Add<ui_tutorial>(side, "tutorial");
             help.tutorial = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_move");
             help.gameObject.AddComponent<Button>().onClick.AddListener(help.OnClick);
+
+            // the warning's text and buttons on its panel: yes runs its action, no closes it
+            var warning = Get<ui_warning>("ui/warning");
+            var yes = Add<Button>(warning.Panel, "button_yes");
+            yes.onClick.AddListener(warning.Click_Yes);
+            warning.button_no.AddComponent<Button>().onClick.AddListener(warning.Close);
+            Under(warning.Panel, warning.text_info, warning.button_no);
+            Under(yes.gameObject, warning.text_yes);
+            Under(warning.button_no, warning.text_no);
 
             // the alert and the infinite popup's reward cells fade their own canvas groups, not the whole UI's
             var alert = Get<ui_alert>("ui/alert");
@@ -296,6 +338,9 @@ namespace Host
             var w = Add<ui_win_setting>(Engine.Find("ui/window"), "win_setting");
             Children(w);
             Add<Button>(u, "button_setting").onClick.AddListener(() => w.gameObject.SetActive(true));
+            Add<Button>(w.gameObject, "button_coupon").onClick.AddListener(() => ui.ins.window.Open("win_coupon"));
+            var savedata = Add<ui_button_savedata>(w.gameObject, "button_savedata");   // the cloud-save window (the tester's in tester builds)
+            savedata.gameObject.AddComponent<Button>().onClick.AddListener(savedata.OnClick);
             System.Action<Button, UnityEngine.Events.UnityAction> on = (b, a) => { b.onClick.AddListener(a); b.onClick.AddListener(w.Refreshser); };
             on(w.button_fps_min, () => s.fps = 15); on(w.button_fps_mid, () => s.fps = 30); on(w.button_fps_max, () => s.fps = 60);
             on(w.button_res_min, () => s.resolution = 2); on(w.button_res_mid, () => s.resolution = 1); on(w.button_res_max, () => s.resolution = 0);
@@ -346,16 +391,13 @@ namespace Host
             var block = Add<ui_win_sendbird_block>(chat.gameObject, "block");
             block.cell_prefab = Template<ui_win_sendbird_block_cell>(block.gameObject, "cell_prefab").gameObject;
 
-            // the bottom tabs: two pages that open and close from their buttons
+            // the bottom tabs: a button per page (quests, ranks, records) opens and closes it
             var tabs = Get<ui_global_tab>("ui/tab_bottom");
             tabs.allowSwitchOff = true;
-            for (int i = 0; i < 2; i++)
+            foreach (Transform page in tabs.parent_page)
             {
-                int n = i;
-                new GameObject("page_" + i).transform.SetParent(tabs.parent_page, false);
-                var tab = Add<ui_button_selectable>(tabs.parent_button.gameObject, "tab_" + i);
-                tab.OnClick = new UnityEngine.Events.UnityEvent();
-                tab.OnClick.AddListener(() => tabs.Open_Page(n));
+                int n = page.GetSiblingIndex();
+                OnClick(Add<ui_button_selectable>(tabs.parent_button.gameObject, page.name.Replace("win_", "tab_")), () => tabs.Open_Page(n));
             }
         }
 
@@ -369,6 +411,19 @@ namespace Host
                     go.transform.SetParent(c.transform, false);
                     f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
                 }
+        }
+
+        // A ui_button's event (the load rule leaves it empty), calling a.
+        static void OnClick(ui_button b, UnityEngine.Events.UnityAction a)
+        {
+            b.OnClick = new UnityEngine.Events.UnityEvent();
+            b.OnClick.AddListener(a);
+        }
+
+        // Parts (objects or components) moved under the panel that shows and hides them.
+        static void Under(GameObject panel, params object[] parts)
+        {
+            foreach (var p in parts) (p is GameObject g ? g.transform : ((Component)p).transform).SetParent(panel.transform, false);
         }
 
         // The script T on the object at path.
@@ -423,7 +478,8 @@ namespace Host
             var buff = Add<ui_win_shop_special_buff>(shop, "buff");
             buff.time_buff = 3600d;
             buff.price = new CurNumPair(Resources.Load<data_currency_element>("SO/currency/cur_diamond"), 10d);
-            Add<ui_side_shop>(Engine.Find("ui"), "side_shop");
+            var sideShop = Add<ui_side_shop>(Engine.Find("ui"), "side_shop");
+            sideShop.gameObject.AddComponent<Button>().onClick.AddListener(sideShop.OnClick);
 
             // the daily rewards of the special shop
             var www = Get<player_www>("player/www");

@@ -149,7 +149,7 @@ namespace Game.Tests
                 player.ins.ship.Set_Place(data.ins.place.dic["place_special_002"]);
                 g.Run(11);
                 inven.Sell(inven.item_list[0], null, false);                         // 50 gold worth at rate 0.5
-                Assert.Equal("Trade this item for 25 mastery points?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Trade this item for 25 mastery points?", g.Text("ui/warning/Panel/text_info"));
                 g.Call("ui/warning", "ui_warning.Click_Yes");
                 Assert.Equal(25, Num("cur_mastery"));
                 Assert.Equal(2, inven.item_list.Count);
@@ -224,8 +224,8 @@ namespace Game.Tests
             {
                 player.ins.currency.gem.Use(12);
                 Refresher.UI.Invoke();
-                g.Find("ui/window/win_record").SetActive(true);
-                var cell = Cell<ui_win_rewards_record_cell>(g, "ui/window/win_record/cell_parent", c => c.text_todo.text.StartsWith("Gem spent"));
+                g.Find("ui/tab_bottom/parent_page/win_record").SetActive(true);
+                var cell = Cell<ui_win_rewards_record_cell>(g, "ui/tab_bottom/parent_page/win_record/cell_parent", c => c.text_todo.text.StartsWith("Gem spent"));
                 Assert.Equal("Gem spent <leafgreen><size=10>Lv.1</size></leafgreen> (12 / 10)", cell.text_todo.text);
                 Assert.Equal("<quad class=\"gem\"> 1", cell.text_reward.text);
                 Assert.True(cell.button_reward.interactable);

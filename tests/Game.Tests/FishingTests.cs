@@ -396,7 +396,7 @@ namespace Game.Tests
                 Done(g);
                 Assert.Equal(1, (int)game.ins.character.rampage_lv);
                 Assert.Equal(game_character.RAMPAGE_TIME, (float)game.ins.character.rampage_time, 1);
-                Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
+                Assert.Equal("1", g.Text("ui/center/rampage/panel/text_rampage"));
 
                 // the next catch pays a tenth more and raises the rampage
                 Assert.True(g.RunUntil(() => State == game.state.found, 12));

@@ -15,9 +15,9 @@ namespace Game.Tests
         // the quest window's cell of a quest, whose button claims the reward
         static ui_win_rewards_quest_cell Cell(GameHost g, string quest)
         {
-            g.Find("ui/window/win_quest").SetActive(false);                    // the rewards window's quest tab, opened anew
-            g.Find("ui/window/win_quest").SetActive(true);
-            return g.Find("ui/window/win_quest").GetComponentsInChildren<ui_win_rewards_quest_cell>().First(c => c.Data == Quest(quest));
+            g.Find("ui/tab_bottom/parent_page/win_quest").SetActive(false);                    // the bottom tab's quest page, opened anew
+            g.Find("ui/tab_bottom/parent_page/win_quest").SetActive(true);
+            return g.Find("ui/tab_bottom/parent_page/win_quest").GetComponentsInChildren<ui_win_rewards_quest_cell>().First(c => c.Data == Quest(quest));
         }
 
         static void Sail(GameHost g, string place)
@@ -86,8 +86,8 @@ namespace Game.Tests
                 player.ins.quest.Add_Task("fish_nor_000", 3);
                 Cell(g, "quest_main_000").Click_Reward();
                 g.Run(1);
-                Assert.True(g.Get<ui_button>("ui/window/win_quest/button_group").interactable);
-                g.Call("ui/window/win_quest", "ui_win_rewards_quest.Click_Group_Reward");
+                Assert.True(g.Get<ui_button>("ui/tab_bottom/parent_page/win_quest/Panel_group/button_group").interactable);
+                g.Call("ui/tab_bottom/parent_page/win_quest", "ui_win_rewards_quest.Click_Group_Reward");
                 Assert.Equal(1e6, (double)player.ins.currency.gold.num);
                 Assert.Equal(30, (double)player.ins.mail.list.Single().reward.num);
                 Assert.Equal(data_quest_group_element.Status.Done, data.ins.quest.Get_Quest_Group_Element("questgroup_000", true).currentStatus);

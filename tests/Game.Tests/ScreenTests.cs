@@ -61,8 +61,8 @@ namespace Game.Tests
                 Assert.Equal("1", g.Text("ui/top_character/text_rank"));
                 Assert.Equal(data.ins.setting.Get_lvMax(1).ToString(), g.Text("ui/center/charge/text_lvMax"));
                 game.ins.character.Add_rampage(); g.Run(1);
-                Assert.Equal("1", g.Text("ui/center/rampage/text_rampage"));
-                Assert.InRange(g.Get<Image>("ui/center/rampage/img_rampage").fillAmount, 0.99f, 0.999f);
+                Assert.Equal("1", g.Text("ui/center/rampage/panel/text_rampage"));
+                Assert.InRange(g.Get<Image>("ui/center/rampage/panel/img_rampage").fillAmount, 0.99f, 0.999f);
 
                 // sailing: the place's name, the time left each second, the boss icon on arrival
                 g.Call("player/ship", "player_ship.Set_Place", "place_field_001");
@@ -93,13 +93,13 @@ namespace Game.Tests
                 {
                     Wake(g);
                     Assert.True(g.Active(Notice + "button_connect"));
-                    Assert.False(g.Active(Notice + "button_shop"));
-                    Assert.False(g.Active(Notice + "button_legend"));
+                    Assert.False(g.Active("ui/side_shop"));
+                    Assert.False(g.Active("ui/side/legend"));
 
                     // trace shows the legend button and its percent; without a legend place a tap only tells so
                     player.ins.currency.trace.Add(3);
                     Refresher.UI.Invoke();
-                    Assert.True(g.Active(Notice + "button_legend"));
+                    Assert.True(g.Active("ui/side/legend"));
                     Assert.Equal("3%", g.Text("ui/side/legend/text_rate"));
                     g.Click("ui/side/legend"); g.Run(0.5f);
                     Assert.Equal("The legend has not shown itself yet.", g.Text("ui/alert/myText"));
@@ -126,9 +126,9 @@ namespace Game.Tests
                         Assert.True(g.RunUntilAnswered(() => addon.ins.www.isConnected));
                         g.Run(0.5f);
                         Assert.False(g.Active(Notice + "button_connect"));
-                        Assert.True(g.Active(Notice + "button_shop"));
+                        Assert.True(g.Active("ui/side_shop"));
                         g.Click(Notice + "button_version"); // a newer version: to the store
-                        Assert.Equal("A new version is out. Update now?", g.Text("ui/warning/text_info"));
+                        Assert.Equal("A new version is out. Update now?", g.Text("ui/warning/Panel/text_info"));
                         g.Call("ui/warning", "ui_warning.Click_Yes");
                         Assert.Contains(Engine.OpenedURLs, u => u.StartsWith("https://play.google.com/store/apps/details"));
                     }

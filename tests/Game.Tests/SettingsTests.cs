@@ -163,7 +163,7 @@ namespace Game.Tests
                 Assert.False(cells[0].button_ban.activeSelf);     // the "connected" line
                 Assert.True(cells[1].button_ban.activeSelf);
                 cells[1].Click_Ban();
-                Assert.Equal("Block Bob?", g.Get<Candlelight.UI.HyperText>("ui/warning/text_info").text);
+                Assert.Equal("Block Bob?", g.Get<Candlelight.UI.HyperText>("ui/warning/Panel/text_info").text);
                 g.Call("ui/warning", "ui_warning.Click_Yes");
                 Assert.Equal("Blocked.", g.Text("ui/alert/myText"));
                 Receive("u2", "Bob", "default<Bob<more spam");
@@ -279,7 +279,7 @@ namespace Game.Tests
         {
             using (var g = new GameHost())
             {
-                g.Click("ui/tab_bottom/parent_button/tab_0");
+                g.Click("ui/tab_bottom/parent_button/tab_quest");
                 g.Click("ui/top_screensaver");
                 g.Click("ui/button_setting");
                 g.Call("ui/popup", "ui_popup.Add_lv", "2");
@@ -297,13 +297,13 @@ namespace Game.Tests
                 Assert.Equal(cam.mode.screensaver_uiOnly, cam.ins.mode_now);
                 g.Key(KeyCode.Escape);
                 Assert.Equal(cam.mode.main, cam.ins.mode_now);
-                Assert.True(g.Active("ui/tab_bottom/parent_page/page_0"));
+                Assert.True(g.Active("ui/tab_bottom/parent_page/win_quest"));
                 g.Key(KeyCode.Escape);
-                Assert.False(g.Active("ui/tab_bottom/parent_page/page_0"));
+                Assert.False(g.Active("ui/tab_bottom/parent_page/win_quest"));
                 Assert.False(Engine.QuitRequested);
 
                 g.Key(KeyCode.Escape);
-                Assert.Equal("Quit the game?", g.Get<Candlelight.UI.HyperText>("ui/warning/text_info").text);
+                Assert.Equal("Quit the game?", g.Get<Candlelight.UI.HyperText>("ui/warning/Panel/text_info").text);
                 g.Call("ui/warning", "ui_warning.Click_Yes");
                 Assert.True(Engine.QuitRequested);
                 g.NoErrors();

@@ -337,7 +337,7 @@ namespace Game.Tests
                     Assert.False(warning.isOpened);
                     g.Run(30);                              // 900 s
                     addon.ins.review.Show();
-                    Assert.Equal("Enjoying the game? Rate it!", g.Text("ui/warning/text_info"));
+                    Assert.Equal("Enjoying the game? Rate it!", g.Text("ui/warning/Panel/text_info"));
                     g.Call("ui/warning", "ui_warning.Close");   // later
                 }
                 g.Run(30);

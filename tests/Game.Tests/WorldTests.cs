@@ -66,7 +66,7 @@ namespace Game.Tests
                 player.ins.currency.potion.Use(10);
                 g.Call("ui/map", "ui_map.Click_Portal");
                 ClickMarker(g, "place_field_001");
-                Assert.Equal("Open a portal for 23 mana?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Open a portal for 23 mana?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 Assert.Equal("Not enough potions.", g.Text("ui/alert/myText"));
                 player.ins.currency.potion.Add(1);
@@ -90,7 +90,7 @@ namespace Game.Tests
                 Assert.Equal("Still recharging.", g.Text("ui/alert/myText"));
                 g.Run(10);
                 ClickMarker(g, "place_farm_000");
-                Assert.Equal("Use the farm portal?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Use the farm portal?", g.Text("ui/warning/Panel/text_info"));
                 g.NoErrors();
             }
         }
@@ -158,7 +158,7 @@ namespace Game.Tests
 
                 // at 8 it is awakened with essence; the flag holds until trace empties and fills again
                 g.Call(legend, "prefab_place_legend.OnClick");
-                Assert.Equal("Spend 250 essence (you have 300) to awaken the legend?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Spend 250 essence (you have 300) to awaken the legend?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 Assert.Equal(50, (double)player.ins.currency.essence.num);
                 Assert.True(g.Active(legend + "/obj_legend_upgrade"));
@@ -270,7 +270,7 @@ namespace Game.Tests
                 g.Get<Slider>("ui/window/alchemy/slider_potion").value = 2;
                 g.Call("ui/window/alchemy", "ui_win_alchemy.OnSlider_potion");
                 g.Call("ui/window/alchemy", "ui_win_alchemy.OnClick_play");
-                Assert.Equal("Use 2 potions (you have 10)?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Use 2 potions (you have 10)?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 g.Run(6);
                 Assert.Equal(10, (double)player.ins.currency.gem.num);
@@ -288,7 +288,7 @@ namespace Game.Tests
                 var portal = Shown(g, "place_special_portal");
                 var dim = player.ins.dimension;
                 g.Call(portal, "prefab_place_special_portal.OnClick_portal");
-                Assert.Equal("Open the dimension gate?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Open the dimension gate?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 Assert.Equal("3", g.Text(portal + "/text_difficulty"));           // one past the highest cleared, opened by rank 2
                 g.Call("player/dimension", "player_dimension.lower_difficulty");
@@ -297,7 +297,7 @@ namespace Game.Tests
                 Assert.Equal(0f, dim.get_dimension_currency_mult(10));
 
                 g.Call(portal, "prefab_place_special_portal.OnClick_portal");   // enter
-                Assert.Equal("Enter the parallel world for 0 mana?", g.Text("ui/warning/text_info"));
+                Assert.Equal("Enter the parallel world for 0 mana?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 g.Run(4);
                 Assert.Equal(player_dimension.Dimension_State.Parallel, dim.dimension_state);
@@ -345,12 +345,12 @@ namespace Game.Tests
 
                 g.Call("ui/map", "ui_map.Click_Portal");
                 Assert.Equal(map.State.portal, map.ins.state);
-                Assert.True(g.Active("ui/map/img_portal_glow"));
+                Assert.True(g.Active("ui/map/Panel/img_portal_glow"));
                 g.Call("ui/map", "ui_map.Click_Portal");
-                Assert.False(g.Active("ui/map/img_portal_glow"));
+                Assert.False(g.Active("ui/map/Panel/img_portal_glow"));
 
-                Assert.False(g.Active("ui/map/icon_left"));                            // the ship (x 401) is left of the base sea's edge
-                Assert.True(g.Active("ui/map/icon_right"));
+                Assert.False(g.Active("ui/map/Panel/icon_left"));                            // the ship (x 401) is left of the base sea's edge
+                Assert.True(g.Active("ui/map/Panel/icon_right"));
                 g.NoErrors();
             }
         }
@@ -360,8 +360,8 @@ namespace Game.Tests
         {
             using (var g = new GameHost())
             {
-                g.Find("ui/window/win_rank").SetActive(true);                          // the rewards window's rank tab
-                var cells = g.Find("ui/window/win_rank").GetComponentsInChildren<ui_win_rewards_rank_cell>();
+                g.Find("ui/tab_bottom/parent_page/win_rank").SetActive(true);                          // the bottom tab's rank page
+                var cells = g.Find("ui/tab_bottom/parent_page/win_rank").GetComponentsInChildren<ui_win_rewards_rank_cell>();
                 Assert.Equal(new[] { 0, 1, 2, 3 }, cells.Select(c => c.Data));        // ranks that open something
                 var rank1 = cells[1];
                 // rank 1: the special place 001, the portal place, turret 1 and cur_dimension
