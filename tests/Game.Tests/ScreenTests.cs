@@ -372,5 +372,118 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+
+        // the bottom tab's pages open from their tabs and the side bar; their buttons claim a quest, its group's reward, a record
+        [Fact]
+        public void TheBottomTabsPagesOpenFromTheirButtonsAndClaimByTheirs()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                const string Page = "ui/tab_bottom/parent_page/", Cell = "/cell_parent/cell_prefab(Clone)";
+                var quest = data.ins.quest.Get_Quest_Element("quest_main_000");
+                player.ins.quest.Add_Quest(quest);
+                player.ins.quest.Add_Task("fish_nor_000", 3);
+                g.Click("ui/tab_bottom/parent_button/tab_quest");
+                g.Click(Page + "win_quest" + Cell + "/button_reward");
+                Assert.Equal(data_quest_element.Status.Done, quest.currentStatus);
+                Assert.Equal(100, (double)player.ins.currency.gold.num);
+                Assert.True(g.Active(Notice + "button_quest"));                   // its group is complete
+                g.Click(Page + "win_quest/Panel_group/button_group");
+                Assert.Equal(data_quest_group_element.Status.Done, quest.parent_group.currentStatus);
+                Assert.Equal(200, (double)player.ins.currency.gold.num);         // what the wallet can't hold goes by mail
+                Assert.False(g.Active(Notice + "button_quest"));
+
+                g.Click("ui/tab_bottom/parent_button/tab_rank");                   // what each rank unlocks
+                Assert.False(g.Active(Page + "win_quest"));
+                Assert.Equal(4, g.Find(Page + "win_rank").GetComponentsInChildren<ui_win_rewards_rank_cell>().Length);
+
+                player.ins.record.Add_num("record_balloon", 12);
+                Refresher.UI.Invoke();
+                g.Click("ui/side/record");
+                var cell = g.Find(Page + "win_record").GetComponentsInChildren<ui_win_rewards_record_cell>().First(c => c.text_todo.text.StartsWith("Balloons"));
+                Engine.Click(cell.button_reward.gameObject); g.Frames(1);
+                Assert.Equal(1, (double)player.ins.currency.gem.num);
+                Assert.StartsWith("Balloons popped <leafgreen><size=10>Lv.2", cell.text_todo.text);
+                Assert.False(g.Active("ui/side/record"));
+                g.NoErrors();
+            }
+        }
+
+        // the settings' coupon and cloud-save windows, answered by the server stand-in; the warning's no and yes buttons
+        [Fact]
+        public void TheSettingsOpenTheCouponAndCloudSaveWindowsWhoseButtonsAskTheServer()
+        {
+            var state = Path.GetTempFileName();
+            File.WriteAllText(state, "{\"coupons\":{\"GIFT10\":{\"item\":{\"cur_gem\":10}}}}");
+            using (var server = new StandinServer.GameServer(state))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start(0));
+                try
+                {
+                    using (var g = new GameHost())
+                    {
+                        Wake(g);
+                        g.Call("player/character", "player_character.Add_Rank");
+                        g.Call("player/character", "player_character.Add_Rank");
+                        g.Click("ui/button_setting");
+                        g.Click("ui/window/win_setting/button_coupon");
+                        Type(g, "ui/window/win_coupon/inputfield_coupon", "GIFT10");
+                        g.Click("ui/window/win_coupon/button_submit");
+                        Assert.True(g.RunUntilAnswered(() => (double)player.ins.currency.gem.num == 10));
+                        Assert.Equal("Save to the cloud?", g.Text("ui/warning/Panel/text_info"));   // a coupon offers a save
+                        g.Click("ui/warning/Panel/button_no");
+                        Assert.False(g.Active("ui/warning/Panel/text_info"));
+
+                        g.Click("ui/window/win_setting/button_savedata");
+                        g.Click("ui/window/win_ralvarenSave/save_button");
+                        g.Click("ui/warning/Panel/button_yes");
+                        Assert.True(g.RunUntilAnswered(() => File.ReadAllText(state).Contains("\"users\"")));
+                        g.Click("ui/window/win_ralvarenSave/load_button");
+                        Assert.True(g.RunUntilAnswered(() => g.Active("ui/warning/Panel")));
+                        Assert.StartsWith("Load the cloud save from", g.Text("ui/warning/Panel/text_info"));
+                        g.NoErrors();
+                    }
+                }
+                finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", null); File.Delete(state); }
+            }
+        }
+
+        // the top bar's place button opens the map (off before the first catch); a touch on the sea closes it
+        [Fact]
+        public void ThePlaceButtonEntersMapModeOnceAFishIsCaught()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Click("ui/top_place");
+                Assert.Equal(cam.mode.main, cam.ins.mode_now);
+                player.ins.record.Add_num("record_fish_success");
+                Refresher.UI.Invoke();
+                g.Click("ui/top_place");
+                Assert.True(g.Active("ui/map/Panel") && g.Active("cam/map"));
+                g.Click("ui/map/Panel/button_portal");
+                Assert.Equal(map.State.portal, map.ins.state);
+                g.Down(Touch); g.Up(Touch);
+                Assert.False(g.Active("ui/map/Panel/button_portal") || g.Active("cam/map"));
+                g.NoErrors();
+            }
+        }
+
+        // a panel hides what it holds: the rampage's level and bar without a rampage
+        [Fact]
+        public void TheRampagesTextAndBarHideWithItsPanel()
+        {
+            using (var g = new GameHost())
+            {
+                Wake(g);
+                g.Call("player/character", "player_character.Add_Rank");
+                Assert.False(g.Find("ui/center/rampage/panel/text_rampage").activeInHierarchy);
+                Assert.False(g.Find("ui/center/rampage/panel/img_rampage").activeInHierarchy);
+                game.ins.character.Add_rampage(); g.Run(0.1f);
+                Assert.True(g.Find("ui/center/rampage/panel/text_rampage").activeInHierarchy);
+                g.NoErrors();
+            }
+        }
     }
 }
