@@ -179,7 +179,8 @@ namespace Host
             group.prefab = Add<ui_win_tutorial_cell>(group.gameObject, "prefab").gameObject;
             group.prefab.SetActive(false); group.gameObject.SetActive(false); tutorials.gameObject.SetActive(false);
             // the bottom tab's pages (closed until their tab opens them): quests, whose cell's button claims its reward
-            // and whose group panel's button sends the group's by mail; what each rank unlocks; records, whose cell claims
+            // and whose group panel's button claims the group's (what the wallet can't hold by mail); what each rank unlocks;
+            // records, whose cell claims the next tier
             var pages = Get<ui_global_tab>("ui/tab_bottom").parent_page.gameObject;
             var quests = Add<ui_win_rewards_quest>(pages, "win_quest");
             var questCell = Add<ui_win_rewards_quest_cell>(quests.gameObject, "cell_prefab");
@@ -252,7 +253,7 @@ namespace Host
             Add<ui_side_mastery>(side, "mastery");
             var record = Add<ui_side_record>(side, "record");
             // the notices the bar shows by its rules: the legend, shop and record buttons; quest, event and share open theirs
-            var tabs = Get<ui_global_tab>("ui/tab_bottom");
+            var tabs = Get<ui_global_tab>("ui/tab_bottom");   // its pages: 0 quests, 1 ranks, 2 records
             record.gameObject.AddComponent<Button>().onClick.AddListener(() => tabs.Open_Page(2));
             notice.button_legend = legend.gameObject;
             notice.button_shop = Engine.Find("ui/side_shop");
