@@ -402,10 +402,12 @@ namespace Host
             skinrank.toggle_filter.isOn = false;
             skinrank.toggle_filter.onValueChanged.AddListener(on => skinrank.Click_toggle_filter());
 
-            // the shop (opened by the side button): a cell per product, the special shop, the ads offer, a buff
+            // the shop (opened by the side button): a cell per product on sale, the special shop, the ads offer, a buff;
+            // the starter and potion products were replaced in 1.30 (player_refiner mails for them) and are kept for old saves only
             var shop = Engine.Find("ui/window/shop");
             foreach (var product in Resources.LoadAll<data_iap_element>("SO/iap"))
             {
+                if (product.name.StartsWith("iap_starter_") || product.name.StartsWith("iap_potion_")) continue;
                 var go = Add<ui_button>(shop, "cell_" + product.name).gameObject;
                 var shopCell = go.AddComponent<ui_win_shop_cell>();
                 shopCell.product = product;

@@ -57,7 +57,7 @@ public class ui_popup_skin : MonoBehaviour {
     }
 
     button_buy.SetActive(state == State.buy && !isOwned);
-    if (state == State.buy) text_price.text = skin.price.toStringFormat(true);
+    text_price.text = state == State.buy ? skin.price.toStringFormat(true) : string.Empty;
     button_select.SetActive(isOwned && player.ins.skin.selected[skin.type] != skin);
   }
 

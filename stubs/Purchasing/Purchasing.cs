@@ -1,8 +1,11 @@
-// Stand-in for the Unity IAP billing service (UnityEngine.Purchasing): products initialize with prices from a table; a purchase is declined unless a test has paid for it.
+// Stand-in for the Unity IAP billing service (UnityEngine.Purchasing): products initialize with the prices of the store's own
+// catalog (catalog.json beside this file: product id -> "price ISO-currency"); a purchase is declined unless a test has paid for it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine.Purchasing
 {
@@ -195,15 +198,12 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Test side of the stand-in store: prices shown for products, and payments. Nothing but a
-    /// test's own call makes a purchase paid.
+    /// Test side of the stand-in store: prices shown for products (from its catalog), and payments.
+    /// Nothing but a test's own call makes a purchase paid.
     /// </summary>
     public static class StandinStore
     {
-        const decimal DEFAULT_PRICE = 0.99m;
-        const string DEFAULT_CURRENCY = "USD";
-
-        static readonly Dictionary<string, KeyValuePair<decimal, string>> prices = new Dictionary<string, KeyValuePair<decimal, string>>();
+        static Dictionary<string, string> catalog;
         static readonly Dictionary<string, int> paid = new Dictionary<string, int>();
 
         /// <summary>Pays for one purchase of the product; the next InitiatePurchase of it succeeds.</summary>
@@ -214,14 +214,8 @@ namespace UnityEngine.Purchasing
             paid[productId] = n + 1;
         }
 
-        public static void SetPrice(string productId, decimal price, string isoCurrencyCode)
-        {
-            prices[productId] = new KeyValuePair<decimal, string>(price, isoCurrencyCode);
-        }
-
         public static void Reset()
         {
-            prices.Clear();
             paid.Clear();
         }
 
@@ -239,10 +233,15 @@ namespace UnityEngine.Purchasing
 
         internal static ProductMetadata Metadata(string productId)
         {
-            KeyValuePair<decimal, string> p;
-            if (!prices.TryGetValue(productId, out p))
-                p = new KeyValuePair<decimal, string>(DEFAULT_PRICE, DEFAULT_CURRENCY);
-            return new ProductMetadata(PriceString(p.Key, p.Value), productId, p.Key);
+            if (catalog == null)
+                catalog = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Purchasing", "catalog.json")));
+            string entry;
+            // a product the store doesn't sell has no price
+            if (!catalog.TryGetValue(productId, out entry))
+                return new ProductMetadata(string.Empty, productId, 0m);
+            string[] parts = entry.Split(' ');
+            decimal price = decimal.Parse(parts[0], CultureInfo.InvariantCulture);
+            return new ProductMetadata(PriceString(price, parts[1]), productId, price);
         }
 
         static string PriceString(decimal price, string iso)

@@ -290,7 +290,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { "fish_infinite_000" }, Bites(1));
 
                 // the legend place, once the trace is full: the mermaid, after the upgrade the essence
-                player.ins.currency.trace.Add(10);
+                player.ins.currency.trace.Add(100);
                 Assert.Equal(Place("place_legend_000"), player.ins.place.place_legend);
                 Sail(g, "place_legend_000");
                 Assert.Equal(new[] { "fish_legend_mermaid" }, Bites(1));
@@ -306,7 +306,7 @@ namespace Game.Tests
             using (var g = Idle())
             {
                 // the legend: at its place with the trace full; the damage of 10 s adds up
-                player.ins.currency.trace.Add(10);
+                player.ins.currency.trace.Add(100);
                 Sail(g, "place_legend_000");
                 Cast(g, 1);
                 Assert.Equal("fish_legend_mermaid", game.ins.fish.fish.name);

@@ -137,7 +137,7 @@ namespace Game.Tests
                 Assert.Equal(0, (double)player.ins.currency.gem.num);
                 Assert.Empty(player.ins.iap.purchased);
                 Assert.False(player.ins.setting.removeAd);
-            }, h => StandinStore.SetPrice("gem_000", 1100m, "KRW"));
+            });
         }
 
         [Fact]

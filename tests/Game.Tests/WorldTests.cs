@@ -145,7 +145,7 @@ namespace Game.Tests
                 // the legend place opens while trace is full; two upgrades asked at lv 7 give only lv 8
                 ClickMarker(g, "place_legend_000");
                 Assert.Equal(Place("place_monument_gold"), player.ins.ship.place);   // not its turn: the ship stays
-                player.ins.currency.trace.Add(10);
+                player.ins.currency.trace.Add(100);
                 ClickMarker(g, "place_legend_000");
                 Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 20));
                 var legend = Shown(g, "place_legend_000");
