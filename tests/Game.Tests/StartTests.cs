@@ -94,6 +94,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOldSaveWithAStarterPackLoadsAndSavesAgain()
+        {
+            // 0.9 with the starter coupon: bought starter_000 (1.2), paid back by mail when the products changed (1.301)
+            using (var g = new GameHost(h => PlayerPrefs.SetString("player_data", "{\"version\":0.9,\"coupon\":{\"coupon_starter\":true}}")))
+            {
+                var starter = data.ins.iap.Get_element("starter_000");
+                Assert.True(player.ins.iap.bought_item(starter));
+                Assert.False(starter.isPurchasable);                                // bought once
+                g.Call("player", "player.Save");
+                g.NoErrors();
+                var saved = JSONNode.Parse(GameHost.Pref("player_data"))["iap"]["purchased"][0];
+                Assert.Equal("starter_000", saved["item_code"].Value);
+                Assert.True(saved["rewarded"].AsBool);
+            }
+        }
+
+        [Fact]
         public void ASaveFromANewerVersionIsRefused()
         {
             using (var g = new GameHost(h => PlayerPrefs.SetString("player_data",
