@@ -118,9 +118,9 @@ namespace Game.Tests
                 Until(() => Gems == 10);
                 Assert.Equal("warning_ralvaren_save".get_language(), Warning);
                 g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "NOPE", "true");
-                Until(() => Alert == "ralvaren_coupon_detail_1");
+                Until(() => Alert == "There is no such coupon.");
                 g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "GIFT10", "true");
-                Until(() => Alert == "ralvaren_coupon_detail_2");
+                Until(() => Alert == "This coupon has already been used.");
                 Assert.Equal(10, Gems);
             }
             // a save tied to another account: the alert, and nothing is asked of the server
