@@ -88,11 +88,16 @@ namespace Host
             // template objects (cloned by the code) carry their cell scripts
             Template<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");
             Template<ui_win_rewards_rank_cell_icon>("ui/popup/rank/icons_prefab");
-            Template<ui_win_mastery_cell>("ui/window/mastery/cell_prefab");
+            var masteryCell = Template<ui_win_mastery_cell>("ui/window/mastery/cell_prefab");
+            masteryCell.button_buy = Add<ui_button>(masteryCell.gameObject, "button_buy");
+            masteryCell.button_buy.OnClick = new UnityEngine.Events.UnityEvent();
+            masteryCell.button_buy.OnClick.AddListener(masteryCell.Click_Buy);   // a clone's button buys its own mastery
             Template<ui_center_sonar_cell>("ui/center/sonar/prefab_cell");
             Template<ui_effect_cell>("ui/effect/prefab");
             Template<ui_fishDmg_cell>("ui/fishDmg/prefab");
-            Template<map_place>("map/prefab_map_place");
+            var marker = Template<map_place>("map/prefab_map_place");
+            marker.button = Add<Button>(marker.gameObject, "button");
+            marker.button.onClick.AddListener(marker.OnClick);   // a clone's button sails to its own place
             Template<map_hidden>("map/prefab_map_hidden");
             var cell = Add<ui_win_skinrank_cell>(skinrank.gameObject, "cell_prefab");
             cell.gameObject.SetActive(false);
