@@ -130,6 +130,13 @@ namespace Host
             var character = Get<anim_character>("anim/character");
             foreach (var r in new Renderer[] { character.body_front, character.body_back })
                 r.materials = new[] { new Material { name = "base" }, new Material { name = "hair" }, new Material { name = "body" } };
+            // a skill's effect on the character: its particle shows while the skill is on and skill effects are set on
+            foreach (var sk in Resources.LoadAll<data_skill_element>("SO/skill"))
+            {
+                var effect = Add<anim_character_skillEffect>(character.gameObject, sk.name);
+                effect.skill = sk;
+                effect.particle = Add<ParticleSystem>(effect.gameObject, "particle").gameObject;
+            }
 
             // inspector references to assets (the load rule gave blank ones); no preview at start
             Get<player_skin>("player/skin").preview = null;
