@@ -162,6 +162,7 @@ namespace Host
             if (c is Image i) return n + " fill=" + i.fillAmount.ToString(CultureInfo.InvariantCulture);
             if (c is Slider s) return n + " value=" + s.value.ToString(CultureInfo.InvariantCulture);
             if (c is Toggle o) return n + " isOn=" + o.isOn;
+            if (c is AudioSource a && a.outputAudioMixerGroup != null) return n + " group=" + a.outputAudioMixerGroup.name;
             return n;
         }
     }

@@ -342,6 +342,8 @@ namespace Host
             snd.group_ambient = new AudioMixerGroup { name = "ambient" };
             snd.group_bgm = new AudioMixerGroup { name = "bgm" };
             snd.group_sfx = new AudioMixerGroup { name = "sfx" };
+            snd.ambient.outputAudioMixerGroup = snd.ambient_move.outputAudioMixerGroup = snd.group_ambient;
+            snd.sfx.outputAudioMixerGroup = snd.group_sfx;
             snd.ambient.clip = Resources.Load<AudioClip>("Res/sound/ambient");
             snd.ambient_move.clip = Resources.Load<AudioClip>("Res/sound/ambient_move");
             Get<addon_gc>("addon/gc").memoryLogger = null;
