@@ -427,12 +427,41 @@ namespace Host
             }
             var special = Add<ui_win_shop_special>(shop, "special");
             special.button_store_skins = new List<ui_win_shop_special_skin>();
+            // the store block (hidden with nothing to offer): its cells, the diamonds owned and the refill time
+            special.obj_store = new GameObject("obj_store");
+            special.obj_store.transform.SetParent(special.transform, false);
+            special.text_diamond = Add<Text>(special.obj_store, "text_diamond");
+            special.text_store_refill = Add<Text>(special.obj_store, "text_store_refill");
             for (int i = 0; i < player_www.STORE_NUM; i++)
             {
-                var storeSkin = Add<ui_win_shop_special_skin>(special.gameObject, "store_" + i);
+                var storeSkin = Add<ui_win_shop_special_skin>(special.obj_store, "store_" + i);
                 storeSkin.list_img_ranks = new List<Image> { Add<Image>(storeSkin.gameObject, "rank_0"), Add<Image>(storeSkin.gameObject, "rank_1"), Add<Image>(storeSkin.gameObject, "rank_2") };
+                storeSkin.button = Add<ui_button>(storeSkin.gameObject, "button");
+                storeSkin.button.OnClick = new UnityEngine.Events.UnityEvent();
+                storeSkin.button.OnClick.AddListener(storeSkin.Click);
                 special.button_store_skins.Add(storeSkin);
             }
+            special.button_daily = Add<ui_button>(special.gameObject, "button_daily");
+            special.button_daily.OnClick = new UnityEngine.Events.UnityEvent();
+            special.button_daily.OnClick.AddListener(special.Click_Daily_Reward);
+            special.button_daily_vip = Add<ui_button>(special.gameObject, "button_daily_vip");
+            special.button_daily_vip.OnClick = new UnityEngine.Events.UnityEvent();
+            special.button_daily_vip.OnClick.AddListener(special.Click_Daily_Reward_Vip);
+            // the VIP skins: the next one is taken from its panel once enough daily VIP rewards were claimed
+            var vip = Add<ui_win_shop_special_vip_skin>(special.gameObject, "vip_skin");
+            vip.button = Add<Button>(vip.gameObject, "panel");
+            vip.button.onClick.AddListener(vip.Click);
+            vip.panel = vip.button.gameObject;
+            vip.text_daily_done = Add<Text>(vip.panel, "text_daily_done");
+            vip.img_skin = Add<Image>(vip.panel, "img_skin");
+            vip.obj_own = new GameObject("obj_own");
+            vip.obj_own.transform.SetParent(vip.panel.transform, false);
+            vip.obj_need = new GameObject("obj_need");
+            vip.obj_need.transform.SetParent(vip.panel.transform, false);
+            vip.text_needDate = Add<Text>(vip.obj_need, "text_needDate");
+            vip.skins = new List<ui_win_shop_special_vip_skin.vip_skin> {
+                new ui_win_shop_special_vip_skin.vip_skin { need_days = 1, skin = Resources.Load<data_skin_element>("SO/skin/skin_inven_001") },
+                new ui_win_shop_special_vip_skin.vip_skin { need_days = 2, skin = Resources.Load<data_skin_element>("SO/skin/skin_rod_001") } };
             Add<ui_win_shop_removeAds>(shop, "removeAds");
             var buff = Add<ui_win_shop_special_buff>(shop, "buff");
             buff.time_buff = 3600d;

@@ -59,7 +59,7 @@ namespace Game.Tests
 
                 // the special store offers the diamond skin; its popup buys it at its price
                 g.Call("ui/side_shop", "ui_side_shop.OnClick");
-                g.Call(SHOP + "/special/store_0", "ui_win_shop_special_skin.Click");
+                g.Call(SHOP + "/special/obj_store/store_0", "ui_win_shop_special_skin.Click");
                 g.Run(0.2f);
                 Assert.True(g.Active("ui/popup/skin/button_buy"));
                 Assert.Contains("30", g.Text("ui/popup/skin/text_price"));
@@ -189,10 +189,10 @@ namespace Game.Tests
                 Assert.False(g.Active("ui/side_shop/icon_daily_new"));
 
                 // the store shows the diamond skin until the refill, 6 hours away
-                Assert.True(g.Active(SP + "/store_0"));
-                Assert.False(g.Active(SP + "/store_1"));
+                Assert.True(g.Active(SP + "/obj_store/store_0"));
+                Assert.False(g.Active(SP + "/obj_store/store_1"));
                 Assert.Equal("skin_hat_001", player.ins.www.skin_store.Single().name);
-                Assert.Equal("Store refills in 6h", g.Text(SP + "/text_store_refill"));
+                Assert.Equal("Store refills in 6h", g.Text(SP + "/obj_store/text_store_refill"));
 
                 // a buff for 10 diamonds: refused with 5, bought with 15
                 g.Call(SHOP + "/buff", "ui_win_shop_special_buff.Click");
