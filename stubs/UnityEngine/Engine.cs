@@ -534,8 +534,10 @@ namespace UnityEngine
             {
                 Delegate result = null;
                 foreach (var part in d.GetInvocationList())
-                    result = Delegate.Combine(result, part.Target != null && map.TryGetValue(part.Target, out var nt)
-                        ? Delegate.CreateDelegate(part.GetType(), nt, part.Method) : part);
+                {
+                    var nt = CloneValue(part.Target, map);   // a target inside the original: the clone's counterpart
+                    result = Delegate.Combine(result, nt != part.Target ? Delegate.CreateDelegate(part.GetType(), nt, part.Method) : part);
+                }
                 return result;
             }
             if (v is Array a)

@@ -349,7 +349,7 @@ namespace UnityEngine
             return found;
         }
 
-        // A UnityEvent's persistent calls: [{"target":"./path", "method":"Class.Method"}].
+        // A UnityEvent's persistent calls: [{"target":"./path", "method":"Class.Method"}], "arg": the method's one argument.
         static object Event(JsonElement v, Type t, object current, GameObject root, string file)
         {
             var ev = (UnityEvent)(current ?? Activator.CreateInstance(t, true));
@@ -359,11 +359,23 @@ namespace UnityEngine
                 var parts = call.GetProperty("method").GetString().Split('.');
                 var ct = parts.Length > 1 ? TypeNamed(parts[0]) : null;
                 var comp = target != null && ct != null ? target.GetComponent(ct) : null;
-                var m = comp == null ? null : ct.GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                bool hasArg = call.TryGetProperty("arg", out var arg);
+                var m = comp == null ? null : ct.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (hasArg ? 1 : 0));
                 if (m == null) { Fail(file, "no method " + call.GetProperty("method").GetString() + " on " + call.GetProperty("target").GetString()); continue; }
-                ev.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), comp, m));
+                ev.AddListener(hasArg ? new ArgumentCall { target = comp, method = m, arg = Convert(arg, m.GetParameters()[0].ParameterType, null, root, file) }.Invoke
+                    : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), comp, m));
             }
             return ev;
+        }
+
+        // A persistent call with its argument; Instantiate copies it with the target pointed at the clone's counterpart.
+        sealed class ArgumentCall
+        {
+            public Component target;
+            public MethodInfo method;
+            public object arg;
+            public void Invoke() { method.Invoke(target, new[] { arg }); }
         }
     }
 }

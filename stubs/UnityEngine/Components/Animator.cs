@@ -1,4 +1,6 @@
-// Stands in for Unity's Animator: keeps its parameters and speed; no controller graph is run, so it stays in its entry state.
+// Stands in for Unity's Animator: keeps its parameters and speed; no controller graph is run, so it stays in its entry state,
+// except for the clips a prefab description declares: each plays when its bool parameter is set to its value, and sends
+// its animation events (SendMessage to the Animator's object) at their times.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +14,33 @@ namespace UnityEngine
         [NonSerialized] AnimationClip clip = new AnimationClip { name = "entry" };
         [NonSerialized] float stateStart = Time.time;
 
+        // Stand-in only: the declared clips ("clips": [{"name", "when", "value", "length", "events": [{"functionName", "time"}]}]).
+        public List<Clip> clips = new List<Clip>();
+        [Serializable]
+        public class Clip
+        {
+            public string name, when;
+            public bool value;
+            public float length = 1f;
+            public List<AnimationEvent> events = new List<AnimationEvent>();
+        }
+
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bool was = GetBool(name);
+            parameters[name] = value;
+            if (was == value) return;
+            foreach (var c in clips)
+                if (c.when == name && c.value == value) Play(c);
+        }
+        void Play(Clip c)
+        {
+            clip = new AnimationClip { name = c.name, length = c.length };
+            stateStart = Time.time;
+            foreach (var e in c.events)
+                foreach (var b in gameObject.GetComponents<MonoBehaviour>()) Engine.AddInvoke(b, e.functionName, e.time / speed);
+        }
         // As in Unity, a trigger reads as a bool that stays set (no transition consumes it here).
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -53,6 +80,13 @@ namespace UnityEngine
     {
         public AnimationClip clip { get; private set; }
         internal AnimatorClipInfo(AnimationClip clip) : this() { this.clip = clip; }
+    }
+
+    [Serializable]
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
     }
 
     public class AnimationClip : Object
