@@ -386,5 +386,35 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+    
+        [Fact]
+        public void ASkillShowsItsEffectOnTheCharacterUnlessSkillEffectsAreOff()
+        {
+            using (var g = new GameHost())
+            {
+                g.Call("player/skill", "player_skill.Charge_skill", "skill_fish");
+                Assert.True(g.Active("anim/character/skill_fish/particle"));
+                Assert.False(g.Active("anim/character/skill_speed/particle"));
+                g.Click("ui/button_setting");
+                g.Click(W + "toggle_skilleffect");
+                Assert.False(g.Active("anim/character/skill_fish/particle"));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheAmbientAndSfxSlidersReachTheirSources()
+        {
+            using (var g = new GameHost())
+            {
+                g.Click("ui/button_setting");
+                g.Get<Slider>(W + "slider_volume_ambient").value = 0.5f;
+                g.Get<Slider>(W + "slider_volume_sfx").value = 0f;
+                foreach (var source in new[] { sound.ins.ambient, sound.ins.ambient_move })
+                    Assert.Equal(-10f, Mixer("volume_" + source.outputAudioMixerGroup.name));
+                Assert.Equal(-80f, Mixer("volume_" + sound.ins.sfx.outputAudioMixerGroup.name));
+                g.NoErrors();
+            }
+        }
     }
 }

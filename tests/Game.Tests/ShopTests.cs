@@ -373,5 +373,29 @@ namespace Game.Tests
                 Assert.Equal(1, submitted);
             }
         }
+    
+        [Fact]
+        public void SpecialShop_ASoldOutStoreHidesItsCell_VipClaimsEarnTheVipSkins()
+        {
+            Online("{}", g =>
+            {
+                const string SP = SHOP + "/special";
+                g.Call("ui/side_shop", "ui_side_shop.OnClick");
+                player.ins.currency.diamond.Add(30);
+                g.Click(SP + "/obj_store/store_0/button");                        // the store's only skin, bought
+                g.Call("ui/popup/skin", "ui_popup_skin.Click_Buy");
+                Assert.False(g.Active(SP + "/obj_store/store_0"));
+
+                player.ins.currency.vip.Add(7);
+                Refresher.UI.Invoke();
+                g.Click(SP + "/vip_skin/panel");                                   // a day short: only shown
+                Assert.DoesNotContain(Skin("skin_inven_001"), player.ins.skin.list);
+                g.Click(SP + "/button_daily_vip");
+                Assert.Equal("Daily reward taken (1 days)", g.Text(SP + "/vip_skin/panel/text_daily_done"));
+                g.Click(SP + "/vip_skin/panel");
+                Assert.Contains(Skin("skin_inven_001"), player.ins.skin.list);
+                Assert.Equal("2<size=12><green>Day</green></size>", g.Text(SP + "/vip_skin/panel/obj_need/text_needDate"));
+            });
+        }
     }
 }

@@ -377,5 +377,61 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+    
+        [Fact]
+        public void AClonedMarkersButtonSailsToItsPlaceAndAMasteryCellsButtonBuysItsMastery()
+        {
+            using (var g = new GameHost(h => PlayerPrefs.SetString("player_data", "{\"version\":1.301,\"currency\":{\"cur_mastery\":25}}")))
+            {
+                g.Click("map/parent_place/place_field_000/button");
+                g.Run(12);
+                Assert.Equal(Place("place_field_000"), player.ins.ship.place_now);
+
+                g.Call("ui/window", "ui_win.Open", "mastery");
+                var cell = EconomyTests.Cell<ui_win_mastery_cell>(g, "ui/window/mastery/cell_parent", c => c.Data.name == "mastery_inven");
+                Engine.Click(cell.button_buy.gameObject);
+                Assert.Equal(1, (int)player.ins.mastery.dic["mastery_inven"]);
+                Assert.Equal(15, (double)player.ins.currency.mastery.num);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheHarborsSkinRankButtonOpensTheSkinRankWindow()
+        {
+            using (var g = At("place_harbor_000"))
+            {
+                Wake(g);
+                g.Click(Shown(g, "place_harbor_000") + "/skinrank");
+                Assert.True(g.Active("ui/window/win_skinrank"));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void AHitMoleStopsScoringAndMolesPopAgainInTheNextRound()
+        {
+            using (var g = At("place_special_001", "'character':{'base':{'rank':1}},"))
+            {
+                Wake(g);
+                var moles = Shown(g, "place_special_001");
+                var cells = g.Find(moles).GetComponent<prefab_place_special_001>().cells;
+                for (int round = 0; round < 2; round++)
+                {
+                    g.Click(moles + "/button_start");
+                    int hits = 0;
+                    Assert.True(g.RunUntil(() =>
+                    {
+                        var up = cells.FirstOrDefault(c => c.isPlaying && c.type != 0);
+                        if (up != null) { g.Click(moles + "/" + up.name); g.Click(moles + "/" + up.name); hits++; }   // the second tap scores nothing
+                        return g.Text(moles + "/text_score").StartsWith("Score");
+                    }, 20));
+                    Assert.True(hits > 0, "no mole popped in round " + round);
+                    Assert.Equal("Score : " + 10 * hits, g.Text(moles + "/text_score"));
+                    g.Run(10);                                                       // recharged
+                }
+                g.NoErrors();
+            }
+        }
     }
 }
