@@ -93,11 +93,16 @@ namespace Host
             // template objects (cloned by the code) carry their cell scripts
             Template<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");
             Template<ui_win_rewards_rank_cell_icon>("ui/popup/rank/icons_prefab");
-            Template<ui_win_mastery_cell>("ui/window/mastery/cell_prefab");
+            var masteryCell = Template<ui_win_mastery_cell>("ui/window/mastery/cell_prefab");
+            masteryCell.button_buy = Add<ui_button>(masteryCell.gameObject, "button_buy");
+            masteryCell.button_buy.OnClick = new UnityEngine.Events.UnityEvent();
+            masteryCell.button_buy.OnClick.AddListener(masteryCell.Click_Buy);   // a clone's button buys its own mastery
             Template<ui_center_sonar_cell>("ui/center/sonar/prefab_cell");
             Template<ui_effect_cell>("ui/effect/prefab");
             Template<ui_fishDmg_cell>("ui/fishDmg/prefab");
-            Template<map_place>("map/prefab_map_place");
+            var marker = Template<map_place>("map/prefab_map_place");
+            marker.button = Add<Button>(marker.gameObject, "button");
+            marker.button.onClick.AddListener(marker.OnClick);   // a clone's button sails to its own place
             Template<map_hidden>("map/prefab_map_hidden");
             var cell = Add<ui_win_skinrank_cell>(skinrank.gameObject, "cell_prefab");
             cell.gameObject.SetActive(false);
@@ -130,6 +135,13 @@ namespace Host
             var character = Get<anim_character>("anim/character");
             foreach (var r in new Renderer[] { character.body_front, character.body_back })
                 r.materials = new[] { new Material { name = "base" }, new Material { name = "hair" }, new Material { name = "body" } };
+            // a skill's effect on the character: its particle shows while the skill is on and skill effects are set on
+            foreach (var sk in Resources.LoadAll<data_skill_element>("SO/skill"))
+            {
+                var effect = Add<anim_character_skillEffect>(character.gameObject, sk.name);
+                effect.skill = sk;
+                effect.particle = Add<ParticleSystem>(effect.gameObject, "particle").gameObject;
+            }
 
             // inspector references to assets (the load rule gave blank ones); no preview at start
             Get<player_skin>("player/skin").preview = null;
@@ -376,6 +388,8 @@ namespace Host
             snd.group_ambient = new AudioMixerGroup { name = "ambient" };
             snd.group_bgm = new AudioMixerGroup { name = "bgm" };
             snd.group_sfx = new AudioMixerGroup { name = "sfx" };
+            snd.ambient.outputAudioMixerGroup = snd.ambient_move.outputAudioMixerGroup = snd.group_ambient;
+            snd.sfx.outputAudioMixerGroup = snd.group_sfx;
             snd.ambient.clip = Resources.Load<AudioClip>("Res/sound/ambient");
             snd.ambient_move.clip = Resources.Load<AudioClip>("Res/sound/ambient_move");
             Get<addon_gc>("addon/gc").memoryLogger = null;
@@ -471,12 +485,41 @@ namespace Host
             }
             var special = Add<ui_win_shop_special>(shop, "special");
             special.button_store_skins = new List<ui_win_shop_special_skin>();
+            // the store block (hidden with nothing to offer): its cells, the diamonds owned and the refill time
+            special.obj_store = new GameObject("obj_store");
+            special.obj_store.transform.SetParent(special.transform, false);
+            special.text_diamond = Add<Text>(special.obj_store, "text_diamond");
+            special.text_store_refill = Add<Text>(special.obj_store, "text_store_refill");
             for (int i = 0; i < player_www.STORE_NUM; i++)
             {
-                var storeSkin = Add<ui_win_shop_special_skin>(special.gameObject, "store_" + i);
+                var storeSkin = Add<ui_win_shop_special_skin>(special.obj_store, "store_" + i);
                 storeSkin.list_img_ranks = new List<Image> { Add<Image>(storeSkin.gameObject, "rank_0"), Add<Image>(storeSkin.gameObject, "rank_1"), Add<Image>(storeSkin.gameObject, "rank_2") };
+                storeSkin.button = Add<ui_button>(storeSkin.gameObject, "button");
+                storeSkin.button.OnClick = new UnityEngine.Events.UnityEvent();
+                storeSkin.button.OnClick.AddListener(storeSkin.Click);
                 special.button_store_skins.Add(storeSkin);
             }
+            special.button_daily = Add<ui_button>(special.gameObject, "button_daily");
+            special.button_daily.OnClick = new UnityEngine.Events.UnityEvent();
+            special.button_daily.OnClick.AddListener(special.Click_Daily_Reward);
+            special.button_daily_vip = Add<ui_button>(special.gameObject, "button_daily_vip");
+            special.button_daily_vip.OnClick = new UnityEngine.Events.UnityEvent();
+            special.button_daily_vip.OnClick.AddListener(special.Click_Daily_Reward_Vip);
+            // the VIP skins: the next one is taken from its panel once enough daily VIP rewards were claimed
+            var vip = Add<ui_win_shop_special_vip_skin>(special.gameObject, "vip_skin");
+            vip.button = Add<Button>(vip.gameObject, "panel");
+            vip.button.onClick.AddListener(vip.Click);
+            vip.panel = vip.button.gameObject;
+            vip.text_daily_done = Add<Text>(vip.panel, "text_daily_done");
+            vip.img_skin = Add<Image>(vip.panel, "img_skin");
+            vip.obj_own = new GameObject("obj_own");
+            vip.obj_own.transform.SetParent(vip.panel.transform, false);
+            vip.obj_need = new GameObject("obj_need");
+            vip.obj_need.transform.SetParent(vip.panel.transform, false);
+            vip.text_needDate = Add<Text>(vip.obj_need, "text_needDate");
+            vip.skins = new List<ui_win_shop_special_vip_skin.vip_skin> {
+                new ui_win_shop_special_vip_skin.vip_skin { need_days = 1, skin = Resources.Load<data_skin_element>("SO/skin/skin_inven_001") },
+                new ui_win_shop_special_vip_skin.vip_skin { need_days = 2, skin = Resources.Load<data_skin_element>("SO/skin/skin_rod_001") } };
             Add<ui_win_shop_removeAds>(shop, "removeAds");
             var buff = Add<ui_win_shop_special_buff>(shop, "buff");
             buff.time_buff = 3600d;
