@@ -262,7 +262,9 @@ namespace Host
             scroll.content = Add<RectTransform>(scroll.viewport.gameObject, "content");
             var legend = Add<ui_side_legend>(side, "legend");
             legend.gameObject.AddComponent<Button>().onClick.AddListener(legend.Click);
-            Add<ui_side_mastery>(side, "mastery");
+            var mastery = Add<ui_side_mastery>(side, "mastery");   // its panel opens the mastery window
+            Children(mastery);
+            mastery.Panel.AddComponent<Button>().onClick.AddListener(() => ui.ins.window.Open("mastery"));
             var record = Add<ui_side_record>(side, "record");
             // the notices the bar shows by its rules: the legend, shop and record buttons; quest, event and share open theirs
             var tabs = Get<ui_global_tab>("ui/tab_bottom");   // its pages: 0 quests, 1 ranks, 2 records

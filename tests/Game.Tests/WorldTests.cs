@@ -387,7 +387,7 @@ namespace Game.Tests
                 g.Run(12);
                 Assert.Equal(Place("place_field_000"), player.ins.ship.place_now);
 
-                g.Call("ui/window", "ui_win.Open", "mastery");
+                g.Click("ui/side/mastery/Panel");
                 var cell = EconomyTests.Cell<ui_win_mastery_cell>(g, "ui/window/mastery/cell_parent", c => c.Data.name == "mastery_inven");
                 Engine.Click(cell.button_buy.gameObject);
                 Assert.Equal(1, (int)player.ins.mastery.dic["mastery_inven"]);
