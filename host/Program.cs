@@ -81,6 +81,11 @@ namespace Host
                 case "key":
                     Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
                     break;
+                case "network":
+                    Application.internetReachability = parts[1] == "none" ? NetworkReachability.NotReachable : parts[1] == "carrier"
+                        ? NetworkReachability.ReachableViaCarrierDataNetwork : parts[1] == "wifi" ? NetworkReachability.ReachableViaLocalAreaNetwork
+                        : throw new ArgumentException("network none|wifi|carrier");
+                    break;
                 case "show":
                     return Show(parts.Length > 1 ? Need(parts[1]) : null);
                 default:

@@ -342,9 +342,14 @@ namespace Host
             chat.button_qna.OnClick.AddListener(() => chat.Submit_Login("#QNA"));
             chat.button_default.OnClick.AddListener(() => chat.Submit_Login("default"));
             chat.button_anime.OnClick.AddListener(() => chat.Submit_Login("anime"));
-            Template<ui_win_sendbird_cell>("ui/window/sendbird_global/cell_prefab");
+            var chatCell = Template<ui_win_sendbird_cell>("ui/window/sendbird_global/cell_prefab");
+            chatCell.button_ban = Add<Button>(chatCell.gameObject, "button_ban").gameObject;
+            chatCell.button_ban.GetComponent<Button>().onClick.AddListener(chatCell.Click_Ban);   // a clone's button bans its own sender
             var block = Add<ui_win_sendbird_block>(chat.gameObject, "block");
-            block.cell_prefab = Template<ui_win_sendbird_block_cell>(block.gameObject, "cell_prefab").gameObject;
+            var blockCell = Template<ui_win_sendbird_block_cell>(block.gameObject, "cell_prefab");
+            block.cell_prefab = blockCell.gameObject;
+            blockCell.button_ban = Add<Button>(blockCell.gameObject, "button_ban").gameObject;
+            blockCell.button_ban.GetComponent<Button>().onClick.AddListener(blockCell.Click_UnBan);
 
             // the bottom tabs: two pages that open and close from their buttons
             var tabs = Get<ui_global_tab>("ui/tab_bottom");

@@ -232,6 +232,7 @@ public class addon_sendbird : MonoBehaviour {
 
             if ( networkState_passCheck ) {
                 networkState = Application.internetReachability;
+                networkState_passCheck = false;
             } else {
                 NetworkReachability tmp_networkState = Application.internetReachability;
                 if (networkState != tmp_networkState) {

@@ -1,6 +1,13 @@
-// Stand-in for the SendBird chat service (SendBird): one local chat server; a message sent is delivered back to the joined channel's handler.
+// Stand-in for the SendBird chat service (SendBird). With GAME_CHAT_DIR set, a channel is the file <channel>.txt in that
+// folder, shared by every game process (one message a JSON line); a game reads the lines added since it joined on each
+// frame and hands them, its own included, to the joined channel's handler. Unset: one in-process server; a message sent
+// is delivered back to the joined channel's handler at once.
 using System;
+using System.IO;
+using System.Text;
 using SendBird.Model;
+using SimpleJSON_Ex;
+using UnityEngine;
 
 namespace SendBird
 {
@@ -72,6 +79,9 @@ namespace SendBird
         static string joinUrl;
         static Channel channel;
         static SendBirdEventHandler handler;
+        static string file;         // the joined channel's shared file (GAME_CHAT_DIR set), else null
+        static long read;           // bytes of it already delivered
+        static SendBirdClient client;
 
         public static void Init(string appId)
         {
@@ -108,6 +118,15 @@ namespace SendBird
             }
             channel = new Channel(joinUrl, joinUrl);
             isConnected = true;
+            string dir = Environment.GetEnvironmentVariable("GAME_CHAT_DIR");
+            file = string.IsNullOrEmpty(dir) ? null : Path.Combine(dir, joinUrl + ".txt");
+            if (file != null)
+            {
+                Directory.CreateDirectory(dir);
+                read = File.Exists(file) ? new FileInfo(file).Length : 0;
+                if (client == null)
+                    client = new GameObject("SendBird").AddComponent<SendBirdClient>();
+            }
             if (handler != null)
             {
                 handler.Connected(channel);
@@ -129,6 +148,19 @@ namespace SendBird
                     handler.Delivery(false, message);
                 return;
             }
+            if (file != null)
+            {
+                JSONNode q = new JSONClass();
+                q["id"] = userId;
+                q["name"] = userName;
+                q["message"] = message;
+                byte[] line = Encoding.UTF8.GetBytes(q.ToString() + "\n");
+                using (var s = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                    s.Write(line, 0, line.Length);
+                if (handler != null)
+                    handler.Delivery(true, message);
+                return;
+            }
             Message m = new Message(channel.url, new Sender(userId, userName), message);
             if (handler != null)
             {
@@ -136,5 +168,37 @@ namespace SendBird
                 handler.Received(m);
             }
         }
+
+        // Hands the lines other games (and this one) added to the shared channel file since the last read to the handler.
+        internal static void Poll()
+        {
+            if (!isConnected || file == null || handler == null)
+                return;
+            var f = new FileInfo(file);
+            if (!f.Exists || f.Length <= read)
+                return;
+            byte[] bytes;
+            using (var s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                s.Seek(read, SeekOrigin.Begin);
+                bytes = new byte[s.Length - read];
+                s.ReadExactly(bytes);
+            }
+            int end = Array.LastIndexOf(bytes, (byte)'\n') + 1;      // a line still being written waits
+            read += end;
+            foreach (string line in Encoding.UTF8.GetString(bytes, 0, end).Split('\n'))
+            {
+                if (line.Length == 0 || !isConnected)
+                    continue;
+                JSONNode q = JSONNode.Parse(line);
+                handler.Received(new Message(channel.url, new Sender(q["id"].Value, q["name"].Value), q["message"].Value));
+            }
+        }
+    }
+
+    // The client's dispatcher object: reads the shared channel on the game's frames.
+    public class SendBirdClient : MonoBehaviour
+    {
+        void Update() { SendBirdSDK.Poll(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the sign-in and achievements service (Google Play Games / Game Center) behind addon.ins.social: a local player signs in; achievement progress and leaderboard calls are kept.
+// Stand-in for the sign-in and achievements service (Google Play Games / Game Center) behind addon.ins.social: a local player signs in (the account named by GAME_PLAYER_ID, else the process's user); achievement progress and leaderboard calls are kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,12 +25,14 @@ public class addon_social : MonoBehaviour
         SignIn();
     }
 
-    // The local player is the account the process runs under.
+    // The local player is the account GAME_PLAYER_ID names, else the one the process runs under.
     public void SignIn()
     {
         if (isConnected)
             return;
-        string user = Environment.UserName;
+        string user = Environment.GetEnvironmentVariable("GAME_PLAYER_ID");
+        if (string.IsNullOrEmpty(user))
+            user = Environment.UserName;
         if (string.IsNullOrEmpty(user))
             user = "player";
         nickname = user;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (a desktop player): Quit sets Engine.QuitRequested; OpenURL is logged and kept in Engine.OpenedURLs; language from the process's culture.
+// Stand-in for Unity's Application (a desktop player): Quit sets Engine.QuitRequested; OpenURL is logged and kept in Engine.OpenedURLs; internetReachability is Wi-Fi until the host sets it; language from the process's culture.
 using System;
 using System.Globalization;
 
@@ -20,7 +20,7 @@ namespace UnityEngine
         public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;   // the host's `network` command sets it
 
         public static SystemLanguage systemLanguage
         {

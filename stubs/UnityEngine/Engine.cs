@@ -40,7 +40,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             loading = false; makingAssets = false; pressed = null;
             Time.now = 0; Time.deltaTime = 0f; Time.timeScale = 1f; Time.frameCount = 0;
-            Input.Clear(); Screen.Reset(); Application.targetFrameRate = -1; AudioListener.volume = 1f;
+            Input.Clear(); Screen.Reset(); Application.targetFrameRate = -1; Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; AudioListener.volume = 1f;
             Resources.ClearCache();
             PlayerPrefs.Reload();
             QuitRequested = false;
@@ -181,14 +181,20 @@ namespace UnityEngine
         /// <summary>The scene's root objects (active or not), in creation order.</summary>
         public static GameObject[] Roots() { return SceneObjects().Where(g => g.transform.parent == null).ToArray(); }
 
-        /// <summary>The scene object at "root/child/..." (active or not), or null.</summary>
+        /// <summary>The scene object at "root/child/..." (active or not), or null. "name#N" is the N-th (from 0) of
+        /// the siblings so named, e.g. one of several clones.</summary>
         public static GameObject Find(string path)
         {
-            var parts = path.Trim('/').Split(new[] { '/' }, 2);
-            var root = Roots().FirstOrDefault(g => g.name == parts[0]);
-            if (root == null || parts.Length == 1) return root;
-            var t = root.transform.Find(parts[1]);
-            return t != null ? t.gameObject : null;
+            GameObject g = null;
+            foreach (var part in path.Trim('/').Split('/'))
+            {
+                int hash = part.LastIndexOf('#'), n = 0;
+                string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+                var from = g == null ? Roots() : g.transform.children.Select(t => t.gameObject);
+                g = from.Where(x => x.name == name).Skip(n).FirstOrDefault();
+                if (g == null) return null;
+            }
+            return g;
         }
 
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !g.isAsset); }
