@@ -186,6 +186,58 @@ namespace Game.Tests
             }
         }
         [Fact]
+        public void AnotherGamesLinesArriveThroughTheSharedChatFolderAndCanBeBlocked()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "chat_" + Guid.NewGuid().ToString("N")), file = Path.Combine(dir, "korean_android.txt");
+            Environment.SetEnvironmentVariable("GAME_CHAT_DIR", dir);
+            Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "alice");
+            try
+            {
+                using (var g = AtRank(12))
+                {
+                    g.Click("ui/sendbird");
+                    g.Click(CHAT + "button_default");
+                    g.Find(CHAT + "input_message").GetComponent<InputField>().text = "hi";
+                    g.Call("ui/window/sendbird_global", "ui_win_sendbird.Submit_Message");
+                    // bob's game appends his line to the same channel file
+                    File.AppendAllText(file, "{\"id\":\"local_bob\",\"name\":\"bob\",\"message\":\"default<bob<hello alice\"}\n");
+                    g.Run(0.1f);
+                    Assert.Equal(new[] { "<blue>default</blue> connected", "<blue>alice:</blue> hi", "<blue>bob:</blue> hello alice" }, Lines(g));
+                    Assert.StartsWith("{\"id\":\"local_alice\"", File.ReadAllText(file));
+                    Assert.False(g.Active(CHAT + "cell_parent/cell_prefab(Clone)#1/button_ban"));
+                    g.Click(CHAT + "cell_parent/cell_prefab(Clone)#2/button_ban");
+                    g.Call("ui/warning", "ui_warning.Click_Yes");
+                    File.AppendAllText(file, "{\"id\":\"local_bob\",\"name\":\"bob\",\"message\":\"default<bob<still here\"}\n");
+                    g.Run(0.1f);
+                    Assert.Equal(3, Lines(g).Length);
+                    g.NoErrors();
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_CHAT_DIR", null);
+                Environment.SetEnvironmentVariable("GAME_PLAYER_ID", null);
+            }
+        }
+
+        [Fact]
+        public void ANetworkChangeAfterConnectingLeavesTheChat()
+        {
+            using (var g = AtRank(12))
+            {
+                g.Click("ui/sendbird");
+                g.Click(CHAT + "button_default");
+                g.Run(10);
+                Assert.True(addon.ins.sendbird.isConnected);
+                Host.Program.Execute("network carrier");
+                g.Run(10);
+                Assert.False(addon.ins.sendbird.isConnected);
+                Assert.True(g.Active(CHAT + "panel_disconnected"));
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
         public void PurchaseAndRankAreLoggedAndThePushChoiceIsKept()
         {
             string file = Path.Combine(Path.GetTempPath(), "j11_" + Guid.NewGuid().ToString("N") + ".json");
