@@ -87,8 +87,19 @@ namespace Host
             WireShop(win);
             foreach (Transform w in win.transform) w.gameObject.SetActive(false);
 
-            // popups: closed at start
-            foreach (Transform pop in Engine.Find("ui/popup").transform) pop.gameObject.SetActive(false);
+            // popups: closed at start; a tap on one closes it (the tutorial's turns its page), the skin popup buys, wears and
+            // previews its skin, the journal turns its pages, the legend's button plays the ad for amber
+            var popup = Get<ui_popup>("ui/popup");
+            foreach (Transform pop in popup.transform) pop.gameObject.SetActive(false);
+            foreach (Transform pop in popup.transform)
+                if (pop.gameObject != popup.tutorial.gameObject) pop.gameObject.AddComponent<Button>().onClick.AddListener(popup.Next);
+            popup.tutorial.gameObject.AddComponent<Button>().onClick.AddListener(popup.tutorial.Click_Next);
+            popup.skin.button_buy.AddComponent<Button>().onClick.AddListener(popup.skin.Click_Buy);
+            popup.skin.button_select.AddComponent<Button>().onClick.AddListener(popup.skin.Click_Select);
+            Add<Button>(popup.skin.gameObject, "button_preview").onClick.AddListener(popup.skin.Click_Preview);
+            popup.journal.prev.onClick.AddListener(popup.journal.Prev);
+            popup.journal.next.onClick.AddListener(popup.journal.Next);
+            Add<Button>(popup.legend.gameObject, "button_ads").onClick.AddListener(popup.legend.Click);
 
             // template objects (cloned by the code) carry their cell scripts
             Template<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");

@@ -109,18 +109,18 @@ namespace Game.Tests
                 places[1].OnClick();
                 g.Run(0.5f);
                 Assert.Equal("The Wheel", g.Text("ui/popup/tutorial/text_title"));
-                g.Call("ui/popup/tutorial", "ui_popup_tutorial.Click_Next");
+                g.Click("ui/popup/tutorial");
                 g.Run(0.5f);
                 Assert.False(g.Active("ui/popup/tutorial"));
 
                 g.Call("player/character", "player_character.Add_Rank");       // rank 1: its two tutorials, page by page
                 g.Run(0.5f);
-                if (g.Active("ui/popup/rank")) g.Call("ui/popup", "ui_popup.Next");
+                if (g.Active("ui/popup/rank")) g.Click("ui/popup/rank");
                 g.Run(0.5f);
                 Assert.Equal("Skin Ranks", g.Text("ui/popup/tutorial/text_title"));
-                g.Call("ui/popup/tutorial", "ui_popup_tutorial.Click_Next");
+                g.Click("ui/popup/tutorial");
                 Assert.Equal("Mole Game", g.Text("ui/popup/tutorial/text_title"));
-                g.Call("ui/popup/tutorial", "ui_popup_tutorial.Click_Next");
+                g.Click("ui/popup/tutorial");
                 g.Run(0.5f);
                 Assert.False(g.Active("ui/popup/tutorial"));
                 g.NoErrors();

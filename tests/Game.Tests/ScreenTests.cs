@@ -151,7 +151,7 @@ namespace Game.Tests
                 g.Run(0.2f);
                 Assert.Equal("Dimension 2 cleared!", g.Text(Pop + "parallel/text_info"));
                 Assert.False(g.Active(Pop + "fish"));
-                Next(g);
+                g.Click(Pop + "parallel");                  // a tap closes it
                 Assert.Equal("Sardine", g.Text(Pop + "fish/text_name"));
                 Assert.True(g.Active(Pop + "fish/img_new"));
                 Next(g);
@@ -204,7 +204,7 @@ namespace Game.Tests
                 Assert.False(g.Active(Pop + "quest"));
                 Assert.Equal("Day one: calm seas.", g.Text(Pop + "journal/text_contents"));
                 Assert.False(g.Get<Button>(Pop + "journal/prev").interactable);
-                g.Call(Pop + "journal", "ui_popup_journal.Next");
+                g.Click(Pop + "journal/next");
                 Assert.Equal("Day two: a shadow below.", g.Text(Pop + "journal/text_contents"));
                 Assert.False(g.Get<Button>(Pop + "journal/next").interactable);
                 Next(g);

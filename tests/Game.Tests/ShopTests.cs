@@ -63,28 +63,28 @@ namespace Game.Tests
                 g.Run(0.2f);
                 Assert.True(g.Active("ui/popup/skin/button_buy"));
                 Assert.Contains("30", g.Text("ui/popup/skin/text_price"));
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Buy");
+                g.Click("ui/popup/skin/button_buy");
                 Assert.Equal("Not enough to pay.", Alert(g));
                 player.ins.currency.diamond.Add(40);
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Buy");
+                g.Click("ui/popup/skin/button_buy");
                 Assert.Equal(10, (double)player.ins.currency.diamond.num);
                 Assert.Contains(Skin("skin_hat_001"), player.ins.skin.dic[data_skin.Type.hat]);
                 Assert.False(g.Active("ui/popup/skin/button_buy"));
                 Assert.Equal("Total : Hat bonus +10%", g.Text("ui/window/win_skin/text_info"));
 
                 // the preview dresses the world without changing what is worn
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Preview");
+                g.Click("ui/popup/skin/button_preview");
                 g.Run(0.2f);
                 Assert.True(g.Active("ui/popup/preview"));
                 Assert.Equal(Skin("skin_hat_001"), player.ins.skin.selected[data_skin.Type.hat]);
                 Assert.Equal(cam.mode.preview, cam.ins.mode_now);
-                g.Call("ui/popup", "ui_popup.Next");
+                g.Click("ui/popup/preview");                                    // a tap closes it
                 g.Run(0.2f);
                 Assert.Equal(Skin("skin_hat_000"), player.ins.skin.selected[data_skin.Type.hat]);
                 Assert.Equal(cam.mode.main, cam.ins.mode_now);
                 Assert.True(g.Active("ui/popup/skin/button_select"));
 
-                g.Call("ui/popup/skin", "ui_popup_skin.Click_Select");
+                g.Click("ui/popup/skin/button_select");
                 g.Restart();
                 Assert.Equal(Skin("skin_hat_001"), player.ins.skin.selected[data_skin.Type.hat]);
             });
