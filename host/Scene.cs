@@ -90,9 +90,11 @@ namespace Host
             // popups: closed at start; a tap on one closes it (the tutorial's turns its page), the skin popup buys, wears and
             // previews its skin, the journal turns its pages, the legend's button plays the ad for amber
             var popup = Get<ui_popup>("ui/popup");
-            foreach (Transform pop in popup.transform) pop.gameObject.SetActive(false);
             foreach (Transform pop in popup.transform)
+            {
+                pop.gameObject.SetActive(false);
                 if (pop.gameObject != popup.tutorial.gameObject) pop.gameObject.AddComponent<Button>().onClick.AddListener(popup.Next);
+            }
             popup.tutorial.gameObject.AddComponent<Button>().onClick.AddListener(popup.tutorial.Click_Next);
             popup.skin.button_buy.AddComponent<Button>().onClick.AddListener(popup.skin.Click_Buy);
             popup.skin.button_select.AddComponent<Button>().onClick.AddListener(popup.skin.Click_Select);
