@@ -83,7 +83,8 @@ namespace Host
             cloud.load_button.onClick.AddListener(cloud.cloud_load_clicked);
             var coupon = Add<ui_win_coupon>(win, "win_coupon");               // the coupon input and its submit button
             Add<Button>(coupon.gameObject, "button_submit").onClick.AddListener(coupon.Submit);
-            Add<ui_win_daerisave_testerLoad>(win, "win_ralvarenSave_testerLoad");
+            var testerLoad = Add<ui_win_daerisave_testerLoad>(win, "win_ralvarenSave_testerLoad");   // loads the user id typed
+            Add<Button>(testerLoad.gameObject, "button_submit").onClick.AddListener(testerLoad.Submit);
             WireShop(win);
             foreach (Transform w in win.transform) w.gameObject.SetActive(false);
 
@@ -119,6 +120,9 @@ namespace Host
             Template<map_hidden>("map/prefab_map_hidden");
             var cell = Add<ui_win_skinrank_cell>(skinrank.gameObject, "cell_prefab");
             cell.gameObject.SetActive(false);
+            Add<Button>(cell.gameObject, "button_upgrade").onClick.AddListener(cell.Click_Upgrade);   // a clone's buttons act on its own skin
+            Add<Button>(cell.gameObject, "button_info").onClick.AddListener(cell.Click_Info);
+            Add<Button>(skinrank.gameObject, "button_tutorial").onClick.AddListener(skinrank.OnClick_Tutorial);
             skinrank.cell_prefab = cell.gameObject;
             cell.icon_rank = new[] { Add<Image>(cell.gameObject, "rank_0"), Add<Image>(cell.gameObject, "rank_1"), Add<Image>(cell.gameObject, "rank_2") };
 
@@ -163,7 +167,12 @@ namespace Host
             helper.tuto_charge_low = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_charge_low");
             helper.tuto_hard = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_hard");
             helper.tuto_autoFail = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_autofail");
-            Get<ui_win_alchemy>("ui/window/alchemy").tutorial = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_special_alchemy");
+            // the alchemy window: the slider picks the potions, play asks to use them, its help shows the tutorial
+            var alchemy = Get<ui_win_alchemy>("ui/window/alchemy");
+            alchemy.tutorial = Resources.Load<data_tutorial_element>("SO/tutorial/tutorial_special_alchemy");
+            alchemy.slider_potion.onValueChanged.AddListener(v => alchemy.OnSlider_potion());
+            alchemy.button_play.onClick.AddListener(alchemy.OnClick_play);
+            Add<Button>(alchemy.gameObject, "button_tutorial").onClick.AddListener(alchemy.OnClick_Tutorial);
 
             // tips: a routine tip now and then
             var alert = Get<ui_alert>("ui/alert");
@@ -196,12 +205,18 @@ namespace Host
                 backMap.target_Dimension = dim;
                 backMap.place = Resources.Load<data_place_element>("SO/place/place_field_000");   // the sea shown with its first field
             }
-            // the world's windows: auto-move, tutorials (group and cell templates)
-            Add<ui_win_autoMove>(win, "win_autoMove").gameObject.SetActive(false);
+            // the world's windows: auto-move (its start and autosell buttons), tutorials (group and cell templates)
+            var autoMove = Add<ui_win_autoMove>(win, "win_autoMove");
+            Children(autoMove);
+            autoMove.button_autosell_add.onClick.AddListener(autoMove.OnClick_Add_Autosell);
+            Add<Button>(autoMove.gameObject, "button_start").onClick.AddListener(autoMove.OnClick_Start);
+            autoMove.gameObject.SetActive(false);
             var tutorials = Add<ui_win_tutorial>(win, "win_tutorial");
             var group = Add<ui_win_tutorial_group>(tutorials.gameObject, "prefab_group");
             tutorials.prefab_group = group.gameObject;
-            group.prefab = Add<ui_win_tutorial_cell>(group.gameObject, "prefab").gameObject;
+            var tutorialCell = Add<ui_win_tutorial_cell>(group.gameObject, "prefab");
+            group.prefab = tutorialCell.gameObject;
+            group.prefab.AddComponent<Button>().onClick.AddListener(tutorialCell.OnClick);   // a clone's button shows its own tutorial
             group.prefab.SetActive(false); group.gameObject.SetActive(false); tutorials.gameObject.SetActive(false);
             // the bottom tab's pages (closed until their tab opens them): quests, whose cell's button claims its reward
             // and whose group panel's button claims the group's (what the wallet can't hold by mail); what each rank unlocks;
@@ -259,7 +274,8 @@ namespace Host
             Add<ui_center_skill_buff>(center, "skill_buff");
             foreach (var skill in Resources.LoadAll<data_skill_element>("SO/skill")) Add<ui_center_skill>(center, skill.name).skill = skill;
 
-            // the side bar: a button per notice, the legend, mastery and record badges, the fold, sonar and place 003
+            // the side bar: a button per notice, the legend, mastery and record badges, the skin and auto-move windows, the fold,
+            // sonar and place 003
             var side = new GameObject("side");
             side.transform.SetParent(u.transform, false);
             var notice = Add<ui_side_notice>(side, "notice");
@@ -291,6 +307,8 @@ namespace Host
             notice.button_event.GetComponent<Button>().onClick.AddListener(() => ui.ins.window.Open("events"));
             notice.button_share = Add<Button>(notice.gameObject, "button_share").gameObject;
             notice.button_share.GetComponent<Button>().onClick.AddListener(() => ui.ins.window.Open("share"));
+            Add<Button>(side, "button_skin").onClick.AddListener(() => ui.ins.window.Open("win_skin"));
+            Add<Button>(side, "button_autoMove").onClick.AddListener(() => ui.ins.window.Open("win_autoMove"));
             var right = Add<ui_side_right>(side, "right");
             right.gameObject.AddComponent<Button>().onClick.AddListener(right.OnOff);
             var sonar = Add<ui_side_sonar>(side, "sonar");
@@ -367,6 +385,8 @@ namespace Host
             Children(w);
             Add<Button>(u, "button_setting").onClick.AddListener(() => w.gameObject.SetActive(true));
             Add<Button>(w.gameObject, "button_coupon").onClick.AddListener(() => ui.ins.window.Open("win_coupon"));
+            Add<Button>(w.gameObject, "button_tutorial").onClick.AddListener(() => ui.ins.window.Open("win_tutorial"));
+            Add<Button>(w.gameObject, "button_credit").onClick.AddListener(() => ui.ins.window.Open("credit"));
             var savedata = Add<ui_button_savedata>(w.gameObject, "button_savedata");   // the cloud-save window (the tester's in tester builds)
             savedata.gameObject.AddComponent<Button>().onClick.AddListener(savedata.OnClick);
             System.Action<Button, UnityEngine.Events.UnityAction> on = (b, a) => { b.onClick.AddListener(a); b.onClick.AddListener(w.Refreshser); };
@@ -417,6 +437,7 @@ namespace Host
             chat.button_qna.OnClick.AddListener(() => chat.Submit_Login("#QNA"));
             chat.button_default.OnClick.AddListener(() => chat.Submit_Login("default"));
             chat.button_anime.OnClick.AddListener(() => chat.Submit_Login("anime"));
+            Add<Button>(chat.gameObject, "button_send").onClick.AddListener(chat.Submit_Message);
             var chatCell = Template<ui_win_sendbird_cell>("ui/window/sendbird_global/cell_prefab");
             chatCell.button_ban = Add<Button>(chatCell.gameObject, "button_ban").gameObject;
             chatCell.button_ban.GetComponent<Button>().onClick.AddListener(chatCell.Click_Ban);   // a clone's button bans its own sender
@@ -483,6 +504,7 @@ namespace Host
             var skinCell = Template<ui_win_skin_cell>(skinWin.gameObject, "cell_prefab");
             skinWin.cell_prefab = skinCell.gameObject;
             skinCell.canvasGroup = skinCell.gameObject.AddComponent<CanvasGroup>();
+            skinCell.gameObject.AddComponent<Button>().onClick.AddListener(skinCell.OnClick);   // a clone's button shows its own skin
             skinWin.cell_parent_canvas = Add<CanvasGroup>(skinWin.gameObject, "cell_parent");
             skinWin.cell_parent = skinWin.cell_parent_canvas.transform;
             skinCell.icon_rank = new[] { Add<Image>(skinCell.gameObject, "rank_0"), Add<Image>(skinCell.gameObject, "rank_1"), Add<Image>(skinCell.gameObject, "rank_2") };
@@ -540,6 +562,7 @@ namespace Host
             vip.skins = new List<ui_win_shop_special_vip_skin.vip_skin> {
                 new ui_win_shop_special_vip_skin.vip_skin { need_days = 1, skin = Resources.Load<data_skin_element>("SO/skin/skin_inven_001") },
                 new ui_win_shop_special_vip_skin.vip_skin { need_days = 2, skin = Resources.Load<data_skin_element>("SO/skin/skin_rod_001") } };
+            OnClick(Add<ui_button>(special.gameObject, "button_vip"), special.Click_Iap_Vip);   // buys VIP through the store
             Add<ui_win_shop_removeAds>(shop, "removeAds");
             var buff = Add<ui_win_shop_special_buff>(shop, "buff");
             buff.time_buff = 3600d;
@@ -553,8 +576,14 @@ namespace Host
             www.reward_daily_vip = new List<CurNumPair> { new CurNumPair(Resources.Load<data_currency_element>("SO/currency/cur_gem"), 20d) };
 
             Add<ui_win_events>(win, "events");
-            Add<ui_win_share>(win, "share");
-            Add<ui_win_credit>(win, "credit");
+            var share = Add<ui_win_share>(win, "share");   // share and credit: their twitter and facebook buttons
+            Children(share);
+            OnClick(share.button_twitter, share.Onclick_Twitter);
+            OnClick(share.button_facebook, share.Onclick_Facebook);
+            var credit = Add<ui_win_credit>(win, "credit");
+            Children(credit);
+            OnClick(credit.button_twitter, credit.OnClick_Twitter);
+            OnClick(credit.button_facebook, credit.OnClick_Facebook);
         }
 
         // A new template under parent: inactive, holding script T.

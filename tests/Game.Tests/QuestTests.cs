@@ -100,13 +100,14 @@ namespace Game.Tests
         {
             using (var g = new GameHost())
             {
-                g.Call("ui/window", "ui_win.Open", "win_tutorial");
+                g.Click("ui/button_setting");
+                g.Click("ui/window/win_setting/button_tutorial");
                 var groups = g.Find("ui/window/win_tutorial").GetComponentsInChildren<ui_win_tutorial_group>();
                 Assert.Equal(new[] { "Basics", "Places" }, groups.Select(x => x.text_title.text));
                 var places = groups[1].GetComponentsInChildren<ui_win_tutorial_cell>();   // by order; the moles' from rank 1
                 Assert.Equal(new[] { "tutorial_parallel", "tutorial_special_000", "tutorial_special_002", "tutorial_special_003", "tutorial_special_alchemy" },
                     places.Select(c => c.Data.name));
-                places[1].OnClick();
+                Engine.Click(places[1].gameObject);
                 g.Run(0.5f);
                 Assert.Equal("The Wheel", g.Text("ui/popup/tutorial/text_title"));
                 g.Click("ui/popup/tutorial");

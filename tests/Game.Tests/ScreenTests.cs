@@ -442,6 +442,11 @@ namespace Game.Tests
                         g.Click("ui/window/win_ralvarenSave/load_button");
                         Assert.True(g.RunUntilAnswered(() => g.Active("ui/warning/Panel")));
                         Assert.StartsWith("Load the cloud save from", g.Text("ui/warning/Panel/text_info"));
+                        g.Click("ui/warning/Panel/button_no");
+                        g.Call("ui/window", "ui_win.Open", "win_ralvarenSave_testerLoad");   // the tester's: a user id typed
+                        Type(g, "ui/window/win_ralvarenSave_testerLoad/inputfield_userid", "nobody");
+                        g.Click("ui/window/win_ralvarenSave_testerLoad/button_submit");
+                        Assert.True(g.RunUntilAnswered(() => g.Text("ui/alert/myText") == "Loading from the cloud failed."));
                         g.NoErrors();
                     }
                 }

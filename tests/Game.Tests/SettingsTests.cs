@@ -127,7 +127,7 @@ namespace Game.Tests
                 Assert.True(g.Active(CHAT + "panel_connected"));
                 Assert.Equal("#QNA", g.Text(CHAT + "text_room"));
                 g.Find(CHAT + "input_message").GetComponent<InputField>().text = "hello <all>";
-                g.Call("ui/window/sendbird_global", "ui_win_sendbird.Submit_Message");
+                g.Click(CHAT + "button_send");
                 Receive("u2", "Bob", "#QNA<Bob<hi there");
                 Receive("u3", "Eve", "other room<Eve<not here");
                 g.Run(0.1f);
@@ -198,7 +198,7 @@ namespace Game.Tests
                     g.Click("ui/sendbird");
                     g.Click(CHAT + "button_default");
                     g.Find(CHAT + "input_message").GetComponent<InputField>().text = "hi";
-                    g.Call("ui/window/sendbird_global", "ui_win_sendbird.Submit_Message");
+                    g.Click(CHAT + "button_send");
                     // bob's game appends his line to the same channel file
                     File.AppendAllText(file, "{\"id\":\"local_bob\",\"name\":\"bob\",\"message\":\"default<bob<hello alice\"}\n");
                     g.Run(0.1f);

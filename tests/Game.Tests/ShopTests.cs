@@ -46,7 +46,7 @@ namespace Game.Tests
         {
             Online("{}", g =>
             {
-                Open(g, "ui/window/win_skin");
+                g.Click("ui/side/button_skin");
                 g.Click("ui/window/win_skin/button_turret_03");          // opens at rank 3: the tab is off
                 Assert.Equal(0.1f, g.Get<CanvasGroup>("ui/window/win_skin/button_turret_03").alpha);
                 Assert.False(g.Get<Button>("ui/window/win_skin/button_rod").interactable);
@@ -82,8 +82,10 @@ namespace Game.Tests
                 g.Run(0.2f);
                 Assert.Equal(Skin("skin_hat_000"), player.ins.skin.selected[data_skin.Type.hat]);
                 Assert.Equal(cam.mode.main, cam.ins.mode_now);
-                Assert.True(g.Active("ui/popup/skin/button_select"));
-
+                g.Click("ui/popup/skin");                                       // closed; the window's cell opens it again
+                g.Run(0.2f);
+                Engine.Click(cells[1].gameObject);
+                g.Run(0.2f);
                 g.Click("ui/popup/skin/button_select");
                 g.Restart();
                 Assert.Equal(Skin("skin_hat_001"), player.ins.skin.selected[data_skin.Type.hat]);
@@ -107,11 +109,14 @@ namespace Game.Tests
 
                 var cell = g.Find("ui/window/win_skinrank/cell_parent").transform.GetChild(0);
                 Assert.Contains("40", cell.GetComponent<ui_win_skinrank_cell>().text_price.text);
-                cell.GetComponent<ui_win_skinrank_cell>().Click_Upgrade();
+                g.Click("ui/window/win_skinrank/cell_parent/cell_prefab(Clone)/button_upgrade");
                 Yes(g);
                 Assert.Equal(60, (double)player.ins.currency.gem.num);
                 Assert.Equal(1, player.ins.skin.Get_Rank(Skin("skin_inven_001")));
                 Assert.Equal("Bag bonus +10%", cell.GetComponent<ui_win_skinrank_cell>().text_stat.text);
+                g.Click("ui/window/win_skinrank/cell_parent/cell_prefab(Clone)/button_info");   // its skin's popup
+                g.Run(0.5f);
+                Assert.Equal("Gem Bag", g.Text("ui/popup/skin/text_name"));
 
                 player.ins.skin.Upgrade(Skin("skin_rod_001"));   // 100 gems: refused
                 Assert.Equal("Not enough to pay.", Alert(g));
@@ -137,6 +142,12 @@ namespace Game.Tests
                 Assert.Equal(0, (double)player.ins.currency.gem.num);
                 Assert.Empty(player.ins.iap.purchased);
                 Assert.False(player.ins.setting.removeAd);
+
+                g.Click(SHOP + "/special/button_vip");                  // VIP goes through the store too
+                Assert.Contains("VIP Days", g.Text("ui/warning/Panel/text_info"));
+                Yes(g);
+                g.RunUntilAnswered(() => player.ins.iap.purchased.Count > 0, 2);
+                Assert.Equal(0, (double)player.ins.currency.vip.num);
             });
         }
 
@@ -304,22 +315,24 @@ namespace Game.Tests
             using (var g = new GameHost())
             {
                 Open(g, "ui/window/share");
-                g.Call("ui/window/share", "ui_win_share.Onclick_Twitter");
+                g.Click("ui/window/share/button_twitter");
                 g.Run(1.5f);
                 Assert.Equal(200, (double)player.ins.currency.diamond.num);
                 Assert.False(g.Active("ui/window/share"));
                 Open(g, "ui/window/share");
-                g.Call("ui/window/share", "ui_win_share.Onclick_Facebook");
+                g.Click("ui/window/share/button_facebook");
                 g.Run(1.5f);
                 Assert.Equal(200, (double)player.ins.currency.diamond.num);
 
-                Open(g, "ui/window/credit");
-                g.Call("ui/window/credit", "ui_win_credit.OnClick_Twitter");
-                g.Call("ui/window/credit", "ui_win_credit.OnClick_Twitter");
-                g.Call("ui/window/credit", "ui_win_credit.OnClick_Facebook");
+                g.Click("ui/button_setting");
+                g.Click("ui/window/win_setting/button_credit");
+                g.Click("ui/window/credit/button_twitter");
+                g.Click("ui/window/credit/button_twitter");
+                g.Click("ui/window/credit/button_facebook");
                 Assert.Equal(240, (double)player.ins.currency.diamond.num);
                 g.Restart();
-                g.Call("ui/window/credit", "ui_win_credit.OnClick_Facebook");
+                Open(g, "ui/window/credit");
+                g.Click("ui/window/credit/button_facebook");
                 Assert.Equal(240, (double)player.ins.currency.diamond.num);
             }
         }

@@ -101,20 +101,23 @@ namespace Game.Tests
             using (var g = At("place_monument_gold", "'character':{'base':{'rank':2}},'mastery':{'mastery_move':5,'mastery_chargepin':2},"))
             {
                 player.ins.inven.Add(Resources.Load<data_item_element>("SO/item/item_000"), null);
-                g.Call("ui/window", "ui_win.Open", "win_autoMove");
+                g.Click("ui/side/button_autoMove");
+                g.Click("ui/window/win_autoMove/button_start");                    // no target picked: refused
+                Assert.Equal("Auto-move is not available.", g.Text("ui/alert/myText"));
                 g.Click("ui/window/win_autoMove/toggle_gem");
                 g.Click("ui/window/win_autoMove/toggle_autoSell");
-                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Add_Autosell_fast");   // one autosell for 2 potions
+                g.Click("ui/window/win_autoMove/button_autosell_add");   // one autosell for 2 potions
+                Yes(g);
                 Assert.StartsWith("Auto-sell tickets: ", g.Text("ui/window/win_autoMove/text_autosell_num"));
-                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Start");
+                g.Click("ui/window/win_autoMove/button_start");
                 Assert.Equal(Place("place_field_000"), player.ins.ship.place);   // near: the closest charged field below the rank
                 Assert.False(g.Active("ui/window/win_autoMove"));
 
                 g.Call("player/ship", "player_ship.UnSet_Place");                   // a manual pick stops it
                 Assert.Equal(game_automove.State.off, game.ins.automove.state_now);
-                g.Call("ui/window", "ui_win.Open", "win_autoMove");
+                g.Click("ui/side/button_autoMove");
                 g.Click("ui/window/win_autoMove/toggle_rare");
-                g.Call("ui/window/win_autoMove", "ui_win_autoMove.OnClick_Start");
+                g.Click("ui/window/win_autoMove/button_start");
                 Assert.Equal(Place("place_field_001"), player.ins.ship.place);   // rare: the highest-ranked one
                 Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 40));
                 Assert.Empty(player.ins.inven.item_list);                  // sold at the field
@@ -267,9 +270,10 @@ namespace Game.Tests
                 g.Run(6);
                 Assert.Equal(80, (double)player.ins.currency.mastery.num);
                 g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_gem");          // then potions, picked in the window
+                g.Click("ui/window/alchemy/button_play");                        // no potion picked: off
+                Assert.False(ui.ins.warning.isOpened);
                 g.Get<Slider>("ui/window/alchemy/slider_potion").value = 2;
-                g.Call("ui/window/alchemy", "ui_win_alchemy.OnSlider_potion");
-                g.Call("ui/window/alchemy", "ui_win_alchemy.OnClick_play");
+                g.Click("ui/window/alchemy/button_play");
                 Assert.Equal("Use 2 potions (you have 10)?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 g.Run(6);
