@@ -214,21 +214,21 @@ namespace Game.Tests
             {
                 var candy = player.ins.currency.Get_dic("cur_candy");
                 candy.Add(515);
-                Open(g, "ui/window/events");
-                var shopEvent = g.Find("ui/window/events/event_parent").GetComponentInChildren<ui_win_events_skin>();
-                var cell = shopEvent.cell_parent.GetComponentInChildren<ui_win_events_skin_cell>();
+                g.Click("ui/side/notice/button_event");
+                const string EVENT = "ui/window/events/event_parent/event_000(Clone)";
+                var cell = g.Get<ui_win_events_skin_cell>(EVENT + "/cells/cell(Clone)");
                 Assert.Equal(Skin("skin_hair_001"), cell.Data);
                 Assert.Contains("10", cell.text_price.text);
-                cell.OnClick();
+                g.Click(EVENT + "/cells/cell(Clone)/button");
                 Assert.Equal(505, (double)candy.num);
                 Assert.Contains(Skin("skin_hair_001"), player.ins.skin.dic[data_skin.Type.hair]);
 
                 double potion = player.ins.currency.potion.num;
-                shopEvent.Click_potion();
+                g.Click(EVENT + "/potion");
                 Yes(g);
                 Assert.Equal(5, (double)candy.num);
                 Assert.Equal(potion + 1, (double)player.ins.currency.potion.num);
-                shopEvent.Click_potion();
+                g.Click(EVENT + "/potion");
                 Yes(g);
                 Assert.Equal("Not enough to pay.", Alert(g));
             });

@@ -133,13 +133,13 @@ namespace Game.Tests
                 var monument = Shown(g, "place_monument_gold");
                 for (int i = 0; i < 5; i++)                        // 10, 15, 23, 34, 51 amber; cap 5 at rank 0
                 {
-                    g.Call(monument, "prefab_place_monument.OnClick");
+                    g.Click(monument + "/button_upgrade");
                     Yes(g);
                 }
                 Assert.Equal(5, (int)player.ins.place.dic["place_monument_gold"].lv);
                 Assert.Equal(867, (double)player.ins.currency.amber.num);
                 Assert.Equal("Gold +50%", g.Text(monument + "/text_info"));
-                g.Call(monument, "prefab_place_monument.OnClick");
+                g.Click(monument + "/button_upgrade");
                 Assert.Equal("It cannot be upgraded further now.", g.Text("ui/alert/myText"));
 
                 // the legend place opens while trace is full; two upgrades asked at lv 7 give only lv 8
@@ -149,15 +149,15 @@ namespace Game.Tests
                 ClickMarker(g, "place_legend_000");
                 Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 20));
                 var legend = Shown(g, "place_legend_000");
-                g.Call(legend, "prefab_place_legend.OnClick");
-                g.Call(legend, "prefab_place_legend.OnClick");
+                g.Click(legend + "/button_upgrade");
+                g.Click(legend + "/button_upgrade");
                 Yes(g); g.Run(5);
                 Yes(g); g.Run(5);
                 Assert.Equal(8, (int)player.ins.place.dic["place_legend_000"].lv);
                 Assert.Equal(867 - 171, (double)player.ins.currency.amber.num);
 
                 // at 8 it is awakened with essence; the flag holds until trace empties and fills again
-                g.Call(legend, "prefab_place_legend.OnClick");
+                g.Click(legend + "/button_upgrade");
                 Assert.Equal("Spend 250 essence (you have 300) to awaken the legend?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 Assert.Equal(50, (double)player.ins.currency.essence.num);
@@ -181,11 +181,14 @@ namespace Game.Tests
                 g.Run(1);
                 Assert.InRange(g.Get<Image>(farm + "/img_gold_fill").fillAmount, 0.25f, 0.35f);   // 18 of 60 s stored
                 Assert.True(g.Get<ui_button>(farm + "/button_gold").interactable);
-                g.Call(farm, "prefab_place_farm_000.Click_gold");
-                Assert.True((double)player.ins.currency.gold.num > 0);
+                g.Click(farm + "/button_gold");
+                double gold = (double)player.ins.currency.gold.num;
+                Assert.True(gold > 0);
                 Assert.True(player.ins.character.exp > 0);
                 g.Run(1);
                 Assert.False(g.Get<ui_button>(farm + "/button_gold").interactable);  // the store starts again
+                g.Click(farm + "/button_gold");
+                Assert.Equal(gold, (double)player.ins.currency.gold.num);
                 Assert.Equal("00:59", g.Text(farm + "/text_gold_fill_left"));
 
                 Assert.Equal(1, g.Find(farm + "/gold").transform.childCount);     // the default skin
@@ -287,7 +290,9 @@ namespace Game.Tests
                 Wake(g);
                 var portal = Shown(g, "place_special_portal");
                 var dim = player.ins.dimension;
-                g.Call(portal, "prefab_place_special_portal.OnClick_portal");
+                g.Click(portal + "/button_npc");                                  // Alex's parallel window
+                Assert.True(g.Active("ui/window/win_parallel"));
+                g.Click(portal + "/button_portal");
                 Assert.Equal("Open the dimension gate?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 Assert.Equal("3", g.Text(portal + "/text_difficulty"));           // one past the highest cleared, opened by rank 2
@@ -296,7 +301,7 @@ namespace Game.Tests
                 Assert.Equal(1f, dim.get_fish_hp_mult(10));
                 Assert.Equal(0f, dim.get_dimension_currency_mult(10));
 
-                g.Call(portal, "prefab_place_special_portal.OnClick_portal");   // enter
+                g.Click(portal + "/button_portal");   // enter
                 Assert.Equal("Enter the parallel world for 0 mana?", g.Text("ui/warning/Panel/text_info"));
                 Yes(g);
                 g.Run(4);
