@@ -222,23 +222,23 @@ namespace Game.Tests
             {
                 Wake(g);
                 var wheel = Shown(g, "place_special_000");
-                g.Call(wheel, "prefab_place_special_000.Run");
+                g.Click(wheel + "/button_run");
                 g.Run(10);
                 Assert.Equal(33, (double)player.ins.currency.mastery.num);         // stop at 100°: sector 2 of 8 pays 30, +10% craft
-                g.Call(wheel, "prefab_place_special_000.Run");
+                g.Click(wheel + "/button_run");
                 Assert.Equal("Still recharging.", g.Text("ui/alert/myText"));
 
                 ClickMarker(g, "place_special_001");
                 var moles = Shown(g, "place_special_001");
                 var cells = g.Find(moles).GetComponent<prefab_place_special_001>().cells;
-                g.Call(moles, "prefab_place_special_001.button_start");
+                g.Click(moles + "/button_start");
                 int score = 0, tapped = 0;                                     // each mole tapped once as it pops up
                 g.RunUntil(() =>
                 {
                     if (tapped < cells.Length && cells[tapped].isPlaying)
                     {
                         score = System.Math.Max(0, score + (cells[tapped].type == 0 ? -20 : 10));
-                        g.Call(moles, "prefab_place_special_001.button_cell", (tapped++).ToString());
+                        g.Click(moles + "/cell_" + tapped++);
                     }
                     return g.Text(moles + "/text_score").StartsWith("Score");
                 }, 20);
@@ -263,16 +263,16 @@ namespace Game.Tests
                 Assert.Equal("00:10", g.Text(market + "/text_time"));
 
                 ClickMarker(g, "place_special_003");
-                g.Call(Shown(g, "place_special_003"), "prefab_place_special_003.Help");
+                g.Click(Shown(g, "place_special_003") + "/button_help");
                 Assert.Equal("Quiet Isle", g.Text("ui/popup/tutorial/text_title"));
                 g.Call("ui/popup/tutorial", "ui_popup_tutorial.Click_Next");
 
                 ClickMarker(g, "place_special_alchemy");
                 var alchemy = Shown(g, "place_special_alchemy");
-                g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_mastery");      // the free charge: 3 potions' worth
+                g.Click(alchemy + "/button_mastery");      // the free charge: 3 potions' worth
                 g.Run(6);
                 Assert.Equal(80, (double)player.ins.currency.mastery.num);
-                g.Call(alchemy, "prefab_place_special_alchemy.Play_all", "cur_gem");          // then potions, picked in the window
+                g.Click(alchemy + "/button_gem");          // then potions, picked in the window
                 g.Click("ui/window/alchemy/button_play");                        // no potion picked: off
                 Assert.False(ui.ins.warning.isOpened);
                 g.Get<Slider>("ui/window/alchemy/slider_potion").value = 2;
