@@ -107,9 +107,12 @@ namespace Host
             Template<ui_popup_infinite_reward_cell>("ui/popup/infinite/pool_prefab");
             Template<ui_win_rewards_rank_cell_icon>("ui/popup/rank/icons_prefab");
             var masteryCell = Template<ui_win_mastery_cell>("ui/window/mastery/cell_prefab");
-            masteryCell.button_buy = Add<ui_button>(masteryCell.gameObject, "button_buy");
+            masteryCell.button_buy = Add<ui_button_pressing>(masteryCell.gameObject, "button_buy");
             masteryCell.button_buy.OnClick = new UnityEngine.Events.UnityEvent();
             masteryCell.button_buy.OnClick.AddListener(masteryCell.Click_Buy);   // a clone's button buys its own mastery
+            var held = (ui_button_pressing)masteryCell.button_buy;   // held, it buys again (with fast upgrade on)
+            held.OnPressing = new UnityEngine.Events.UnityEvent();
+            held.OnPressing.AddListener(masteryCell.Click_Buy);
             Template<ui_center_sonar_cell>("ui/center/sonar/prefab_cell");
             Template<ui_effect_cell>("ui/effect/prefab");
             Template<ui_fishDmg_cell>("ui/fishDmg/prefab");
@@ -258,6 +261,9 @@ namespace Host
             Add<ui_fish>(u, "fish");   // the fight HUD: a panel per kind of fight
             Add<ui_center_skill_buff>(center, "skill_buff");
             foreach (var skill in Resources.LoadAll<data_skill_element>("SO/skill")) Add<ui_center_skill>(center, skill.name).skill = skill;
+            var top = new GameObject("top");   // the top of the screen: a counter per currency
+            top.transform.SetParent(u.transform, false);
+            foreach (var cur in Resources.LoadAll<data_currency_element>("SO/currency")) Add<ui_currency>(top, cur.name).currency = cur;
 
             // the side bar: a button per notice, the legend, mastery and record badges, the fold, sonar and place 003
             var side = new GameObject("side");

@@ -119,6 +119,7 @@ namespace Game.Tests
                 Assert.Equal("This item is locked.", Alert(g));
                 inven.Sell(inven.item_list[1], null, false);
                 Assert.Equal(50, Num("cur_gold"));
+                Assert.Equal("50", g.Text("ui/top/cur_gold/text_currency"));         // the top bar's counter
                 Assert.Equal(1, player.ins.record.Get_num("record_item_sold"));
 
                 inven.Sell_All_Button_Clicked(null, false);                          // the stack of three: 3 x 5 gems

@@ -124,8 +124,13 @@ namespace Game.Tests
                 g.Run(0.1f);
                 Assert.Equal("Not enough mastery points.", Alert(g));
                 player.ins.currency.mastery.Add(100);
-                cell.Click_Buy();
-                cell.Click_Buy();
+                var buy = "ui/window/mastery/cell_parent/cell_prefab(Clone)#2/button_buy";   // this cell's, held:
+                g.Down(buy); g.Run(1);                                               // fast upgrade off: an alert,
+                Assert.Equal("Turn fast upgrade on in the settings to repeat while held.", Alert(g));
+                g.Up(buy);                                                           // the release buys once
+                Assert.Equal(95, Num("cur_mastery"));
+                g.Click("ui/button_setting"); g.Click("ui/window/win_setting/toggle_fastupgrade");
+                g.Down(buy); g.Run(1); g.Up(buy);                                    // on: it buys again while held
                 Assert.Equal(65, Num("cur_mastery"));
                 Assert.Equal("Max", cell.text_price.text);
                 player.ins.mastery.Add(data.ins.mastery.dic["mastery_inven"]);
