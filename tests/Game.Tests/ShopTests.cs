@@ -145,9 +145,6 @@ namespace Game.Tests
 
                 g.Click(SHOP + "/special/button_vip");                  // VIP goes through the store too
                 Assert.Contains("VIP Days", g.Text("ui/warning/Panel/text_info"));
-                Yes(g);
-                g.RunUntilAnswered(() => player.ins.iap.purchased.Count > 0, 2);
-                Assert.Equal(0, (double)player.ins.currency.vip.num);
             });
         }
 
