@@ -211,6 +211,7 @@ namespace Host
             // the world's windows: auto-move (its start and autosell buttons), tutorials (group and cell templates)
             var autoMove = Add<ui_win_autoMove>(win, "win_autoMove");
             Children(autoMove);
+            Under(autoMove.obj_autoSell, autoMove.toggle_autoSell, autoMove.button_autosell_add, autoMove.text_autosell_num);   // auto-sell's parts show only when unlocked
             autoMove.button_autosell_add.onClick.AddListener(autoMove.OnClick_Add_Autosell);
             Add<Button>(autoMove.gameObject, "button_start").onClick.AddListener(autoMove.OnClick_Start);
             autoMove.gameObject.SetActive(false);

@@ -30,6 +30,8 @@ public class ui_win_events_skin : MonoBehaviour {
 	public Text text_date;
 
 	void OnEnable () {
+		Refresher.UI.AddListener(Refresh_UI);
+		if(player.isLoaded) Refresh_UI();
 	}
 	void OnDisable () {
 		Refresher.UI.RemoveListener(Refresh_UI);
@@ -49,6 +51,10 @@ public class ui_win_events_skin : MonoBehaviour {
 	}
 
 	void Refresh_UI () {
+		// The event currency held, beside its icon, and one potion's price in it.
+		img_currency.sprite = events.currency.icon;
+		text_currency.text = currency_player.toStringFormat(false);
+		text_potion_price.text = events.currency.toStringFormat(POTION_EVENTS_PRICE,true);
 	}
 
 	public void Click_potion () {

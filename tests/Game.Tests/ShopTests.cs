@@ -227,8 +227,12 @@ namespace Game.Tests
                 var cell = g.Get<ui_win_events_skin_cell>(EVENT + "/cells/cell(Clone)");
                 Assert.Equal(Skin("skin_hair_001"), cell.Data);
                 Assert.Contains("10", cell.text_price.text);
+                Assert.Equal("515", g.Text(EVENT + "/text_currency"));
+                Assert.EndsWith(" 500", g.Text(EVENT + "/potion/text_potion_price"));
+                Assert.Equal(candy.element.icon, g.Get<Image>(EVENT + "/img_currency").sprite);
                 g.Click(EVENT + "/cells/cell(Clone)/button");
                 Assert.Equal(505, (double)candy.num);
+                Assert.Equal("505", g.Text(EVENT + "/text_currency"));
                 Assert.Contains(Skin("skin_hair_001"), player.ins.skin.dic[data_skin.Type.hair]);
 
                 double potion = player.ins.currency.potion.num;

@@ -105,10 +105,10 @@ namespace Game.Tests
                 g.Click("ui/window/win_autoMove/button_start");                    // no target picked: refused
                 Assert.Equal("Auto-move is not available.", g.Text("ui/alert/myText"));
                 g.Click("ui/window/win_autoMove/toggle_gem");
-                g.Click("ui/window/win_autoMove/toggle_autoSell");
-                g.Click("ui/window/win_autoMove/button_autosell_add");   // one autosell for 2 potions
+                g.Click("ui/window/win_autoMove/obj_autoSell/toggle_autoSell");
+                g.Click("ui/window/win_autoMove/obj_autoSell/button_autosell_add");   // one autosell for 2 potions
                 Yes(g);
-                Assert.StartsWith("Auto-sell tickets: ", g.Text("ui/window/win_autoMove/text_autosell_num"));
+                Assert.StartsWith("Auto-sell tickets: ", g.Text("ui/window/win_autoMove/obj_autoSell/text_autosell_num"));
                 g.Click("ui/window/win_autoMove/button_start");
                 Assert.Equal(Place("place_field_000"), player.ins.ship.place);   // near: the closest charged field below the rank
                 Assert.False(g.Active("ui/window/win_autoMove"));
@@ -123,6 +123,14 @@ namespace Game.Tests
                 Assert.Empty(player.ins.inven.item_list);                  // sold at the field
                 Assert.Equal(50, (double)player.ins.currency.gold.num);
                 Assert.Equal(0, (double)player.ins.currency.autosell.num);
+
+                player.ins.mastery.dic["mastery_chargepin"] = 0;                    // locked: auto-sell hides
+                g.Click("ui/side/button_autoMove");
+                Assert.True(g.Active("ui/window/win_autoMove/obj_autoSell_Disabled"));
+                Assert.False(g.Active("ui/window/win_autoMove/obj_autoSell"));
+                double potion = player.ins.currency.potion.num;
+                g.Click("ui/window/win_autoMove/obj_autoSell/button_autosell_add");
+                Assert.Equal(potion, (double)player.ins.currency.potion.num);
                 g.NoErrors();
             }
         }
