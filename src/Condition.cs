@@ -11,7 +11,7 @@ public class DimensionalConditionChecker {
         Condition temp = new Condition();
         temp.type = type;
         temp.target_rank = target_rank;
-        temp.target_dimension = target_dimension;
+        temp.target_difficulty = target_dimension;
         temp.target_quest = target_quest;
         temp.target_place = target_place;
 

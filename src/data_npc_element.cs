@@ -86,7 +86,8 @@ public class data_npc_element : ScriptableObject {
         if (parsed == null) {
             return -1;
         }
-        // int.Parse throws when the first part is not a number.
-        return int.Parse(parsed[0]);
+        // A first part that is not a number (another npc's key) ranks above every rank.
+        int rank;
+        return int.TryParse(parsed[0], out rank) ? rank : int.MaxValue;
     }
 }

@@ -13,11 +13,14 @@ public class game : MonoBehaviour {
 			ins = this;
 		} else {
 			// Only the component is destroyed, so a duplicate leaves its GameObject behind. The
-			// Refresh listener is still added for the duplicate.
+			// Refresh listener is still added for the duplicate, and removed when it is destroyed.
 			Destroy(this);
 		}
 
 		Refresher.Initiate.AddListener(Refresh_Initiate);
+	}
+	void OnDestroy () {
+		Refresher.Initiate.RemoveListener(Refresh_Initiate);
 	}
 	// Singleton
 
@@ -322,6 +325,7 @@ public class game : MonoBehaviour {
 			time_left = (ObscuredFloat)(time_left - Time.deltaTime);
 			if(forceIdle) {
 				Set_State(state.waitToIdle);
+				yield break;
 			}
 		}
 
@@ -380,6 +384,7 @@ public class game : MonoBehaviour {
 			time_left -= Time.deltaTime;
 			if(forceIdle) {
 				Set_State(state.waitToIdle);
+				yield break;
 			}
 		}
 

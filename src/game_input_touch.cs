@@ -49,7 +49,7 @@ public class game_input_touch : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         if (!player.isLoaded)
             return;
 
-        if (eventData.pointerId >= 3)
+        if (eventData.pointerId >= 2)
             return;
 
         if (isTouching)

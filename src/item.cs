@@ -66,7 +66,11 @@ public class ItemNumPair_List {
     public void Set_Json(SimpleJSON_Ex.JSONNode json) {
         List<string> list = json.Keys.ToList();
         foreach (string s in list) {
-            lists.Add(new ItemNumPair(s, json[s].AsInt));
+            // A name the item data no longer has is skipped.
+            var pair = new ItemNumPair(s, json[s].AsInt);
+            if (pair.element != null) {
+                lists.Add(pair);
+            }
         }
     }
 
@@ -74,7 +78,7 @@ public class ItemNumPair_List {
         SimpleJSON_Ex.JSONNode json = new SimpleJSON_Ex.JSONClass();
 
         foreach (ItemNumPair item in lists) {
-            // Throws when element is null; two pairs that share a name overwrite each other.
+            // Two pairs that share a name overwrite each other.
             json[item.element.name_noPrefix].AsInt = item.num;
         }
 

@@ -105,9 +105,9 @@ public class player : MonoBehaviour
 
     public void Save()
     {
-        // Blocks saving before a load, which would otherwise overwrite stored data with an empty
-        // json.
-        if (isLoaded == false)
+        // Blocks saving before a load, or after a save from a newer build was refused, which would
+        // otherwise overwrite stored data with an empty json.
+        if (isLoaded == false || isNewerVersion)
         {
             return;
         }
@@ -134,10 +134,12 @@ public class player : MonoBehaviour
     }
 
     public static bool isLoaded { get; protected set; }
+    bool isNewerVersion;
 
     public void Load()
     {
         json = new JSONClass();
+        isNewerVersion = false;
         string data_now = ObscuredPrefs.GetString(player_data);
 
         // An empty or missing save skips refining and starts from an empty json.
@@ -145,10 +147,11 @@ public class player : MonoBehaviour
         {
             json = player_refiner.Refine(data_now);
 
-            // A save from a newer build is discarded and the player is warned instead of loading
-            // it.
+            // A save from a newer build is not loaded and not saved over, and the player is warned
+            // instead of loading it.
             if (json["version"].AsFloat > Main.ins.BuildOptions.Version)
             {
+                isNewerVersion = true;
                 json = new JSONClass();
                 Debug.Log("Version Error!");
                 ui.ins.alert.alert("alert_version_error", true);

@@ -147,14 +147,14 @@ public class player_pet : MonoBehaviour
         // remainder.
         while (exp_new_sum > exp_need)
         {
+            // Subtracts the need of the level being completed, before lv rises.
+            exp_new_sum -= exp_need;
             Add_Lv();
             if((int)lv >= player.ins.status.overLv_max_now())
             {
                 exp_new_sum = 0;
                 break;
             }
-            // Subtracts the need of the new level, since lv has just risen.
-            exp_new_sum -= exp_need;
         }
         exp = exp_new_sum;
     }

@@ -184,6 +184,7 @@ public class player_character : MonoBehaviour
 		// is re-read after each level, so later levels cost the new, higher amount.
 		while (exp_tmp > exp_need)
 		{
+			exp_tmp -= exp_need;
 			Add_Lv();
 			// At the level cap the leftover is dropped and experience stays at 0.
 			if (lv >= player.ins.status.overLv_max_now())
@@ -191,7 +192,6 @@ public class player_character : MonoBehaviour
 				exp_tmp = 0;
 				break;
 			}
-			exp_tmp -= exp_need;
 		}
 
 		exp = exp_tmp;

@@ -59,8 +59,12 @@ public class player_place : MonoBehaviour
                                                                                                         p.type == data_place.Type.legend).ToList();
                     // place_legend_next is an index drawn from an earlier list. If the legend list
                     // has shrunk since then, for example after base_rank changed, this index can
-                    // be outside the list.
-                    _place_legend = list[place_legend_next];
+                    // be outside the list, so it wraps; with no legend place there is none.
+                    if (list.Count == 0)
+                    {
+                        return null;
+                    }
+                    _place_legend = list[place_legend_next % list.Count];
                     // Random.Range with int arguments excludes the upper bound, so this gives 0 to
                     // Count-1 for the next selection.
                     place_legend_next = UnityEngine.Random.Range(0, list.Count);

@@ -247,9 +247,8 @@ public class player_skin : MonoBehaviour {
     if (!rank.ContainsKey(element))
       rank.Add(element, element.rank_min);
     
-    // This overload casts effect_pos to Vector3, so a null position throws here after the skin has
-    // already been added.
-    ui.Effect(element, (Vector3)effect_pos, isWorldPos);
+    // As in Buy, a null position shows no effect.
+    if (effect_pos != null) ui.Effect(element, (Vector3)effect_pos, isWorldPos);
   }
   public void Godmod_AllSkin() {
     if (!godmod.ins.isGodmod) return;

@@ -180,7 +180,8 @@ namespace Game.Tests
         [Fact]
         public void AtACraftPlaceItemsFeedTheCraftAndFinishItsLevels()
         {
-            using (var g = Saved("\"inven\":{\"item\":[{\"e\":\"000\"},{\"e\":\"000\"},{\"e\":\"000\"}]}", "place_special_000"))
+            // the other craft holds an item the data no longer has: it is dropped, the saves go on
+            using (var g = Saved("\"inven\":{\"item\":[{\"e\":\"000\"},{\"e\":\"000\"},{\"e\":\"000\"}]},\"craft\":{\"special_001\":{\"items\":{\"999\":1}}}", "place_special_000"))
             {
                 var inven = player.ins.inven;
                 var craft = player.ins.craft.Get_element("craft_special_000");

@@ -30,7 +30,7 @@ namespace Game.Tests
                 c.Add_Exp(10);                                                       // 4.82 for level 2, then 4.85 for 3
                 g.Run(0.5f);
                 Assert.Equal(3, (int)c.lv);
-                Assert.InRange((float)c.exp, 0.27f, 0.29f);
+                Assert.InRange((float)c.exp, 0.32f, 0.34f);
                 Assert.Equal("3", g.Text("ui/popup/lv/text_lv"));
                 Assert.Equal("61 → 92", g.Text("ui/popup/lv/text_dmg"));
 

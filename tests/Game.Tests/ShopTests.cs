@@ -98,7 +98,7 @@ namespace Game.Tests
             using (var g = new GameHost())
             {
                 player.ins.skin.Add(Skin("skin_rod_001"));       // gem 50: next rank 100
-                player.ins.skin.Add(Skin("skin_inven_001"));     // gem 20: next rank 40
+                player.ins.skin.Adds(new[] { Skin("skin_inven_001") }.ToList(), null, false);   // gem 20: next rank 40; no effect position
                 player.ins.currency.gem.Add(100);
                 g.Call("ui/window", "ui_win.Open", "win_skinrank");
                 Func<string[]> listed = () => g.Find("ui/window/win_skinrank/cell_parent").transform.Cast<Transform>()

@@ -120,6 +120,8 @@ namespace Game.Tests
                 Assert.Equal(1, (int)player.ins.character.lv);
                 Assert.Equal(0, (double)player.ins.currency.gold.num);
                 Assert.Equal("The save is from a newer version and was not loaded.", g.Text("ui/alert/myText"));
+                g.Restart();                                                        // the quit's save keeps it
+                Assert.Equal(999, JSONNode.Parse(GameHost.Pref("player_data"))["currency"]["cur_gold"].AsInt);
             }
         }
 

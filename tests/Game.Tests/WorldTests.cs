@@ -28,11 +28,11 @@ namespace Game.Tests
         }
 
         // a game saved with the ship at a place, and more save keys ('key': value, written with ' for ")
-        internal static GameHost At(string place, string more = "")
+        internal static GameHost At(string place, string more = "", System.Action<GameHost> before = null)
         {
             Vector2 p = Resources.Load<data_place_element>("SO/place/" + place).position;
-            return new GameHost(h => PlayerPrefs.SetString("player_data", ("{'version':1.301," + more + "'ship':{'base':{'position':{'x':" +
-                p.x + ",'y':" + p.y + "},'place':'" + place + "'}}}").Replace('\'', '"')));
+            return new GameHost(h => { if (before != null) before(h); PlayerPrefs.SetString("player_data", ("{'version':1.301," + more + "'ship':{'base':{'position':{'x':" +
+                p.x + ",'y':" + p.y + "},'place':'" + place + "'}}}").Replace('\'', '"')); });
         }
 
         [Fact]
@@ -138,7 +138,8 @@ namespace Game.Tests
         [Fact]
         public void TheMonumentAndTheLegendUpgradeForAmberUpToTheirCap()
         {
-            using (var g = At("place_monument_gold", "'currency':{'cur_amber':1000,'cur_essence':300},'place':{'place_legend_000':{'lv':7}},"))
+            // the saved next legend index is past the list of one legend place: it wraps to it
+            using (var g = At("place_monument_gold", "'currency':{'cur_amber':1000,'cur_essence':300},'place':{'place_legend_000':{'lv':7}},'place_legend_next':1,"))
             {
                 Wake(g);
                 var monument = Shown(g, "place_monument_gold");
@@ -212,7 +213,8 @@ namespace Game.Tests
         [Fact]
         public void TheHarborsNpcSaysTheLinesOfTheRankReached()
         {
-            using (var g = At("place_harbor_000"))
+            // a line of another npc whose name begins with this one's is not among them
+            using (var g = At("place_harbor_000", "", h => stringFormat.lang_json["npc_default_old_0_0"]["en"] = "Old times."))
             {
                 var said = g.Find(Shown(g, "place_harbor_000") + "/text_dialogue").GetComponent<Text>();
                 var rank0 = new[] { "Fair winds!", "The big ones bite at the fields." };
