@@ -55,6 +55,7 @@ public class addon_admob_interstitial_impl : IGarlicInterstitialAdInterface
 		adUnitId = "unexpected_platform";
 #endif
 
+        DestroyInterstitial();
         interstitial = new InterstitialAd(adUnitId);
         // Called when an ad request has successfully loaded.        
         interstitial.OnAdLoaded += OnInterstitialLoaded;

@@ -86,7 +86,7 @@ public class addon_ads : MonoBehaviour
             onSuccessNotNull = rewardAnyway ? onShowSuccess : setShowingFalse;
 
 
-            IGarlicInterstitialAdInterface g = get_valid_ad(); //현재 보여 줄 수 있는 광고 조회(지지직)
+            IGarlicInterstitialAdInterface g = blocked ? null : get_valid_ad(); //현재 보여 줄 수 있는 광고 조회(지지직)
             //보여 줄 수 있음.
             if (g != null)
             {

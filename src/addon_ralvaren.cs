@@ -209,6 +209,10 @@ public class addon_ralvaren : MonoBehaviour
                         ui.ins.alert.alert("alert_ralvaren_save_success", true);
                     }
                 }
+                else if(alert)
+                {
+                    ui.ins.alert.alert("alert_ralvaren_save_fail", true);
+                }
             }
             else if(alert)
             {

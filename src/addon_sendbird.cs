@@ -251,7 +251,7 @@ public class addon_sendbird : MonoBehaviour {
             return;
         }
 
-        if ( list_ban.Count > list_ban_max ) {
+        if ( list_ban.Count >= list_ban_max ) {
             ui.ins.alert.alert("alert_addon_sendbird_ban_max", true);
             return;
         }

@@ -33,6 +33,7 @@ public class sound : MonoBehaviour
     void Awake()
     {
         this.Awake_ins();
+        if (ins != this) return;
         this.Awake_dic();
         this.Awake_Group();
 

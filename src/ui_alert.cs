@@ -27,6 +27,7 @@ public class ui_alert : MonoBehaviour
     {
         // Re-initialising restarts the tip loop, so only one tip coroutine ever runs.
         if (cor_alert != null) StopCoroutine(cor_alert);
+        isPlaying = false;
         Reset_Scale();
 
         if (cor_tip != null) StopCoroutine(cor_tip);

@@ -31,6 +31,7 @@ public class ui_center_charge : MonoBehaviour
 	float min_mid_rate;		float mid_rate;		float mid_max_rate;
 
     Texture2D texture;
+	Sprite sprite_charge;
 	public int texture_resolution;
     
 	public RectTransform trans_base;
@@ -195,7 +196,10 @@ public class ui_center_charge : MonoBehaviour
 		texture.Apply();
 		 
 		Rect _rt = new Rect(0,0,texture.width,texture.height);
-		img_charge.sprite = Sprite.Create(texture,_rt,new Vector2(0.5f,0.5f),100);
+		// One sprite over the texture, which the loop above redraws.
+		if(sprite_charge == null)
+			sprite_charge = Sprite.Create(texture,_rt,new Vector2(0.5f,0.5f),100);
+		img_charge.sprite = sprite_charge;
 		
 		text_lvMax.text = max.ToString();
 		text_lvMin.text = min.ToString();

@@ -62,6 +62,7 @@ public class ui_fishDmg : MonoBehaviour
 		// When the pool is already full, the returned cell is destroyed rather than stored.
 		if(cell_pool.Count >= max)
 		{
+			cell_using.Remove(cell);
 			Destroy(cell.gameObject);
 			return;
 		}	

@@ -124,9 +124,10 @@ public class ui_godmod : MonoBehaviour {
   }
 
   public void Input_rank(){
-    // Empty input is ignored; the field is always cleared afterward.
-    if( string.IsNullOrEmpty( input_rank.text ) == false ){
-      godmod.ins.Set_Rank( int.Parse( input_rank.text ) );
+    // Empty or non-numeric input is ignored; the field is always cleared afterward.
+    int rank;
+    if( int.TryParse( input_rank.text, out rank ) ){
+      godmod.ins.Set_Rank( rank );
     }
     
     input_rank.text = string.Empty;

@@ -48,8 +48,8 @@ public class ui_godmod_simulator : MonoBehaviour {
 	}
 
     public void Click_Submit() {
-        // int.Parse throws on empty or non-numeric text, which stops the submit part way and
-        // leaves earlier levels already written.
+        // Empty or non-numeric text in any field stops the submit before a level is written.
+        if (inputDic.Values.Any(input => !int.TryParse(input.text, out _))) return;
         player.ins.character.lv = int.Parse(inputDic["input_lv"].text);
         player.ins.character.rod_lv = int.Parse(inputDic["input_rod"].text);
         player.ins.pet.lv = int.Parse(inputDic["input_pet"].text);

@@ -54,6 +54,7 @@ public class ui_popup_journal : MonoBehaviour {
     // Text with no marker yields one page; empty segments still count as pages.
     paged_content_strings = content.Split((new string[] { "{np}" }), System.StringSplitOptions.None);
     total_page = paged_content_strings.Length;
+    current_page = current_page < total_page ? current_page : total_page - 1;
   }
 
   void refresh_page() {

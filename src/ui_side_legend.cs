@@ -36,7 +36,7 @@ public class ui_side_legend : MonoBehaviour {
       text_rate.gameObject.SetActive( true );
       // The cast truncates toward zero, so 99.9 shows as 99%.
       text_rate.text = string.Format( "{0}%",
-                                     (int)player.ins.currency.trace.num );
+                                     (int)( player.ins.currency.trace.num * 100 / player.ins.currency.trace.element.max ) );
     }
   }
 

@@ -192,6 +192,10 @@ namespace Mad{
 			stopAsyncThread();
 		}
 
+		void OnDestroy() {
+			Dispose();
+		}
+
 		private HttpWebRequest getRequest() {
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(_reqUrl);
 			httpWebRequest.Method = "POST";
@@ -214,8 +218,7 @@ namespace Mad{
 		private int addRequest(string functionName, string reqPlainData, ResponseDelegate resDelegate) {
 			int id = requestId;
 			MyDebug.Log("addRequest() id : " + id);
-			// This lookup runs outside the request lock while the worker thread may be removing
-			// entries.
+			// The lookup takes the request lock, as the worker thread may be removing entries.
 			if(hasRequestWithId(id)) {
                 MyDebug.Log("이전에 요청한 아직 처리중인 아이디입니다. (id : " + id + ")");
                 return -1;
@@ -249,7 +252,9 @@ namespace Mad{
 		}
 
 		private bool hasRequestWithId(int id) {
-			return _requestInfo.Exists(x => x.id == id);
+			lock(DsHttpsObject._requestLock) {
+				return _requestInfo.Exists(x => x.id == id);
+			}
 		}
 		
 
@@ -352,7 +357,12 @@ namespace Mad{
 				if(hasRequestData())
 				{
 					reqInfo = getRequestInfo();
-					requestProc(reqInfo);
+					try {
+						requestProc(reqInfo);
+					} catch(WebException e) {
+						reqInfo.resData = "request error : " + e.Message;
+						addResponse(reqInfo);
+					}
 				}
 				// Converts the term from seconds to milliseconds, e.g. 1.0 becomes 1000 ms between
 				// polls.
@@ -369,8 +379,8 @@ namespace Mad{
             }
             
 			string resStr;
-			// GetResponse throws WebException for most non-success statuses, and nothing here
-			// catches it, so the worker thread ends on the first such failure.
+			// GetResponse throws WebException for most non-success statuses; onAsyncWork answers
+			// it as a request error.
 			HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
 			if (response != null) {
 				if (response.StatusCode != HttpStatusCode.OK) {

@@ -1,11 +1,13 @@
 // The game with its server stand-in (stubs/server, hosted in this process on a free loopback port; GAME_SERVER_URL and
-// GAME_NOTICE_URL point the game at it): cloud save, coupons, mail, ban check, notice gifts, the 300 s checks, purchases.
+// GAME_NOTICE_URL point the game at it): cloud save, coupons, mail, ban check, notice gifts, the 300 s checks, purchases, the post queue with no server.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -129,9 +131,28 @@ namespace Game.Tests
             {
                 g.Call("addon/ralvaren", "addon_ralvaren.Coupon_Request", "GIFT10", "true");
                 Assert.Equal("alert_addon_gpgs_wrongId".get_language(), Alert);
-                g.Run(1);
+                g.Call("addon/ralvaren", "addon_ralvaren.Cloud_Load", Me);   // answered after the coupon, had it been posted
+                Until(() => Alert == "alert_ralvaren_load_fail".get_language());
                 Assert.Equal(0, s.Calls("confirmCoupon"));
                 Assert.Equal(0, Gems);
+            }
+        }
+
+        [Fact]
+        public void DsHttpsPosts_ToAnUnreachableServer_AreEachAnsweredWithAnError_DestroyEndsTheWorker()
+        {
+            using (var g = new GameHost())
+            {
+                var https = Mad.DsHttpsObject.Instance;
+                var worker = (Thread)typeof(Mad.DsHttpsObject).GetField("_asyncThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(https);
+                var answers = new List<string>();
+                https.post("getServerInfo", "{}", (id, res) => answers.Add(res));
+                https.post("getServerInfo", "{}", (id, res) => answers.Add(res));
+                Until(() => answers.Count == 2);
+                Assert.All(answers, a => Assert.StartsWith("request error : ", a));
+                UnityEngine.Object.Destroy(https.gameObject);
+                g.Frames(1);
+                Assert.False(worker.IsAlive);
             }
         }
 
