@@ -30,9 +30,18 @@ public class Ambient_Controller : MonoBehaviour
 
         this.color_skyEnd_lastframe = color_skyEnd;
         this.color_sky_lastframe = color_sky;
+        // The configured colours count as seen, so they are set here once.
+        skyEnd.color = color_skyEnd;
+        this.MainCam.backgroundColor = color_sky;
+        RenderSettings.fogColor = color_sky;
 
         Refresher.UI.AddListener(Update_Ambient);
 	}
+
+    void OnDestroy()
+    {
+        Refresher.UI.RemoveListener(Update_Ambient);
+    }
 
 	void Update ()
     {

@@ -16,7 +16,8 @@ public class GarlicCutsceneAudioPlayer : MonoBehaviour
     private Dictionary<string, AudioClip> audioClipDict;
 
     /// <summary>
-    /// Clips must be assigned before Start, because the name dictionary is built once there.
+    /// Clips must be assigned before Start, because the name dictionary is built there (and again
+    /// only by initAudioNames).
     /// </summary>
     private void Start()
     {
@@ -52,7 +53,7 @@ public class GarlicCutsceneAudioPlayer : MonoBehaviour
     public AudioSource Play_Channel(string chan, string clip_name, bool loop)
     {
         AudioSource source = Get_Channel(chan);
-        // Throws if clip_name was not in audioClips at Start.
+        // Throws if clip_name was not in audioClips at Start or at the last initAudioNames.
         AudioClip clip = audioClipDict[clip_name];
         source.loop = loop;
 
@@ -131,7 +132,8 @@ public class GarlicCutsceneAudioPlayer : MonoBehaviour
 
     public void initAudioNames(string path)
     {
-        audioClips = Resources.LoadAll<AudioClip>(audioSourcePath);
+        audioClips = Resources.LoadAll<AudioClip>(path);
+        setupAudioDict();
     }
 
     public void fadeOutAll()

@@ -23,8 +23,8 @@ public class GarlicParticleSystemColorPingpong : MonoBehaviour {
             ParticleSystem.Particle particle = particles[i];
 
             // Color cycles on each particle's remaining lifetime, bouncing between from and to
-            // every second; pingTime is not read here.
-            float lerpTime = Mathf.PingPong(particle.lifetime, 1);
+            // every pingTime seconds.
+            float lerpTime = Mathf.PingPong(particle.lifetime / pingTime, 1);
             particle.startColor = (from + (to - from) * lerpTime);
 
             particles[i] = particle;

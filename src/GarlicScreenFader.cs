@@ -54,17 +54,19 @@ public class GarlicScreenFader : MonoBehaviour {
                 // Forces the exact end alpha since the last step may fall short of 0 or 1.
                 fadeValue = (fadeMode == FadeMode.FadeIn) ? 0 : 1;
                 faderUIImage.color = new Color(0,0,0,fadeValue);
-                fadeFinished();
                 startFade = false;
+                fadeFinished();
             }
         }
     }
 
     void fadeFinished() {
         if (onFadeFinished != null) {
-            onFadeFinished();
-            // Cleared after the call so a callback fires only once per fade.
+            System.Action callback = onFadeFinished;
+            // Cleared before the call so a callback fires only once per fade, and a fade started
+            // from it keeps its own callback.
             onFadeFinished = null;
+            callback();
         }
     }
     

@@ -17,6 +17,7 @@ public class LazyLoadAlphaAnimation : MonoBehaviour {
 	
     void OnDisable()
     {
+        canvas.alpha = target_alpha;
         Destroy(this);
     }
 

@@ -96,6 +96,8 @@ public class anim_character : MonoBehaviour
         // Trigger names must match the enum member names exactly, because ToString() of the value
         // is what gets sent.
         animator.SetTrigger(animation.ToString());
+        // Every call stops the roam below, so a walk cut off mid-way must not leave walk on.
+        animator.SetBool("walk", false);
 
         if (animation == state.idle)
         {

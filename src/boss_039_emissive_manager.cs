@@ -76,6 +76,11 @@ public class boss_039_emissive_manager : MonoBehaviour {
     IEnumerator lerpEmissiveValue( GarlicSlowEmissive[] targetEmissives, float targetMinEmissive, float lerpTime )
     {
         float elapsedTime = 0f;
+        float[] startMinEmissives = new float[targetEmissives.Length];
+        for ( int i = 0; i < targetEmissives.Length; i++ )
+        {
+            startMinEmissives[i] = targetEmissives[i].emissiveMin;
+        }
 
         while ( elapsedTime < lerpTime )
         {
@@ -84,9 +89,8 @@ public class boss_039_emissive_manager : MonoBehaviour {
             for ( int i  = 0; i < targetEmissives.Length; i++ )
             {
                 GarlicSlowEmissive targetEmissive = targetEmissives[i];
-                float direction = Mathf.Sign( targetMinEmissive - targetEmissive.emissiveMin ); 
             
-                float newMinEmissive = targetEmissive.emissiveMin + ( direction * targetMinEmissive * lerpValue );
+                float newMinEmissive = Mathf.Lerp( startMinEmissives[i], targetMinEmissive, lerpValue );
                 targetEmissive.emissiveMin = newMinEmissive;
                 targetEmissive.emissiveMax = newMinEmissive + emissiveRangeSize;
             }

@@ -128,6 +128,8 @@ public class prefab_place_legend : MonoBehaviour
     void OnDisable ()
     {
         Refresher.UI.RemoveListener(Refresh_UI);
+        // Disabling stops the upgrade coroutine, so taps must not stay blocked by it.
+        cor = null;
     }
     void Update ()
     {
@@ -341,10 +343,10 @@ public class prefab_place_npc : MonoBehaviour
     public Text text_dialogue;
 
     private Coroutine cor;
-    void Awake ()
+    void OnEnable ()
     {
-        // This starts in Awake and is never stopped; disabling the object ends it, and re-enabling
-        // does not restart it.
+        // This starts on each enable and is never stopped; disabling the object ends it, and
+        // re-enabling starts it again.
         cor = StartCoroutine (IE_dialogue());
     }
     IEnumerator IE_dialogue ()
@@ -485,6 +487,8 @@ public class prefab_place_special_000 : MonoBehaviour
     void OnDisable()
     {
         Refresher.Sec.RemoveListener (Refresh_Sec);
+        // Disabling stops a spin before its end, where isRunning is cleared.
+        isRunning = false;
     }
 
     void Refresh_Sec ()
@@ -545,8 +549,8 @@ public class prefab_place_special_001 : MonoBehaviour
     IEnumerator IE_Play ()
     {
         playing = true;
-        // Alerts and balloons stay paused for the whole round. The balloon pause is lifted only at
-        // the end of the coroutine, while OnDisable lifts just the alert pause.
+        // Alerts and balloons stay paused for the whole round. The balloon pause is lifted at the
+        // end of the coroutine, or by OnDisable with the alert pause.
         ui.ins.alert.pause = true;
         game.ins.balloon.pause = true;
         var order = Get_Keymap ();
@@ -661,6 +665,10 @@ public class prefab_place_special_001 : MonoBehaviour
         sound.ins.Stop_Channel ("special_001");
         Refresher.Sec.RemoveListener (Refresh_Sec);
         ui.ins.alert.pause = false;
+        // Nor does it reach its own end of the round, so the balloons and the start button are freed
+        // here.
+        game.ins.balloon.pause = false;
+        playing = false;
     }
 
     void Refresh_Sec ()

@@ -133,8 +133,8 @@ public class prefab_place_special_alchemy : MonoBehaviour
         {
             button_play[i].interactable = true;
         }
-        // cor is only cleared at the end, so the buttons and the block stay in place through the
-        // whole run.
+        // cor is only cleared at the end (or by OnDisable), so the buttons and the block stay in
+        // place through the whole run.
         this.cor = null;
         yield break;
     }
@@ -175,6 +175,12 @@ public class prefab_place_special_alchemy : MonoBehaviour
     {
         Refresher.UI.RemoveListener(this.Refresh);
         Refresher.Sec.RemoveListener(this.Refresh);
+        // Disabling stops a run before its end, where the buttons and the block are released.
+        for (int i = 0; i < button_play.Count; i++)
+        {
+            button_play[i].interactable = true;
+        }
+        this.cor = null;
     }
 
     private void Refresh()

@@ -121,6 +121,10 @@ namespace Game.Tests
                 Assert.True(Anim(g, "001", "monument_outer").GetBool("Break"));
                 Assert.False(g.Active(Root("001") + "/event/octo_0")); // flown away
                 Assert.Equal(new[] { "earthquake", "explosion", "howl" }, g.Get<AudioSource>(Root("001") + "/audio").played.Select(a => a.name));
+                var audio = g.Get<GarlicCutsceneAudioPlayer>(Root("001") + "/audio");
+                audio.initAudioNames("Res/sound");                                   // clips from another folder, played by name
+                audio.Play("sfx_beep");
+                Assert.Equal("sfx_beep", g.Get<AudioSource>(Root("001") + "/audio").played.Last().name);
                 g.Run(0.5f);
                 g.Click(Root("001") + "/scriptPanelObject");
                 g.Run(4); // the loops fade out with the scene
@@ -195,6 +199,14 @@ namespace Game.Tests
                 g.Run(12);
                 Assert.False(g.Active("ui/window/credit/roll/image_1"));
                 Assert.Equal(1f, g.Get<Image>("ui/window/credit/roll/screenFader/faderUIImage").color.a);
+
+                // a fade started from the end of the last one runs and reports too
+                var fader = g.Get<GarlicScreenFader>("ui/window/credit/roll/screenFader");
+                bool back = false;
+                fader.fadeOut(0.5f, () => fader.fadeIn(0.5f, () => back = true));
+                g.Run(1.5f);
+                Assert.Equal(0f, fader.faderUIImage.color.a);
+                Assert.True(back);
                 g.NoErrors();
             }
         }

@@ -75,9 +75,12 @@ namespace Game.Tests
         {
             using (var g = Idle())
             {
+                var body = anim.ins.character.animator;
+                Assert.True(g.RunUntil(() => body.GetBool("walk"), 6));   // roaming while idle
                 g.Down(Touch);
                 g.Run(1);
                 Assert.Equal(game.state.charge, State);
+                Assert.False(body.GetBool("walk"));                         // stands still to charge
                 Assert.InRange(game.ins.charge_now, 0.45f, 0.6f);          // half a charge a second
                 g.Run(2);
                 Assert.Equal(1f, game.ins.charge_now);                      // up to charge_max
@@ -88,6 +91,25 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => State == game.state.found, 6));
                 Assert.Equal("fish_nor_000", game.ins.fish.fish.name);
                 Assert.Equal(1, (int)game.ins.fish.lv);                     // full charge: the rank's top level
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
+        public void TheBossGlowFadesEvenlyToTheAttackLevel()
+        {
+            using (var g = new GameHost())
+            {
+                var parts = new GarlicSlowEmissive[4];                     // the boss's legs and head, held inactive: only their levels count
+                for (int i = 0; i < 4; i++) { var o = new GameObject("part"); o.SetActive(false); parts[i] = o.AddComponent<GarlicSlowEmissive>(); }
+                var glow = new GameObject("boss").AddComponent<boss_039_emissive_manager>();
+                glow.leftLegEmissive = parts[0]; glow.centerLegEmissive = parts[1]; glow.rightLegEmissive = parts[2]; glow.headEmissive = parts[3];
+                glow.setupAttackEmissive(Boss_039_Attack_Type.Attack_Left);
+                g.Run(0.25f);
+                Assert.InRange(parts[0].emissiveMin, 0.3f, 0.5f);           // half way from 0.1 to 0.7
+                g.Run(0.5f);
+                Assert.Equal(0.7f, parts[0].emissiveMin);
+                Assert.Equal(0.1f, parts[1].emissiveMin);                   // the centre leg keeps its level
                 g.NoErrors();
             }
         }

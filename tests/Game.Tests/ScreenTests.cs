@@ -490,5 +490,19 @@ namespace Game.Tests
                 g.NoErrors();
             }
         }
+
+        [Fact]
+        public void AFadeInCutShortByHidingLeavesItsGroupAtTheTargetAlpha()
+        {
+            using (var g = new GameHost())
+            {
+                var group = new GameObject("group").AddComponent<CanvasGroup>();
+                LazyLoadAlphaAnimation.Attatch_Script(group, 0.8f);
+                g.Run(0.1f);
+                group.gameObject.SetActive(false);
+                Assert.Equal(0.8f, group.alpha);
+                g.NoErrors();
+            }
+        }
     }
 }

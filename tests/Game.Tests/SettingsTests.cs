@@ -397,6 +397,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkyStartsInItsColoursAndOnceDestroyedHearsNoRefresh()
+        {
+            using (var g = new GameHost())
+            {
+                Ambient_Controller.ins.color_sky = Color.red;                  // a sky set up red in the scene
+                var sky = UnityEngine.Object.Instantiate(Ambient_Controller.ins.gameObject).GetComponent<Ambient_Controller>();
+                g.Run(0.1f);
+                Assert.Equal(Color.red, sky.MainCam.backgroundColor);
+                UnityEngine.Object.Destroy(sky.gameObject);
+                g.Run(0.1f);
+                sky.color_sky = Color.white;
+                Refresher.UI.Invoke();
+                Assert.Equal(Color.red, sky.MainCam.backgroundColor);
+                g.NoErrors();
+            }
+        }
+
+        [Fact]
         public void SoundAmbientFadesInAndFollowsTheShipChannelsPlayByName()
         {
             using (var g = new GameHost())

@@ -161,6 +161,9 @@ namespace Game.Tests
                 Assert.True(g.RunUntil(() => player.ins.ship.place_now != null, 20));
                 var legend = Shown(g, "place_legend_000");
                 g.Click(legend + "/button_upgrade");
+                Yes(g);
+                g.Find(legend).SetActive(false); g.Find(legend).SetActive(true);   // hidden mid-animation: cancelled, not stuck
+                g.Click(legend + "/button_upgrade");
                 g.Click(legend + "/button_upgrade");
                 Yes(g); g.Run(5);
                 Yes(g); g.Run(5);
@@ -231,6 +234,8 @@ namespace Game.Tests
                 Wake(g);
                 var wheel = Shown(g, "place_special_000");
                 g.Click(wheel + "/button_run");
+                g.Find(wheel).SetActive(false); g.Find(wheel).SetActive(true);     // hidden mid-spin: it can spin again
+                g.Click(wheel + "/button_run");
                 g.Run(10);
                 Assert.Equal(33, (double)player.ins.currency.mastery.num);         // stop at 100°: sector 2 of 8 pays 30, +10% craft
                 g.Click(wheel + "/button_run");
@@ -277,6 +282,8 @@ namespace Game.Tests
 
                 ClickMarker(g, "place_special_alchemy");
                 var alchemy = Shown(g, "place_special_alchemy");
+                g.Click(alchemy + "/button_mastery");
+                g.Find(alchemy).SetActive(false); g.Find(alchemy).SetActive(true); // hidden mid-play: it can play again
                 g.Click(alchemy + "/button_mastery");      // the free charge: 3 potions' worth
                 g.Run(6);
                 Assert.Equal(80, (double)player.ins.currency.mastery.num);
@@ -433,6 +440,10 @@ namespace Game.Tests
                 Wake(g);
                 var moles = Shown(g, "place_special_001");
                 var cells = g.Find(moles).GetComponent<prefab_place_special_001>().cells;
+                g.Click(moles + "/button_start");
+                g.Run(3);
+                g.Find(moles).SetActive(false); g.Find(moles).SetActive(true);     // hidden mid-round: the balloons and the start come back
+                Assert.False(game.ins.balloon.pause);
                 for (int round = 0; round < 2; round++)
                 {
                     g.Click(moles + "/button_start");
