@@ -181,9 +181,9 @@ public class prefab_place_legend : MonoBehaviour
             button_upgrade.interactable = true;
             var price = data.Upgrade_need;
             text_price.text = string.Format ("{0} ×{1}", price.currency.quad, price.num);
-        } else if (data.lv >= 8 && (player.ins.place.place_legend == place) && !player.ins.place.place_legend_upgrade) {
+        } else if (data.lv >= player_place.LEGEND_ESSENCE_LV && (player.ins.place.place_legend == place) && !player.ins.place.place_legend_upgrade) {
 			button_upgrade.interactable = true;
-			text_price.text = string.Format ("{0} ×{1}", player.ins.currency.essence.element.quad, 250);
+			text_price.text = string.Format ("{0} ×{1}", player.ins.currency.essence.element.quad, player_place.LEGEND_ESSENCE_NUM);
 		} else {
             button_upgrade.interactable = false;
             text_price.text = string.Format ("<quad class=\"locked\">");
@@ -204,7 +204,7 @@ public class prefab_place_legend : MonoBehaviour
                 Upgrade ();
             }, price.toStringFormat(), price.currency.toStringFormat(player.ins.currency.Get_dic(price.currency.name).num)
             );
-        } else if (data.lv < 8){
+        } else if (data.lv < player_place.LEGEND_ESSENCE_LV){
             ui.ins.alert.alert ("alert_place_upgrade_fail", true);
         } else if (player.ins.place.place_legend == place && !player.ins.place.place_legend_upgrade){
             player.ins.place.Upgrade_Legend ();
