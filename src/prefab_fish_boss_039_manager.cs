@@ -55,8 +55,8 @@ public class prefab_fish_boss_039_manager : MonoBehaviour
 
         // If a cancel already sent the Attack layer toward attack_cancelled, the hit ends here
         // with no particles, shake or time penalty.
-        int baseLayerIndex = animator.GetLayerIndex( "Attack" );
-        if ( animator.GetNextAnimatorStateInfo( baseLayerIndex ).IsName( "attack_cancelled" ) )
+        int attackLayerIndex = animator.GetLayerIndex( "Attack" );
+        if ( animator.GetNextAnimatorStateInfo( attackLayerIndex ).IsName( "attack_cancelled" ) )
         {
             return;
         }
