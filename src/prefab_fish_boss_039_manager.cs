@@ -79,8 +79,7 @@ public class prefab_fish_boss_039_manager : MonoBehaviour
 
         shakeCamera( attackType );
 
-        game currentGame = game.ins;
-        currentGame.time_left -= timeDecreaseAmountWhenAttacked;
+        game.ins.time_left -= timeDecreaseAmountWhenAttacked;
     }
 
     private void inactivateWarningUIs()
