@@ -62,7 +62,7 @@ public class prefab_place_farm_000 : MonoBehaviour
                 if (farm_prefab [type_tmp] != null) {
                     Destroy (farm_prefab [type_tmp]);
                 }
-                farm_prefab [type_tmp] = (GameObject)Instantiate (player.ins.farm.Get_selected_prefab (type_tmp));
+                farm_prefab [type_tmp] = Instantiate (player.ins.farm.Get_selected_prefab (type_tmp));
                 // Renaming drops Unity's "(Clone)" suffix so the comparison above matches on the
                 // next refresh.
                 farm_prefab [type_tmp].name = name_src;
