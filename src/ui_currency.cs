@@ -121,7 +121,7 @@ public class ui_currency : MonoBehaviour
         {
             // The max is drawn at three quarters of the font size. Example: fontSize 40 gives
             // size=30.
-            sb.Append(string.Format("<size={1}> / {0}</size>",currency.toStringFormat((double)currency.max,false),Mathf.RoundToInt(text_currency.fontSize / 4f * 3f)));
+            sb.Append(string.Format("<size={1}> / {0}</size>",currency.toStringFormat(currency.max,false),Mathf.RoundToInt(text_currency.fontSize / 4f * 3f)));
         }
         if (withColor)
         {

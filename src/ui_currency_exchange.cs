@@ -46,21 +46,21 @@ public class ui_currency_exchange : MonoBehaviour
         {
             player_currency_element c1 = player.ins.currency.Get_dic(currency_from.currency.name);
             player_currency_element c2 = player.ins.currency.Get_dic(currency_target.currency.name);
-            if (!c1.Can_Use((double)currency_from.num))
+            if (!c1.Can_Use(currency_from.num))
             {
                 ui.ins.alert.alert("alert_no_currency", true);
                 return;
             }
             // Both checks come before any change, so a failed check never spends the source
             // currency.
-            if (!c2.Can_Add((double)currency_target.num))
+            if (!c2.Can_Add(currency_target.num))
             {
                 ui.ins.alert.alert("alert_max",true);
                 return;
             }
-            c1.Use((double)currency_from.num);
+            c1.Use(currency_from.num);
             // Passes this object's position as the start point for the reward effect.
-            c2.Add((double)currency_target.num, new Vector3?(transform.position), false);
+            c2.Add(currency_target.num, transform.position, false);
             Refresher.UI.Invoke();
         };
         ui.ins.warning.Add("warning_buy_simple", "continue", "cancel", action,

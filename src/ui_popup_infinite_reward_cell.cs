@@ -43,7 +43,7 @@ public class ui_popup_infinite_reward_cell : SimplePool_element<data_fish_infini
       sound.ins.Play_Sfx(sfx_done);
       ui.ins.effect.Play(this.img_skin.sprite, this.img_skin.transform.position, ui.ins.effect.pos_skin.position, false);
       for (int i = 0; i < Data.reward_currency.Count; i++) {
-        ui.ins.effect.Play(Data.reward_currency[i].currency, (double)Data.reward_currency[i].num, this.img_skin.transform.position, false);
+        ui.ins.effect.Play(Data.reward_currency[i].currency, Data.reward_currency[i].num, this.img_skin.transform.position, false);
       }
     }
   }

@@ -17,7 +17,7 @@ public class ui_tutorial : MonoBehaviour
     public void OnClick()
     {
         // Opens the tutorial popup by its name.
-        ui.ins.popup.Add_tutorial((tutorial).name);
+        ui.ins.popup.Add_tutorial(tutorial.name);
     }
     #region "檢視端連結方程式"
     #endregion

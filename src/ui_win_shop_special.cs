@@ -77,7 +77,7 @@ public class ui_win_shop_special : MonoBehaviour
             time = System.Math.Ceiling(time / 60d) * 60d;
             if (time > 0)
             {
-                text_store_refill.text = "win_shop_special_store_refill_time".get_language(((double)time).sec_toTime_short(false, 2, true));
+                text_store_refill.text = "win_shop_special_store_refill_time".get_language(time.sec_toTime_short(false, 2, true));
             }
             else
             {

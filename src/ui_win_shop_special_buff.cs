@@ -44,6 +44,6 @@ public class ui_win_shop_special_buff : MonoBehaviour
                 Refresher.UI.Invoke();
             }
         };
-        ui.ins.warning.Add("warning_shop_special_buff", "continue", "cancel", action, price.toStringFormat(true), ((double)time_buff.GetDecrypted()).sec_toTime());
+        ui.ins.warning.Add("warning_shop_special_buff", "continue", "cancel", action, price.toStringFormat(true), time_buff.GetDecrypted().sec_toTime());
     }
 }

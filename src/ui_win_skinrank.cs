@@ -34,7 +34,7 @@ public class ui_win_skinrank : ui_win_base
 
         // Lists only owned, gem-priced skins below their top rank, with the cheapest next upgrade
         // first.
-        var list = data.ins.skin.list.Where(s => player.ins.skin.dic[s.type].Contains(s) && player.ins.skin.Get_Rank(s) < s.rank_max && s.price.currency == data.ins.currecny.gem).OrderBy(s=> (double)s.price_upgrade(player.ins.skin.Get_Rank(s)).num).ToList();
+        var list = data.ins.skin.list.Where(s => player.ins.skin.dic[s.type].Contains(s) && player.ins.skin.Get_Rank(s) < s.rank_max && s.price.currency == data.ins.currecny.gem).OrderBy(s=> s.price_upgrade(player.ins.skin.Get_Rank(s)).num).ToList();
             
         // With the filter off, only the cheapest skin of each type is kept, in enum order.
         if(!toggle_filter.isOn)
