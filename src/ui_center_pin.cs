@@ -16,9 +16,8 @@ public class ui_center_pin : MonoBehaviour
 
 	public bool isInteractable
 	{
-		// Cast to int so state value 0 also allows editing, whatever it is named.
 		get{ return game.ins.state_now == game.state.idle
-		        || (int)game.ins.state_now == 0
+		        || game.ins.state_now == game.state.none
 		        || game.ins.state_now == game.state.sleepToIdle;
 		}
 	}

@@ -23,7 +23,7 @@ public class ui_center_rampage : MonoBehaviour
 		if((int)game.ins.character.rampage_lv>0)
 		{
 			// Remaining rampage time is shown against a 180 span.
-			img_rampage.fillAmount = (float)game.ins.character.rampage_time / 180;
+			img_rampage.fillAmount = (float)game.ins.character.rampage_time / game_character.RAMPAGE_TIME;
 			text_rampage.text = game.ins.character.rampage_lv.ToString();
 		}
 	}

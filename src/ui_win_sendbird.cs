@@ -48,7 +48,7 @@ public class ui_win_sendbird : ui_win_base {
             if (addon.ins.sendbird.isConnected) {
                 // In the "korean_android" channel the room name typed by the user is shown instead
                 // of the channel's name.
-                if (addon.ins.sendbird.channel.url == "korean_android") {
+                if (addon.ins.sendbird.channel.url == addon_sendbird.KOREAN) {
                     text_room.text = addon.ins.sendbird.room;
                 }
                 else {
@@ -129,15 +129,15 @@ public class ui_win_sendbird : ui_win_base {
             return;
         }
 
-        addon.ins.sendbird.Connect(input_room.text, "korean_android");
+        addon.ins.sendbird.Connect(input_room.text, addon_sendbird.KOREAN);
     }
 
     public void Submit_Login(string room) {
-        addon.ins.sendbird.Connect(room, "korean_android");
+        addon.ins.sendbird.Connect(room, addon_sendbird.KOREAN);
     }
 
     public void Submit_Login_Event() {
-        addon.ins.sendbird.Connect(string.Empty, "korean_event");
+        addon.ins.sendbird.Connect(string.Empty, addon_sendbird.KOREAN_EVENT);
     }
 
     public void Submit_Logout() {

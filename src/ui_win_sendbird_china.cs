@@ -42,7 +42,7 @@ public class ui_win_sendbird_china : ui_win_base {
             panel_disconnected.SetActive(addon.ins.sendbird.isConnected == false);
 
             if (addon.ins.sendbird.isConnected) {
-                if (addon.ins.sendbird.channel.url == "korean_android") {
+                if (addon.ins.sendbird.channel.url == addon_sendbird.KOREAN) {
                     text_room.text = addon.ins.sendbird.room;
                 }
                 else {
@@ -106,11 +106,11 @@ public class ui_win_sendbird_china : ui_win_base {
     }
 
     public void Submit_Login(string room) {
-        addon.ins.sendbird.Connect(room, "korean_android");
+        addon.ins.sendbird.Connect(room, addon_sendbird.KOREAN);
     }
 
     public void Submit_Login_Event() {
-        addon.ins.sendbird.Connect(string.Empty, "korean_event");
+        addon.ins.sendbird.Connect(string.Empty, addon_sendbird.KOREAN_EVENT);
     }
 
     public void Submit_Logout() {
