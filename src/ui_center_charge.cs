@@ -134,9 +134,7 @@ public class ui_center_charge : MonoBehaviour
 	public float Get_Rate(int lv)
 	{ 
 		// Maps a level to 0..1 within the rank range; e.g. min 10, max 30, lv 15 gives 0.25.
-		float _return = (float)(lv-min)/all;
-
-		return _return; 
+		return (float)(lv-min)/all;
 	}
 
 

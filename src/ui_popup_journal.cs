@@ -68,8 +68,7 @@ public class ui_popup_journal : MonoBehaviour {
   }
 
   void setup_current_page() {
-    string page_text = paged_content_strings[current_page];
-    text_contents.text = page_text;
+    text_contents.text = paged_content_strings[current_page];
   }
 
   void setup_arrow_button_state() {

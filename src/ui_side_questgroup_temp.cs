@@ -10,9 +10,9 @@ public class ui_side_questgroup_temp : MonoBehaviour
     /// </summary>
     void DebugQuestGroupStatus( List< data_quest_group_element > quest_group_list )
     {
-        foreach( var data_quest_element in quest_group_list )
+        foreach( var quest_group in quest_group_list )
         {
-            MyDebug.Log( "Quest Group Status : " + data_quest_element.currentStatus + ", " + data_quest_element.completed_child_quest_count + " / " + data_quest_element.total_child_quest_count );
+            MyDebug.Log( "Quest Group Status : " + quest_group.currentStatus + ", " + quest_group.completed_child_quest_count + " / " + quest_group.total_child_quest_count );
         }
     }
     

@@ -19,8 +19,7 @@ public class ui_win_rewards_record_cell : MonoBehaviour {
 		if (need_now >= 0) {
 			// The level shown is rank + 1, so rank 0 displays as Lv.1.
 			text_todo.text = string.Format("{0} <leafgreen><size=10>Lv.{1}</size></leafgreen> ({2} / {3})", record.element.name.get_language(), (int)record.rank + 1, stringFormat.bigNum_toString((int)record.num), stringFormat.bigNum_toString(need_now));
-			CurNumPair tmp_pair = record.element.reward_now((int)record.rank);
-			text_reward.text = tmp_pair.toStringFormat(true);
+			text_reward.text = record.element.reward_now((int)record.rank).toStringFormat(true);
 		}
 		else {
 			text_todo.text = string.Format("{0} ({1})", record.element.name.get_language(), stringFormat.bigNum_toString((int)record.num));

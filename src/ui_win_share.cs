@@ -43,12 +43,10 @@ public class ui_win_share : ui_win_base {
     }
 
     public void Onclick_Twitter() {
-        var tmp_language = addon_setting.language;
-
         string tmp_url = string.Empty;
 
         // Only Japanese has a Twitter link; other languages open an empty url.
-        switch (tmp_language) {
+        switch (addon_setting.language) {
             case stringFormat.lang_type.jp:
                 tmp_url = twitter_jp;
                 break;
@@ -64,11 +62,9 @@ public class ui_win_share : ui_win_base {
     }
 
     public void Onclick_Facebook() {
-        var tmp_language = addon_setting.language;
-
         string tmp_url = string.Empty;
 
-        switch (tmp_language) {
+        switch (addon_setting.language) {
             // 한자권
             case stringFormat.lang_type.jp:
             case stringFormat.lang_type.ch:
