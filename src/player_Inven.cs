@@ -403,10 +403,9 @@ public class player_inven_element
     #region MAIN
     public player_inven_element(JSONNode json)
     {
-        // The JSON keys match KEY_ELEMENT, KEY_LOCKED and KEY_STACK.
-        element = data.ins.item.Get_element(json["e"].Value, false);
-        locked = json["l"].AsBool;
-        stack = json["s"].AsInt;
+        element = data.ins.item.Get_element(json[KEY_ELEMENT].Value, false);
+        locked = json[KEY_LOCKED].AsBool;
+        stack = json[KEY_STACK].AsInt;
     }
     public player_inven_element(data_item_element item)
     {

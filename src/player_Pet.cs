@@ -109,7 +109,7 @@ public class player_pet : MonoBehaviour
         {
             // Experience needed grows 0.5% per level: about 4.82 at level 1 and about 7.91 at
             // level 100.
-            return 4.8f * Mathf.Pow(1.005f, (float)lv);
+            return data_setting.EXP_NEED_BASE * Mathf.Pow(data_setting.EXP_NEED_MULT, (float)lv);
         }
     }
     public bool isActivated

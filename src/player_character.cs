@@ -150,7 +150,7 @@ public class player_character : MonoBehaviour
 	/// <summary>
 	/// Grows 0.5% per level: level 0 needs 4.8, level 100 needs about 4.8 * 1.647 = 7.9.
 	/// </summary>
-	public float exp_need { get { return 4.8f * Mathf.Pow(1.005f, lv); } }
+	public float exp_need { get { return data_setting.EXP_NEED_BASE * Mathf.Pow(data_setting.EXP_NEED_MULT, lv); } }
 	public bool rod_canUpgrade
 	{
 		get
@@ -237,7 +237,7 @@ public class player_character : MonoBehaviour
 	public void Add_Rank()
 	{
 		// Rank stops at 47; Godmod_Set_Rank clamps to the same value.
-		if (rank >= 47)
+		if (rank >= data_setting.MAX_RANK)
 			return;
 
 		// The rank quest list is added after the increment, so it is taken for the new rank.
@@ -302,7 +302,7 @@ public class player_character : MonoBehaviour
 		if (godmod.ins.isGodmod == false)
 			return;
 
-		this.rank = Mathf.Min(rank, 47);
+		this.rank = Mathf.Min(rank, data_setting.MAX_RANK);
 		player.ins.hidden.Set_elements();
 
 		Refresher.UI.Invoke();

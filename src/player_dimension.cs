@@ -57,7 +57,7 @@ public class player_dimension : MonoBehaviour {
     public bool is_in_target_dimension( Dimension_Type target, int target_dimension_difficulty ){
         return is_in_target_dimension( target, false, target_dimension_difficulty );
     }
-	public bool is_in_target_dimension( Dimension_Type target, bool deceived_by_fake_dimension = false, int target_dimension_difficulty = 0 ){
+	public bool is_in_target_dimension( Dimension_Type target, bool deceived_by_fake_dimension = false, int target_dimension_difficulty = ANY_DIMENSION_DIFFICULTY ){
 		switch (target) {
 		case Dimension_Type.Base:
 			return is_base_dimension( deceived_by_fake_dimension );
@@ -287,7 +287,7 @@ public class player_dimension : MonoBehaviour {
 	public bool portal_unlocked { get { return portal_quest_need!=null && player.ins.quest.done.Contains(portal_quest_need); } }
 
 	public void enter_portal () {
-		player.ins.ship.Portal( (int)player.ins.dimension.solid_other_dimension );
+		player.ins.ship.Portal( player.ins.dimension.solid_other_dimension );
 	}
 
 	// 차원문을 열고 바로 진입하지 않으며, 매번 base dimension을 통해서만 차원 이동이 가능하도록 변경함.
