@@ -98,10 +98,10 @@ public class player_enhance_element{
 
 	public string Get_Stat_Info() {
 		float temp = 0;
-		int buff_op_type = (int)element.upgrade_manager.buff_stat_formular.op_type;
+		data_place_upgrade.BuffFormular.ApplyType buff_op_type = element.upgrade_manager.buff_stat_formular.op_type;
 
 		// For additive stats, 0.15 is shown as 15; for multiplicative stats, 1.15 is shown as 15.
-		if (buff_op_type == 0) { // computation type is addition method
+		if (buff_op_type == data_place_upgrade.BuffFormular.ApplyType.Value) { // computation type is addition method
 			temp = Get_stat_now () * 100;
 		} else {
 			temp = (Get_stat_now () - 1) * 100; // product computation type

@@ -137,13 +137,13 @@ public class player_skill : MonoBehaviour {
       double need = mana_need - player.ins.currency.mana.num;
       // Potions are rounded up to cover the shortfall: needing 25 mana at 10 per potion uses 3
       // potions, and the 5 surplus mana is kept.
-      double need2 = System.Math.Ceiling(need / data.ins.setting.skill_potion_mana);
-      if (!player.ins.currency.potion.Can_Use(need2)) {
+      double potion_need = System.Math.Ceiling(need / data.ins.setting.skill_potion_mana);
+      if (!player.ins.currency.potion.Can_Use(potion_need)) {
         ui.ins.alert.alert("alert_no_potion", true);
         return;
       }
-      player.ins.currency.mana.Add(data.ins.setting.skill_potion_mana * need2);
-      player.ins.currency.potion.Use(need2);
+      player.ins.currency.mana.Add(data.ins.setting.skill_potion_mana * potion_need);
+      player.ins.currency.potion.Use(potion_need);
       sound.ins.Play_Sfx("sfx_drink");
     }
     

@@ -92,7 +92,7 @@ public class player_skin : MonoBehaviour {
   }
   public void Save() {
     JSONNode json = new JSONClass();
-    JSONNode json2 = new JSONClass();
+    JSONNode json_rank = new JSONClass();
     
     IEnumerable<data_skin.Type> keys = dic.Keys;
     foreach (data_skin.Type key in keys) {
@@ -101,20 +101,20 @@ public class player_skin : MonoBehaviour {
         // Skins are saved by name without prefix but ranks are keyed by full name, matching how
         // Load reads each.
         json[key.ToString()][i] = dic[key][i].name_withoutPrefix;
-        json2[dic[key][i].name].AsInt = Get_Rank(dic[key][i]);
+        json_rank[dic[key][i].name].AsInt = Get_Rank(dic[key][i]);
       }
     }
     
     player.ins.json["skin"] = json;
-    player.ins.json["skin_rank"] = json2;
+    player.ins.json["skin_rank"] = json_rank;
     
-    JSONNode json3 = new JSONClass();
+    JSONNode json_selected = new JSONClass();
     // Saves _selected rather than selected, so an active preview is never persisted.
     foreach (KeyValuePair<data_skin.Type, data_skin_element> item in _selected) {
-      json3[item.Key.ToString()] = item.Value.name_withoutPrefix;
+      json_selected[item.Key.ToString()] = item.Value.name_withoutPrefix;
     }
     
-    player.ins.json["skin_selected"] = json3;
+    player.ins.json["skin_selected"] = json_selected;
   }
   
   public int Get_RankSum(data_skin.Type type) {

@@ -150,7 +150,7 @@ public class player_status
     float skin_multSum(data_skin.Type type)
     {
         player_skin_stat stat = player.ins.skin.Get_Stat(type);
-        return stat == null ? 0f : (float)stat.multSum;
+        return stat == null ? 0f : stat.multSum;
     }
 
     /// <summary>
