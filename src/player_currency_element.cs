@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using SimpleJSON_Ex;
 using BigInteger = System.Numerics.BigInteger;
-using Course = System.Threading.Thread;
 using Scrollbar = UnityEngine.UI.Scrollbar;
 
 /// <summary>
