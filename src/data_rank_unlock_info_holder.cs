@@ -106,7 +106,7 @@ public class data_rank_unlock_info_holder : MonoBehaviour
                 continue;
             }
 
-            var rank_key = (int)currency.rank;
+            var rank_key = currency.rank;
             var elements_of_rank = this.get_or_init_dict_by_rank(rank_key);
             elements_of_rank.Add(new RankUnlockObject(RankUnlockObject.Type.Currency, currency, currency.icon));
         }

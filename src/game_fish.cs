@@ -679,10 +679,10 @@ public class game_fish_legend : MonoBehaviour{
 			// the place stat sum plus one, and triples once the legend has been upgraded. Example:
 			// rate 5, lv 0, stat sum 0, not upgraded gives 5.
 			amber_num = rate_now * System.Math.Pow (LV_MULT, lv_now) * (1 + player.ins.place.Get_dic (game.ins.fish.now_place).Get_Stat_Sum ()) * (!player.ins.place.place_legend_upgrade ? 1 : 3);
-			double devide = player.ins.dimension.highest_cleared_dimension + 1;
+			double dimension_mult = player.ins.dimension.highest_cleared_dimension + 1;
 			// Scaled again by the highest cleared dimension plus one, so with none cleared the
 			// multiplier is 1.
-			amber_num *= devide;
+			amber_num *= dimension_mult;
 
 			yield return null;
 		}
