@@ -72,10 +72,10 @@ public class data_setting : ScriptableObject
     {
         get
         {
-            int value1 = Mathf.RoundToInt((Get_lvMax(player.ins.character.rank) - Get_lvMin(player.ins.character.rank)) * 0.75f);
-            int value2 = 20;
+            int lvDiff_band = Mathf.RoundToInt((Get_lvMax(player.ins.character.rank) - Get_lvMin(player.ins.character.rank)) * 0.75f);
+            int lvDiff_min = 20;
 
-            return Mathf.Max(value1, value2);
+            return Mathf.Max(lvDiff_band, lvDiff_min);
         }
     }
 
