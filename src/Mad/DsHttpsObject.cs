@@ -60,7 +60,7 @@ namespace Mad{
 		//--------------------------------------------------------------
 		// CallBack
 		//--------------------------------------------------------------
-		static RemoteCertificateValidationCallback cdh;
+		static RemoteCertificateValidationCallback certificateValidationCallback;
 		
 
 		//--------------------------------------------------------------
@@ -176,7 +176,7 @@ namespace Mad{
 			// The validation callback is created once and cached in a static field, so repeated
 			// init calls reuse the same delegate; it accepts a certificate only when there are no
 			// SSL policy errors.
-			ServicePointManager.ServerCertificateValidationCallback = DsHttpsObject.cdh ?? (DsHttpsObject.cdh = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => {
+			ServicePointManager.ServerCertificateValidationCallback = DsHttpsObject.certificateValidationCallback ?? (DsHttpsObject.certificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => {
                 return sslPolicyErrors == SslPolicyErrors.None;
 			});
 			_requestId = 0;
