@@ -20,7 +20,6 @@ public static class EmailValidityChecker
 	public static bool EmailIsValid(string emailAddress)
 	{
 		// A null address makes IsMatch throw ArgumentNullException.
-		bool isValid = ValidEmailRegex.IsMatch(emailAddress);
-		return isValid;
+		return ValidEmailRegex.IsMatch(emailAddress);
 	}
 }

@@ -82,8 +82,7 @@ public class addon_ralvaren : MonoBehaviour
         string json = resJson;
         if (responseStatusCode == 200)
         {
-            string cipher_text = MadUtil.MadCrypt.AESDecrypt256(resJson, ralvarenKey, ivSize);
-            json = cipher_text;
+            json = MadUtil.MadCrypt.AESDecrypt256(resJson, ralvarenKey, ivSize);
         }
         else
         {

@@ -30,7 +30,7 @@ public class addon_ralvaren_notice
 
     void receive_gift(JSONNode notice)
     {
-        int last_gift_received = (int) player.ins.www.last_gift_received;
+        int last_gift_received = player.ins.www.last_gift_received;
 
         JSONNode current_gifts = notice["gift"];
         foreach(string k in current_gifts.Keys)
@@ -40,7 +40,7 @@ public class addon_ralvaren_notice
             if(id > last_gift_received)
             {
                 //interested, check reward
-                string info = (string) current_gifts[k]["info"][addon_setting.lang_type_string];
+                string info = current_gifts[k]["info"][addon_setting.lang_type_string];
 
                 var reward = current_gifts[k]["reward"];
                 foreach(string kk in reward.Keys)

@@ -437,9 +437,7 @@ namespace Mad{
 			// length.
 			reqStr.Append(reqInfo.reqData.Length);
 			
-			byte[] utf8PostData = System.Text.Encoding.UTF8.GetBytes(reqStr.ToString());
-			
-			return utf8PostData;
+			return System.Text.Encoding.UTF8.GetBytes(reqStr.ToString());
 		}
 
 

@@ -436,11 +436,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
             if (original is GameObject g) return CloneObject(g, position, rotation, parent);
-            if (original is Component c)
-            {
-                var copy = CloneObject(c.gameObject, position, rotation, parent, c);
-                return copy;
-            }
+            if (original is Component c) return CloneObject(c.gameObject, position, rotation, parent, c);
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var o = (Object)Activator.CreateInstance(original.GetType(), true);
             map[original] = o;
